@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.Interop;
+using Autodesk.AutoCAD.Interop.Common;
+
+
+namespace CS 
+{
+    public  partial class Form1 : Form
+    {
+        
+        /// <summary>
+        /// Holds the triangles returned by the most recent GeneratePolygons call.
+        /// </summary>
+        List<Triangle> triangleList;
+        List<PointF> displayOriginalPoint;
+        public Form1()
+        {
+            InitializeComponent();
+            displayOriginalPoint = new List<PointF>();
+            triangleList = new List<Triangle>();
+        }
+
+        /// <summary>
+        /// Loads ground points, triangulates them and draws triangles as closed polylines in a new
+        /// CAD session.
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        {
+            Ground ds = new Ground();
+            ds.ReadXml(@"H:\Products\ProEST+ CS\Contr1.xml");
+
+            float minX, maxX, minY, maxY;
+            Triangulation tr = new Triangulation();
+
+            DataView bindingDavDummyPoints = ds.ROW.DefaultView;
+            // Sorting the view by each column in turn gives the minimum and maximum of that column
+            // from its first and last rows. An empty table would make the index -1 fail.
+            bindingDavDummyPoints.Sort = "EASTING Asc";
+
+            maxX = (float)Convert.ToDouble(bindingDavDummyPoints[bindingDavDummyPoints.Count - 1]["EASTING"]);
+            minX = (float)Convert.ToDouble(bindingDavDummyPoints[0]["EASTING"]);
+
+            bindingDavDummyPoints.Sort = "NORTHING Asc";
+
+            maxY = (float)Convert.ToDouble(bindingDavDummyPoints[bindingDavDummyPoints.Count - 1]["NORTHING"]);
+            minY = (float)Convert.ToDouble(bindingDavDummyPoints[0]["NORTHING"]);
+
+            DataTable dtableOriginalDummyPoints = new DataTable("Points");
+
+            dtableOriginalDummyPoints.Columns.Add(new DataColumn("Point", System.Type.GetType("System.Double")));
+            dtableOriginalDummyPoints.Columns.Add(new DataColumn("X", System.Type.GetType("System.Double")));
+            dtableOriginalDummyPoints.Columns.Add(new DataColumn("Y", System.Type.GetType("System.Double")));
+
+            DataRow drowOriginalDummyPoints = null;
+            foreach (CS.Ground.ROWRow r in ds.ROW.Rows)
+            {
+                try
+                {
+                    drowOriginalDummyPoints = dtableOriginalDummyPoints.NewRow();
+                    // The Point column holds the sum of easting and northing, not a point number.
+                    drowOriginalDummyPoints["Point"] = r.EASTING + r.NORTHING;
+                    drowOriginalDummyPoints["X"] = r.EASTING;
+                    drowOriginalDummyPoints["Y"] = r.NORTHING;
+                    dtableOriginalDummyPoints.Rows.Add(drowOriginalDummyPoints);
+                }
+                catch
+                {
+
+                }
+            }
+
+            DataView ddvOriginalDummyPoints = dtableOriginalDummyPoints.DefaultView;
+
+            List<Triangle> resultTriangleList = new List<Triangle>();
+
+            // The step equals the extent, so each loop runs once when the extent is positive.
+            float Xdiff = maxX - minX;
+            float Ydiff = maxY - minY;
+
+            for (float x = minX; x < maxX; x += Xdiff)
+                for (float y = minY; y < maxY; y += Ydiff)
+                {
+                    displayOriginalPoint = new List<PointF>();
+                    foreach (DataRowView ddrOriginalDummyPoints in ddvOriginalDummyPoints)
+                        displayOriginalPoint.Add(new PointF((float)Convert.ToDouble(ddrOriginalDummyPoints["X"]), (float)Convert.ToDouble(ddrOriginalDummyPoints["Y"])));
+                    // The three corners (x-dx, y-dy), (x+2dx, y-dy) and (x+dx, y+2dy) form a
+                    // triangle enclosing the whole bounding box of the points.
+                    triangleList = tr.GeneratePolygons(x - (maxX - minX), y - (maxY - minY), x + ((maxX - minX) * 2), y - (maxY - minY), x + (maxX - minX), y + ((maxY - minY) * 2), displayOriginalPoint);
+                }
+
+            AcadApplication acadObj = new AcadApplicationClass();
+            // Holds three x,y pairs, because a lightweight polyline takes 2D vertices only. The
+            // buffer is reused for every triangle.
+            double[] coordinates = new double[2 * 3];
+            acadObj.Visible = true;
+
+            foreach (Triangle triangle1 in resultTriangleList)
+            {
+                coordinates[0] = triangle1.a.X;
+                coordinates[1] = triangle1.a.Y;
+                coordinates[2] = triangle1.b.X;
+                coordinates[3] = triangle1.b.Y;
+                coordinates[4] = triangle1.c.X;
+                coordinates[5] = triangle1.c.Y;
+
+
+                AcadLWPolyline pLightweight =
+                    acadObj.ActiveDocument.ModelSpace.AddLightWeightPolyline(coordinates);
+                // Closing the polyline adds the edge from c back to a.
+                pLightweight.Closed = true;
+            }
+
+        }
+    }
+}
