@@ -75,8 +75,6 @@ namespace CS
 
             DataView ddvOriginalDummyPoints = dtableOriginalDummyPoints.DefaultView;
 
-            List<Triangle> resultTriangleList = new List<Triangle>();
-
             // The step equals the extent, so each loop runs once when the extent is positive.
             float Xdiff = maxX - minX;
             float Ydiff = maxY - minY;
@@ -98,7 +96,7 @@ namespace CS
             double[] coordinates = new double[2 * 3];
             acadObj.Visible = true;
 
-            foreach (Triangle triangle1 in resultTriangleList)
+            foreach (Triangle triangle1 in triangleList)
             {
                 coordinates[0] = triangle1.a.X;
                 coordinates[1] = triangle1.a.Y;

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TerrainLib;
-using ValraRenAcad;
 using Autodesk.AutoCAD.Interop.Common;
 using Autodesk.AutoCAD.Interop;
 

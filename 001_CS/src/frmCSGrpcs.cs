@@ -289,11 +289,9 @@ namespace CS
 					foreach (System.Data.DataRowView drl in dvLeft) {
 						CSData.TDLRow RowLeft = (CSData.TDLRow)(drl.Row);
 						
-						// Replace("%","0") turns "2%" into "20", so the rise comes out ten times
-						// larger. The drop is also in proportion to the current Y pixel position,
-						// not the width. For example, with Y = 400 and "2%", Slope = 400*20/100/2
-						// = 40 px.
-						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowLeft.Slope.Replace("%", "0"))) / 100 / 2;
+						// The drop is in proportion to the current Y pixel position, not the
+						// width. For example, with Y = 400 and "2%", Slope = 400*2/100/2 = 4 px.
+						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowLeft.Slope.Replace("%", ""))) / 100 / 2;
 						length = System.Convert.ToSingle(RowLeft.Length) - System.Convert.ToSingle(CLength);
 
 						gr.DrawLine(penY, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
@@ -340,7 +338,7 @@ namespace CS
 					{
 						CSData.TDRRow RowRight = (CSData.TDRRow)(drr.Row);
 
-						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", "0"))) / 100 / 2;
+						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", ""))) / 100 / 2;
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
 
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
@@ -497,7 +495,7 @@ namespace CS
 
 						// Same formula as TOP, but divided by 20, so drain steps rise one tenth as
 						// much.
-						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowLeft.Slope.Replace("%", "0"))) / 100 / 20;
+						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowLeft.Slope.Replace("%", ""))) / 100 / 20;
 						length = System.Convert.ToSingle(RowLeft.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
@@ -524,7 +522,7 @@ namespace CS
 					{
 						CSData.DDRRow RowRight = (CSData.DDRRow)(((System.Data.DataRowView)drr).Row);
 
-						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", "0"))) / 100 / 20;
+						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", ""))) / 100 / 20;
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);

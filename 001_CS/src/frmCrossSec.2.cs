@@ -2,10 +2,8 @@ using System;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using DXFLib;
 using Microsoft.VisualBasic;
 using Autodesk.AutoCAD.Interop.Common;
-using AECLogic;
 
 namespace CS
 {
@@ -200,12 +198,11 @@ namespace CS
                         foreach (DataRowView r in dvLeft)
                         {
                             CSData.TDLRow rl = (CSData.TDLRow)r.Row;
-                            // The "%" is replaced with "0", not removed, so "2%" parses as 20 and
-                            // "-2.5%" as -2.50. The vertical rise also depends on the current y
-                            // (ly) rather than the segment width. With ly 325 and "2%", the rise
-                            // is 325 * 0.2 / 2 = 32.5 px. A text that is not a number throws, and
-                            // the whole drawing is dropped.
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "0")) / (float)100)) / 2;
+                            // The "%" is removed, so "2%" parses as 2. The vertical rise depends on
+                            // the current y (ly) rather than the segment width. With ly 325 and
+                            // "2%", the rise is 325 * 0.02 / 2 = 3.25 px. A text that is not a
+                            // number throws, and the whole drawing is dropped.
+                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 2;
                             // Segment width is the cumulative Length minus the chainage reached so
                             // far. For lengths 3.5 then 7.5, the widths are 3.5 and 4.
                             offsety = (float)rl.Length - (float)Chainage;
@@ -255,7 +252,7 @@ namespace CS
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.TDRRow rl = (CSData.TDRRow)r.Row;
-                            slopechangeesll = (float)ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "0")) / (float)100) / 2;
+                            slopechangeesll = (float)ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100) / 2;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopechangeesll);
                             // Right-side slope labels are drawn at the segment start, while
@@ -315,8 +312,7 @@ namespace CS
                             // lines, not a chain.
                             int NextX = Convert.ToInt32(pnlVal.Width / 2 - (this.Scale * (100) / 100));
                             CSData.SDLRow rl = (CSData.SDLRow)r.Row;
-                            // Here the "%" is removed, unlike in the TOP and DRAIN branches, so
-                            // "50%" gives half of Scale in pixels.
+                            // The "%" is removed, so "50%" gives half of Scale in pixels.
                             Height = (float)(this.Scale * Convert.ToDouble(rl.Slope.Replace("%", "")) / 100);
                             // Cut is drawn upward from the midpoint and Fill downward. Any other
                             // SlopeType keeps the previous row's TempRight, or 0 for the first
@@ -399,7 +395,7 @@ namespace CS
                             CSData.DDLRow rl = (CSData.DDLRow)r.Row;
                             // DRAIN rises are divided by 20 instead of 2, so drains look ten times
                             // flatter than a TOP template with the same slope text.
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "0")) / (float)100)) / 20;
+                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopechangeesll);
 
@@ -427,7 +423,7 @@ namespace CS
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.DDRRow rl = (CSData.DDRRow)r.Row;
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "0")) / (float)100)) / 20;
+                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopechangeesll);
                             gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopechangeesll);

@@ -6,7 +6,6 @@ namespace CS
     using System.Data;
     using System.Windows.Forms;
     using Microsoft.VisualBasic;
-    using Microsoft.VisualBasic.PowerPacks;
     using System.Linq;
     using System.IO;
     using TerrainLib;

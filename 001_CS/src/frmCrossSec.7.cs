@@ -356,6 +356,7 @@ namespace CS
 
         protected internal void OpenFile(string FileName)
         {
+            FileName = FileName.Replace('/', '\\');
             dsCSData = new CSData();
             dsCSData = PCSDeserialize(FileName);
             dsCSData.AcceptChanges();
@@ -373,7 +374,7 @@ namespace CS
             SGAreaACIColor = drProj.SGACI;
             BKAreaACIColor = drProj.BKACI;
             TxLabelsACIColor = drProj.TXACI;
-            this.Text = "AEC CutFill [" + ProjectName + "]";
+            this.Text = "Contoso CutFill [" + ProjectName + "]";
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -394,7 +395,7 @@ namespace CS
                 }
             }
             OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Filter = "AEC CutFill File (*.pcs)|*.pcs";
+            dlg.Filter = "Contoso CutFill File (*.pcs)|*.pcs";
             dlg.CheckPathExists = true;
             if (Directory.Exists(dsApplicationSettings.Project[0].OpenFileLocation))
                 dlg.InitialDirectory = dsApplicationSettings.Project[0].OpenFileLocation;
@@ -415,7 +416,26 @@ namespace CS
 
         private void saveAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (IsApplicationBusy())
+            {
+                MessageBox.Show("Application is busy.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.Filter = "Contoso CutFill File (*.pcs)|*.pcs";
+            dlg.FileName = ProjectName;
+            if (dlg.ShowDialog(this) == DialogResult.OK)
+                SaveProjectAs(dlg.FileName);
+        }
 
+        private void SaveProjectAs(string FileName)
+        {
+            FileName = FileName.Replace('/', '\\');
+            ProjectName = FileName.Substring(FileName.LastIndexOf('\\') + 1, FileName.LastIndexOf('.') - FileName.LastIndexOf('\\') - 1);
+            ProjectLocation = FileName.Substring(0, FileName.LastIndexOf('\\') + 1);
+            drProj.Name = ProjectName;
+            SaveProject();
+            this.Text = "Contoso CutFill [" + ProjectName + "]";
         }
 
         private void dgvLeft_DataError(object sender, DataGridViewDataErrorEventArgs e)
@@ -553,6 +573,7 @@ namespace CS
             frmPrintLayers frmDlg = new frmPrintLayers();
             if (frmDlg.ShowDialog(this) == DialogResult.OK)
             {
+                PrintLayers();
             }
 
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 using System.Diagnostics;
-using CS.AeccDbTableTableStyleMgdRecord;
 using CS;
 namespace CS
 {

@@ -90,8 +90,8 @@ namespace CS
       double medSgAreaB = 0.0;
       double medSgLeft = 0.0;
       double medSgRight = 0.0;
-      generateSubgrade = this.drProj.GenerateSubgrade;
-      subgradeThickness = this.drProj.SubgradeThickness;
+      generateSubgrade = drProj.GenerateSubgrade;
+      subgradeThickness = drProj.SubgradeThickness;
       addBreakline = this.chkAddBreakline.Checked;
       // The header columns are added under the same flags, and in the same order, as the values
       // written per chainage further down. The two must change together or the CSV columns will
@@ -105,7 +105,7 @@ namespace CS
         csvLine = csvLine + ",Med SG Area Left,Med SG Area Right";
       // The areas file is rebuilt on every run. Any old file is deleted first so the header line
       // starts the file. A failed delete is swallowed, and writing goes ahead.
-      this.AreasCSSavePath = this.ProjectLocation + '\\' + this.ProjectName + ".csv";
+      this.AreasCSSavePath = ProjectLocation + '\\' + ProjectName + ".csv";
       try
       {
         FileInfo fileInfo = new FileInfo(this.AreasCSSavePath);
@@ -116,20 +116,20 @@ namespace CS
       {
       }
       BL.WriteFile(this.AreasCSSavePath, csvLine);
-      this.DxfFilePath = this.ProjectLocation + '\\' + this.ProjectName;
+      this.DxfFilePath = ProjectLocation + '\\' + ProjectName;
       // DataTable.Clone copies only the schema, so the new points table starts empty.
-      this.dtNewPoitsList = this.dsCSData.ROW.Clone();
+      this.dtNewPoitsList = dsCSData.ROW.Clone();
       try
       {
         this.Scale = 4.0;
-        this.introadPts = 0;
+        introadPts = 0;
         CSData.TDLRow[] tdlRows = (CSData.TDLRow[]) null;
         CSData.TDRRow[] tdrRows = (CSData.TDRRow[]) null;
         CSData.SDLRow[] sdlRows = (CSData.SDLRow[]) null;
         CSData.SDRRow[] sdrRows = (CSData.SDRRow[]) null;
         CSData.DDLRow[] ddlRows = (CSData.DDLRow[]) null;
         CSData.DDRRow[] ddrRows = (CSData.DDRRow[]) null;
-        DataView coordsView = this.dsCSData.Coords.DefaultView;
+        DataView coordsView = dsCSData.Coords.DefaultView;
         DataView definitionView = (DataView) null;
         coordsView.Sort = "Offset asc";
         double[] leftGround = (double[]) null;
@@ -138,10 +138,10 @@ namespace CS
         double[] rightFormation = (double[]) null;
         double[] leftDrain = (double[]) null;
         double[] rightDrain = (double[]) null;
-        totalChainages = this.dsCSData.Chinage.Count;
+        totalChainages = dsCSData.Chinage.Count;
         // Each chainage row gives one cross-section. Its areas go to one CSV line and its drawing
         // goes to a DXF layer named after the chainage.
-        foreach (CSData.ChinageRow chainageRow in (TypedTableBase<CSData.ChinageRow>) this.dsCSData.Chinage)
+        foreach (CSData.ChinageRow chainageRow in (TypedTableBase<CSData.ChinageRow>) dsCSData.Chinage)
         {
           // Cancelling here returns without writing the DXF. CSV lines already written for earlier
           // chainages stay in the file.
@@ -234,7 +234,7 @@ namespace CS
             centreRow = (CSData.CoordsRow) rowView.Row;
           if (chainageRow.TopDefinitionRow != null)
           {
-            definitionView = this.dsCSData.TDL.DefaultView;
+            definitionView = dsCSData.TDL.DefaultView;
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             // Template rows are sorted by Length because each Length is treated as an absolute
             // offset from the centreline, and the level at each point is chained from the point
@@ -244,7 +244,7 @@ namespace CS
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               tdlRows[index++] = (CSData.TDLRow) rowView.Row;
-            definitionView = this.dsCSData.TDR.DefaultView;
+            definitionView = dsCSData.TDR.DefaultView;
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             definitionView.Sort = "Length asc";
             tdrRows = new CSData.TDRRow[definitionView.Count];
@@ -254,7 +254,7 @@ namespace CS
           }
           if (chainageRow.SlopeDefinitionRow != null)
           {
-            definitionView = this.dsCSData.SDL.DefaultView;
+            definitionView = dsCSData.SDL.DefaultView;
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdlRows = new CSData.SDLRow[definitionView.Count];
             int index = 0;
@@ -277,7 +277,7 @@ namespace CS
               }
               ++index;
             }
-            definitionView = this.dsCSData.SDR.DefaultView;
+            definitionView = dsCSData.SDR.DefaultView;
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdrRows = new CSData.SDRRow[definitionView.Count];
             index = 0;
@@ -299,14 +299,14 @@ namespace CS
           }
           if (chainageRow.DrainDefinitionRow != null)
           {
-            definitionView = this.dsCSData.DDL.DefaultView;
+            definitionView = dsCSData.DDL.DefaultView;
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddlRows = new CSData.DDLRow[definitionView.Count];
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               ddlRows[index++] = (CSData.DDLRow) rowView.Row;
-            definitionView = this.dsCSData.DDR.DefaultView;
+            definitionView = dsCSData.DDR.DefaultView;
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddrRows = new CSData.DDRRow[definitionView.Count];
@@ -398,14 +398,14 @@ namespace CS
               doubleList.Add(points[k]);
             rightFormation = doubleList.ToArray();
           }
-          this.SlopeDefinitionFill = Math.Abs(this.drProj.SlopeDefinitionFill);
-          this.SlopeDefinitionCut = Math.Abs(this.drProj.SlopeDefinitionCut);
-          this.BermFillW = Math.Abs(this.drProj.BermFillW);
-          this.BermCutW = Math.Abs(this.drProj.BermCutW);
-          this.BermConstraintFill = Math.Abs(this.drProj.BermConstraintFill);
-          this.BermConstraintCut = Math.Abs(this.drProj.BermConstraintCut);
-          this.BermSlopeFill = Math.Abs(this.drProj.BermSlopeFill);
-          this.BermSlopeCut = Math.Abs(this.drProj.BermSlopeCut);
+          this.SlopeDefinitionFill = Math.Abs(drProj.SlopeDefinitionFill);
+          this.SlopeDefinitionCut = Math.Abs(drProj.SlopeDefinitionCut);
+          this.BermFillW = Math.Abs(drProj.BermFillW);
+          this.BermCutW = Math.Abs(drProj.BermCutW);
+          this.BermConstraintFill = Math.Abs(drProj.BermConstraintFill);
+          this.BermConstraintCut = Math.Abs(drProj.BermConstraintCut);
+          this.BermSlopeFill = Math.Abs(drProj.BermSlopeFill);
+          this.BermSlopeCut = Math.Abs(drProj.BermSlopeCut);
           double leftCutArea = 0.0;
           double leftFillArea = 0.0;
           double rightCutArea = 0.0;
@@ -427,8 +427,8 @@ namespace CS
             // Both left lines are reversed so they run from the outermost point to the centreline,
             // in ascending x. Index 0 is now the outer edge, which the slope and drain code below
             // depends on.
-            leftGround = this.Reverse2DPoints(leftGround);
-            leftFormation = this.Reverse2DPoints(leftFormation);
+            leftGround = Reverse2DPoints(leftGround);
+            leftFormation = Reverse2DPoints(leftFormation);
             List<double> leftSubgradeLine = new List<double>();
             List<double> rightSubgradeLine = new List<double>();
             List<double> leftOffsetLine = new List<double>();
@@ -464,7 +464,7 @@ namespace CS
               leftSubgradeLine[leftSubgradeLine.Count - 2] = leftSubgradeLine[leftSubgradeLine.Count - 2] + Math.Cos(angle) * 1.0;
               leftSubgradeLine[leftSubgradeLine.Count - 1] = leftSubgradeLine[leftSubgradeLine.Count - 1] + Math.Sin(angle) * 1.0;
               // Reversed so the subgrade line runs from the centre outward.
-              reversed = this.Reverse2DPoints(leftSubgradeLine.ToArray());
+              reversed = Reverse2DPoints(leftSubgradeLine.ToArray());
               leftSubgradeLine.Clear();
               leftSubgradeLine.AddRange((IEnumerable<double>) reversed);
               for (int k = 0; k < rightFormation.Length / 2; ++k)
@@ -485,7 +485,7 @@ namespace CS
               angle = MathFunctions.GetAngleinRadiansOfLine2D(new double[3]{ rightSubgradeLine[2], rightSubgradeLine[3], 0.0 }, new double[3]{ rightSubgradeLine[0], rightSubgradeLine[1], 0.0 });
               rightSubgradeLine[0] = rightSubgradeLine[0] + Math.Cos(angle) * 1.0;
               rightSubgradeLine[1] = rightSubgradeLine[1] + Math.Sin(angle) * 1.0;
-              reversed = this.Reverse2DPoints(rightSubgradeLine.ToArray());
+              reversed = Reverse2DPoints(rightSubgradeLine.ToArray());
               rightSubgradeLine.Clear();
               rightSubgradeLine.AddRange((IEnumerable<double>) reversed);
             }
@@ -596,7 +596,7 @@ namespace CS
                 // The drain was built from its start point outward, so it is reversed to put its
                 // outer end first. Prepending it keeps the whole left edge line in ascending x
                 // before the formation.
-                leftDrain = this.Reverse2DPoints(leftDrain);
+                leftDrain = Reverse2DPoints(leftDrain);
                 leftEdgeLine.AddRange((IEnumerable<double>) leftDrain);
               }
               leftEdgeLine.AddRange((IEnumerable<double>) leftFormation);
@@ -726,14 +726,14 @@ namespace CS
             {
               if (ddlRows != null && ddlRows.Length > 0)
               {
-                leftDrain = this.Reverse2DPoints(leftDrain);
+                leftDrain = Reverse2DPoints(leftDrain);
                 leftToeLine.AddRange((IEnumerable<double>) leftDrain);
               }
               leftToeLine.AddRange((IEnumerable<double>) leftFormation);
               leftFormation = leftToeLine.ToArray();
               // The drain starts exactly where the formation ends, so the joined line would repeat
               // that point. Duplicates are removed before the line is intersected with ground.
-              leftFormation = this.RemoveDuplicatePoints(leftFormation, false);
+              leftFormation = RemoveDuplicatePoints(leftFormation, false);
               if (ddlRows != null && ddlRows.Length > 0)
               {
                 // The formation now already runs down to the drain, so no side slope is projected:
@@ -751,7 +751,7 @@ namespace CS
               rightFormation = rightToeLine.ToArray();
               // Same de-duplication on the right, where the repeated point is the formation end
               // followed by the drain start.
-              rightFormation = this.RemoveDuplicatePoints(rightFormation, false);
+              rightFormation = RemoveDuplicatePoints(rightFormation, false);
               if (ddrRows != null && ddrRows.Length > 0)
               {
                 rightSections = MathFunctions.CrossSectionsOfTwoLines_Mod(rightGround, rightFormation, 0.0, 0.0, 0.0, 0.0, 3, out rightCutArea, out rightFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out scratchPoint, out rightToe, out rightCutRegions, out rightFillRegions);
@@ -778,7 +778,7 @@ namespace CS
                   double[] reversedRegion = new double[region.Length / 2];
                   if (MathFunctions.Is2DPolygoninCCW(region))
                     MathFunctions.Reverse2DPolyline(ref region, ref reversedRegion);
-                  ArrayList splitRegions = this.SubGradeRegionSeperation(region, leftSubgradeLine.ToArray(), out leftSplitValue1, out leftSplitValue2, out leftSplitValue3, out belowRegions, out subgradeRegions, out fillRegions);
+                  ArrayList splitRegions = SubGradeRegionSeperation(region, leftSubgradeLine.ToArray(), out leftSplitValue1, out leftSplitValue2, out leftSplitValue3, out belowRegions, out subgradeRegions, out fillRegions);
                   if (splitRegions.Count > 0)
                   {
                     foreach (double[] part in belowRegions)
@@ -837,7 +837,7 @@ namespace CS
                   double[] reversedRegion = new double[region.Length / 2];
                   if (MathFunctions.Is2DPolygoninCCW(region))
                     MathFunctions.Reverse2DPolyline(ref region, ref reversedRegion);
-                  ArrayList splitRegions = this.SubGradeRegionSeperation(region, rightSubgradeLine.ToArray(), out rightSplitValue1, out rightSplitValue2, out rightSplitValue3, out belowRegions, out subgradeRegions, out fillRegions);
+                  ArrayList splitRegions = SubGradeRegionSeperation(region, rightSubgradeLine.ToArray(), out rightSplitValue1, out rightSplitValue2, out rightSplitValue3, out belowRegions, out subgradeRegions, out fillRegions);
                   if (splitRegions.Count > 0)
                   {
                     foreach (double[] part in belowRegions)
@@ -878,10 +878,10 @@ namespace CS
             // before they are drawn and summed below.
             if (addBreakline)
             {
-              this.GetBreakLineSectionAreas(ref leftCutSectionRegions, ref leftFillSectionRegions, ref rightCutSectionRegions, ref rightFillSectionRegions, leftGround, rightGround, out medCutLeft, out medCutRight, out medFillLeft, out medFillRight, out medCutLeftRegions, out medCutRightRegions, out medFillLeftRegions, out medFillRightRegions);
+              GetBreakLineSectionAreas(ref leftCutSectionRegions, ref leftFillSectionRegions, ref rightCutSectionRegions, ref rightFillSectionRegions, leftGround, rightGround, out medCutLeft, out medCutRight, out medFillLeft, out medFillRight, out medCutLeftRegions, out medCutRightRegions, out medFillLeftRegions, out medFillRightRegions);
               // For the subgrade call, the extra (below-subgrade) lists sit in the cut slots and
               // the subgrade lists in the fill slots. The eight outputs are mapped to match.
-              this.GetBreakLineSectionAreas(ref leftSubgradeExtraRegions, ref leftSubgradeRegions, ref rightSubgradeExtraRegions, ref rightSubgradeRegions, leftGround, rightGround, out medSgAreaA, out medSgAreaB, out medSgLeft, out medSgRight, out medSgRegionsA, out medSgRegionsB, out medSgLeftRegions, out medSgRightRegions);
+              GetBreakLineSectionAreas(ref leftSubgradeExtraRegions, ref leftSubgradeRegions, ref rightSubgradeExtraRegions, ref rightSubgradeRegions, leftGround, rightGround, out medSgAreaA, out medSgAreaB, out medSgLeft, out medSgRight, out medSgRegionsA, out medSgRegionsB, out medSgLeftRegions, out medSgRightRegions);
             }
             // The scaling origin is the leftmost point of the left sections, or of the left ground
             // if that reaches further. All scaling keeps this point fixed, so the drawing's left
@@ -915,7 +915,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.CutAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -926,7 +926,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.CutAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -937,7 +937,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.FillAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -948,7 +948,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.FillAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -967,7 +967,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.SGAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -978,7 +978,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.SGAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -990,7 +990,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BKAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -999,7 +999,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BKAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1007,7 +1007,7 @@ namespace CS
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BKAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
@@ -1017,7 +1017,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BKAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1026,7 +1026,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.SGAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1035,7 +1035,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.SGAreaACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1049,6 +1049,9 @@ namespace CS
             if (generateSubgrade && addBreakline)
               csvLine = csvLine + "," + medSgLeft.ToString("#0.000") + "," + medSgRight.ToString("#0.000");
             BL.WriteFile(this.AreasCSSavePath, csvLine);
+            chainageRow.Cut = leftCutArea + rightCutArea;
+            chainageRow.Fill = leftFillArea + rightFillArea;
+            chainageRow.Subgrade = leftSubgradeArea + rightSubgradeArea;
           }
           catch
           {
@@ -1122,7 +1125,7 @@ namespace CS
             // one more unit, so it reaches past the highest point.
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, labelBase[1], labelBase[0] + 0.5 * xScale, labelBase[1] + (double) (int) ((maxY - labelBase[1]) / (yxRatio * xScale)) * yxRatio * xScale + yxRatio * xScale });
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BorderACIColor;
+            ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             // One tick and label for each whole level from the datum up to one above the highest
             // level. Only the lowest label is prefixed "Datum".
@@ -1131,12 +1134,12 @@ namespace CS
               double[] position = new double[3]{ labelBase[0] + 0.4 * xScale, origin[1] + (gridLevel - origin[1]) * yxRatio * xScale, 0.0 };
               text = new DXFLibrary.DXFTextClass(position, (gridLevel == datumLevel ? "Datum" : "") + gridLevel.ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = position;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, position[1], labelBase[0] + 0.4 * xScale, position[1] });
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BorderACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1156,23 +1159,23 @@ namespace CS
               double bottom = labelBase[1] - (double) (row + 1) * rowHeight;
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] + tableWidth, bottom, labelBase[0] + tableWidth, top });
               polyline.IsClosed = true;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BorderACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] - headerWidth, bottom, labelBase[0] - headerWidth, top });
               polyline.IsClosed = true;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = this.BorderACIColor;
+              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 }, rowTitles[row], textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 };
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 }, rowUnits[row], textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 };
               dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1188,12 +1191,12 @@ namespace CS
               lastLabelX = leftGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, leftGround[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, leftGround[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               // A leader runs from each labelled point straight down to the top of the table.
@@ -1203,7 +1206,7 @@ namespace CS
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(leftGroundScaled);
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = this.GLACIColor;
+            ((DXFLibrary.Entity) polyline).ACIColorIndex = GLACIColor;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             lastLabelX = 0.0;
             for (int k = 0; k < rightGround.Length / 2; ++k)
@@ -1213,12 +1216,12 @@ namespace CS
               lastLabelX = rightGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, rightGround[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, rightGround[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightGroundScaled[2 * k], rightGroundScaled[2 * k + 1], rightGroundScaled[2 * k], labelBase[1] });
@@ -1226,7 +1229,7 @@ namespace CS
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(rightGroundScaled);
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = this.GLACIColor;
+            ((DXFLibrary.Entity) polyline).ACIColorIndex = GLACIColor;
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             double[] leftFormationScaled = MathFunctions.ScalingPoints(leftFormation, origin, xScale, xScale * yxRatio, 1.0, false);
@@ -1238,12 +1241,12 @@ namespace CS
               lastLabelX = leftFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, leftFormation[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, leftFormation[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ leftFormationScaled[2 * k], leftFormationScaled[2 * k + 1], leftFormationScaled[2 * k], labelBase[1] });
@@ -1258,12 +1261,12 @@ namespace CS
                 continue;
               lastLabelX = rightFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, rightFormation[2 * k + 1].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, rightFormation[2 * k].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1276,12 +1279,12 @@ namespace CS
             // skipped.
             double leftToeX = origin[0] + (leftToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, leftToe[1].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, leftToe[0].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1290,19 +1293,19 @@ namespace CS
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             double rightToeX = origin[0] + (rightToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, rightToe[1].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, rightToe[0].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightToeX, origin[1] + (rightToe[1] - origin[1]) * yxRatio * xScale, rightToeX, labelBase[1] });
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
-            if (this.ShowAreaValues)
+            if (ShowAreaValues)
             {
               // The area columns are spaced from the widest formatted area. 123.456 formats as
               // "123.456", which is 7 characters, so the right column sits 7 * 2 * 0.2 = 2.8 from
@@ -1318,52 +1321,52 @@ namespace CS
               // The area table sits half a row below the four level/offset rows.
               double[] tableOrigin = new double[3]{ labelBase[0], labelBase[1] - 4.5 * rowHeight, 0.0 };
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, "LEFT", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, "RIGHT", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               rowOffset = 1.7 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "Cut:", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftCutArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightCutArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               rowOffset += 1.4 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "EMB:", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftFillArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightFillArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               if (generateSubgrade)
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "SG:", textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftSubgradeArea.ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightSubgradeArea.ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
               }
@@ -1371,17 +1374,17 @@ namespace CS
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "BL:", textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 // Each breakline total adds the cut, fill and both subgrade breakline areas for
                 // its side. The right total uses the B output of the subgrade call.
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutLeft + medSgAreaA + medFillLeft + medSgLeft).ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutRight + medSgAreaB + medFillRight + medSgRight).ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
               }
@@ -1389,7 +1392,7 @@ namespace CS
               // chainage title sits above the centreline. The title is drawn only when area values
               // are shown.
               text = new DXFLibrary.DXFTextClass(new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 }, "CH:-" + Convert.ToDouble(layerName).ToString("#0.0"), 2.0 * textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = this.TxLabelsACIColor;
+              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomLeft;
               text.AlignmentPoint = new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 };
