@@ -547,8 +547,18 @@ namespace CS
         private void btnCancel_Click(object sender, EventArgs e)
         {
             // Rolls every Project row back to its last AcceptChanges state, which also undoes
-            // colours written by ColorChange_OnClick during this dialog.
+            // colours written by ColorChange_OnClick during this dialog; the drawing colours are
+            // read back from the row.
             frmCrossSec.dsCSData.Project.RejectChanges();
+            frmCrossSec.GLACIColor = frmCrossSec.drProj.GLACI;
+            frmCrossSec.FLACIColor = frmCrossSec.drProj.FLACI;
+            frmCrossSec.PLACIColor = frmCrossSec.drProj.PLACI;
+            frmCrossSec.TxLabelsACIColor = frmCrossSec.drProj.TXACI;
+            frmCrossSec.BorderACIColor = frmCrossSec.drProj.BDACI;
+            frmCrossSec.CutAreaACIColor = frmCrossSec.drProj.CAACI;
+            frmCrossSec.FillAreaACIColor = frmCrossSec.drProj.FAACI;
+            frmCrossSec.SGAreaACIColor = frmCrossSec.drProj.SGACI;
+            frmCrossSec.BKAreaACIColor = frmCrossSec.drProj.BKACI;
             this.Close();
         }
 	}
