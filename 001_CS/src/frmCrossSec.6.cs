@@ -597,6 +597,7 @@ namespace CS
             locmin[0] = -6.0;
             locmin[1] = 50.0;
             locmin[2] = 0.0;
+            TerrainLib.BL.GetAcadStatus();
             // Every layer except "0" is switched off before layouts are rebuilt.
             foreach (AcadLayer ADS in TerrainLib.BL.objACAD.ActiveDocument.Layers)
             {
