@@ -85,9 +85,9 @@ namespace CS
                     displayOriginalPoint = new List<PointF>();
                     foreach (DataRowView ddrOriginalDummyPoints in ddvOriginalDummyPoints)
                         displayOriginalPoint.Add(new PointF((float)Convert.ToDouble(ddrOriginalDummyPoints["X"]), (float)Convert.ToDouble(ddrOriginalDummyPoints["Y"])));
-                    // The three corners (x-dx, y-dy), (x+2dx, y-dy) and (x+dx, y+2dy) form a
+                    // The three corners (x-2dx, y-dy), (x+3dx, y-dy) and (x+dx/2, y+3dy) form a
                     // triangle enclosing the whole bounding box of the points.
-                    triangleList = tr.GeneratePolygons(x - (maxX - minX), y - (maxY - minY), x + ((maxX - minX) * 2), y - (maxY - minY), x + (maxX - minX), y + ((maxY - minY) * 2), displayOriginalPoint);
+                    triangleList = tr.GeneratePolygons(x - ((maxX - minX) * 2), y - (maxY - minY), x + ((maxX - minX) * 3), y - (maxY - minY), x + ((maxX - minX) / 2), y + ((maxY - minY) * 3), displayOriginalPoint);
                 }
 
             AcadApplication acadObj = new AcadApplicationClass();
