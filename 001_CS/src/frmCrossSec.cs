@@ -601,13 +601,8 @@ namespace CS
                     this.drainDefinitionBindingSource.DataSource = dsCSData;
                     this.drainDefinitionBindingSource.DataMember = dsCSData.DrainDefinition.TableName;
 
-                    // The chainage-coords child is unhooked while its parent is rebound: Mono's
-                    // parent reads a row of the new list at the old position (-1) and throws.
-                    this.fKChinageCoordsBindingSource.DataSource = null;
                     this.chinageBindingSource.DataSource = dsCSData;
                     this.chinageBindingSource.DataMember = dsCSData.Chinage.TableName;
-                    this.fKChinageCoordsBindingSource.DataSource = this.chinageBindingSource;
-                    this.fKChinageCoordsBindingSource.DataMember = "FK_Chinage_Coords";
 
                     this.bsDrain.DataSource = dsCSData;
                     this.bsDrain.DataMember = dsCSData.dtDrain.TableName;
