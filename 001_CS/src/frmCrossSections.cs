@@ -234,7 +234,7 @@ namespace CS
             centreRow = (CSData.CoordsRow) rowView.Row;
           if (chainageRow.TopDefinitionRow != null)
           {
-            definitionView = dsCSData.TDL.DefaultView;
+            definitionView = new DataView(dsCSData.TDL);
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             // Template rows are sorted by Length because each Length is treated as an absolute
             // offset from the centreline, and the level at each point is chained from the point
@@ -244,7 +244,7 @@ namespace CS
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               tdlRows[index++] = (CSData.TDLRow) rowView.Row;
-            definitionView = dsCSData.TDR.DefaultView;
+            definitionView = new DataView(dsCSData.TDR);
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             definitionView.Sort = "Length asc";
             tdrRows = new CSData.TDRRow[definitionView.Count];
@@ -254,7 +254,7 @@ namespace CS
           }
           if (chainageRow.SlopeDefinitionRow != null)
           {
-            definitionView = dsCSData.SDL.DefaultView;
+            definitionView = new DataView(dsCSData.SDL);
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdlRows = new CSData.SDLRow[definitionView.Count];
             int index = 0;
@@ -277,7 +277,7 @@ namespace CS
               }
               ++index;
             }
-            definitionView = dsCSData.SDR.DefaultView;
+            definitionView = new DataView(dsCSData.SDR);
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdrRows = new CSData.SDRRow[definitionView.Count];
             index = 0;
@@ -299,14 +299,14 @@ namespace CS
           }
           if (chainageRow.DrainDefinitionRow != null)
           {
-            definitionView = dsCSData.DDL.DefaultView;
+            definitionView = new DataView(dsCSData.DDL);
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddlRows = new CSData.DDLRow[definitionView.Count];
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               ddlRows[index++] = (CSData.DDLRow) rowView.Row;
-            definitionView = dsCSData.DDR.DefaultView;
+            definitionView = new DataView(dsCSData.DDR);
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddrRows = new CSData.DDRRow[definitionView.Count];
