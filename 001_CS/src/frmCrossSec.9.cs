@@ -259,6 +259,9 @@ namespace CS
                             _TempPoints.Add(_SgPolyCoordsList[k][(2 * j) + 1]);
                         }
                     }
+                    // Each ring is closed by repeating its first point, as the breakline split
+                    // counts the crossings of the closing edge too.
+                    _TempPoints.AddRange(new double[] { _TempPoints[0], _TempPoints[1] });
                     SGFillArea += MathFunctions.GetAreaOfPolygon2D(_TempPoints.ToArray());
                     SGFillRegions.Add(_TempPoints.ToArray());
                 }
@@ -279,6 +282,7 @@ namespace CS
                             _TempPoints.Insert(0, _EmbPolyCoordsList[i][2 * j]);
                             _TempPoints.Insert(1, _EmbPolyCoordsList[i][(2 * j) + 1]);
                         }
+                        _TempPoints.AddRange(new double[] { _TempPoints[0], _TempPoints[1] });
                         EmbankmentFillArea += MathFunctions.GetAreaOfPolygon2D(_TempPoints.ToArray());
                         EmbRegions.Add(_TempPoints.ToArray());
                     }
@@ -290,6 +294,7 @@ namespace CS
                             _TempPoints.Insert(0, _EmbPolyCoordsList[i][2 * j]);
                             _TempPoints.Insert(1, _EmbPolyCoordsList[i][(2 * j) + 1]);
                         }
+                        _TempPoints.AddRange(new double[] { _TempPoints[0], _TempPoints[1] });
                         SGCutArea += MathFunctions.GetAreaOfPolygon2D(_TempPoints.ToArray());
                         SGCutRegions.Add(_TempPoints.ToArray());
                     }
