@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using CS;
+using Xunit;
+
+namespace CutFill.Tests
+{
+    [Collection("Program")]
+    public class TemplateTests
+    {
+        private readonly ProgramFixture program;
+
+        public TemplateTests(ProgramFixture program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>Picks the definition in ddlDefinition and adds a template of that name through
+        /// btnAddTemplate, answering its InputBox; then answers the message that follows, if any
+        /// is expected, and returns its text.</summary>
+        internal static string AddTemplate(frmCrossSec form, string definition, string name, bool refused = false)
+        {
+            string message = null;
+            ((ComboBox)ProgramFixture.Field(form, "ddlDefinition")).SelectedItem = definition;
+            ProgramFixture.Answer(box =>
+            {
+                box.Controls.OfType<TextBox>().First().Text = name;
+                if (refused)
+                    ProgramFixture.Answer(shown => message = (string)ProgramFixture.Field(shown, "msgbox_text"));
+            });
+            ProgramFixture.Call(form, "btnAddTemplate_Click", null, EventArgs.Empty);
+            return message;
+        }
+
+        [Fact]
+        public void Templates_AddEachKind_DuplicateRefused_CopyLeftToRight()
+        {
+            program.NewProject("Templates");
+            program.Run(() =>
+            {
+                frmCrossSec form = program.Form;
+                CSData data = frmCrossSec.dsCSData;
+                Assert.Null(AddTemplate(form, "TOP", "Urban"));
+                Assert.Null(AddTemplate(form, "DRAIN", "Ditch"));
+                Assert.Null(AddTemplate(form, "SLOPE", "Steep"));
+                Assert.Equal("Steep already exists", AddTemplate(form, "SLOPE", "Steep", true));
+                Assert.Equal(new[] { "Urban" }, data.TopDefinition.Select(r => r.Name));
+                Assert.Equal(new[] { "Ditch" }, data.DrainDefinition.Select(r => r.Name));
+                Assert.Equal(new[] { "Steep" }, data.SlopeDefinition.Select(r => r.Name));
+
+                // A new slope template has a Cut and a Fill row a side. With the definition picked
+                // again (the grid lists both rows then), the left Cut slope is edited in dgvLeft
+                // (its Slope column found by name: under Mono the grid puts the key column third)
+                // and the left side copied over the right one.
+                ProgramFixture.Call(form, "ddlDefinition_SelectedIndexChanged", null, EventArgs.Empty);
+                DataGridView left = (DataGridView)ProgramFixture.Field(form, "dgvLeft");
+                Assert.Equal(2, left.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                left.Rows[0].Cells[left.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "Slope").Index].Value = "150%";
+                left.EndEdit();
+                ProgramFixture.Call(form, "btnCopy_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Cut 150%", "Fill 50%" }, data.SDR.Select(r => r.SlopeType + " " + r.Slope).OrderBy(s => s));
+            });
+        }
+    }
+}
