@@ -627,14 +627,14 @@ namespace CS
                   rightToe = new double[3]{ rightFormation[rightFormation.Length - 2], rightFormation[rightFormation.Length - 1], 0.0 };
               }
             }
-            // With berms, the sections, toes, formations and areas all come from the berm routine,
-            // which updates them through ref arguments.
+            // With berms, the berm routine carries the formation lines out through ref arguments,
+            // adding a berm wherever a slope rises or falls past the berm limit.
             if (this.chkbxBerm.Checked)
               this.CrossSectionWithBermsAndToePoints(ref leftSections, ref rightSections, ref leftToe, ref rightToe, ref scratchPoint, leftCutSlope, leftFillSlope, rightCutSlope, rightFillSlope, leftGround, rightGround, ref leftFormation, ref rightFormation, ref leftCutArea, ref leftFillArea, ref rightCutArea, ref rightFillArea, intersection);
-            if (!this.chkbxBerm.Checked)
             {
-              // Without berms, both sides are recomputed from the current formation lines, which
-              // already include an edge drain when there is one.
+              // Both sides are then recomputed from the current formation lines, which already
+              // include the berms and an edge drain when there are any; this gives the cut and
+              // fill regions the areas below are summed from.
               leftSections = MathFunctions.CrossSectionsOfTwoLines_Mod(leftGround, leftFormation, leftCutSlope, leftFillSlope, 0.0, 0.0, 4, out leftCutArea, out leftFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out leftToe, out scratchPoint, out leftCutRegions, out leftFillRegions);
               if (leftToe.Length == 0)
                 leftToe = new double[3]{ leftFormation[0], leftFormation[1], 0.0 };
