@@ -63,7 +63,7 @@ namespace CutFill.Tests
                 BackgroundWorker worker = (BackgroundWorker)ProgramFixture.Field(form, "bgWorkerCSGeneration");
                 for (DateTime end = DateTime.Now.AddSeconds(30); (worker.IsBusy || message == null) && DateTime.Now < end; Thread.Sleep(10))
                     Application.DoEvents();
-                Assert.Equal(100, ((ProgressBar)ProgramFixture.Field(form, "progressBarCS")).Value);
+                Assert.True(((ProgressBar)ProgramFixture.Field(form, "progressBarCS")).Value == 100, message);
             });
             return message;
         }
@@ -226,3 +226,4 @@ namespace CutFill.Tests
         }
     }
 }
+

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using CS;
@@ -60,6 +61,45 @@ namespace CutFill.Tests
                 left.EndEdit();
                 ProgramFixture.Call(form, "btnCopy_Click", null, EventArgs.Empty);
                 Assert.Equal(new[] { "Cut 150%", "Fill 50%" }, data.SDR.Select(r => r.SlopeType + " " + r.Slope).OrderBy(s => s));
+            });
+        }
+
+        // View opens the selected template in a window of its own, which draws it: a TOP
+        // template 4 out each side at 2 % on black, its lines in yellow (about 500 pixels; with one side
+        // undrawn, about 160).
+        [Fact]
+        public void TemplatePreview_ViewOpensTheTemplateDrawn()
+        {
+            program.NewProject("Preview");
+            program.Run(() =>
+            {
+                frmCrossSec form = program.Form;
+                CSData data = frmCrossSec.dsCSData;
+                AddTemplate(form, "TOP", "Urban");
+                data.TDL.AddTDLRow(data.TopDefinition[0], 4, "2%");
+                data.TDR.AddTDRRow(data.TopDefinition[0], 4, "2%");
+                string shown = null;
+                int yellow = 0;
+                ProgramFixture.Answer(dialog =>
+                {
+                    shown = ProgramFixture.Field(dialog, "TextValfrm") + " " + ProgramFixture.Field(dialog, "IDValfrm");
+                    Panel panel = (Panel)ProgramFixture.Field(dialog, "pnlGrp");
+                    panel.Refresh();
+                    using (Bitmap screen = new Bitmap(panel.Width, panel.Height))
+                    {
+                        using (Graphics g = Graphics.FromImage(screen))
+                            g.CopyFromScreen(panel.PointToScreen(Point.Empty), Point.Empty, panel.Size);
+                        for (int x = 0; x < screen.Width; x++)
+                            for (int y = 0; y < screen.Height; y++)
+                            {
+                                Color c = screen.GetPixel(x, y);
+                                if (c.R > 200 && c.G > 200 && c.B < 80) yellow++;
+                            }
+                    }
+                });
+                ProgramFixture.Call(form, "lnkView_LinkClicked", null, null);
+                Assert.Equal("TOP " + data.TopDefinition[0].TID, shown);
+                Assert.True(yellow > 300, yellow + " yellow pixels");
             });
         }
     }
