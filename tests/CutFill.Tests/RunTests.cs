@@ -226,4 +226,3 @@ namespace CutFill.Tests
         }
     }
 }
-
