@@ -234,7 +234,7 @@ namespace CS
             centreRow = (CSData.CoordsRow) rowView.Row;
           if (chainageRow.TopDefinitionRow != null)
           {
-            definitionView = dsCSData.TDL.DefaultView;
+            definitionView = new DataView(dsCSData.TDL);
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             // Template rows are sorted by Length because each Length is treated as an absolute
             // offset from the centreline, and the level at each point is chained from the point
@@ -244,7 +244,7 @@ namespace CS
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               tdlRows[index++] = (CSData.TDLRow) rowView.Row;
-            definitionView = dsCSData.TDR.DefaultView;
+            definitionView = new DataView(dsCSData.TDR);
             definitionView.RowFilter = "TID='" + chainageRow.TID.ToString() + "'";
             definitionView.Sort = "Length asc";
             tdrRows = new CSData.TDRRow[definitionView.Count];
@@ -254,7 +254,7 @@ namespace CS
           }
           if (chainageRow.SlopeDefinitionRow != null)
           {
-            definitionView = dsCSData.SDL.DefaultView;
+            definitionView = new DataView(dsCSData.SDL);
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdlRows = new CSData.SDLRow[definitionView.Count];
             int index = 0;
@@ -277,7 +277,7 @@ namespace CS
               }
               ++index;
             }
-            definitionView = dsCSData.SDR.DefaultView;
+            definitionView = new DataView(dsCSData.SDR);
             definitionView.RowFilter = "SID='" + chainageRow.SID.ToString() + "'";
             sdrRows = new CSData.SDRRow[definitionView.Count];
             index = 0;
@@ -299,14 +299,14 @@ namespace CS
           }
           if (chainageRow.DrainDefinitionRow != null)
           {
-            definitionView = dsCSData.DDL.DefaultView;
+            definitionView = new DataView(dsCSData.DDL);
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddlRows = new CSData.DDLRow[definitionView.Count];
             int index = 0;
             foreach (DataRowView rowView in definitionView)
               ddlRows[index++] = (CSData.DDLRow) rowView.Row;
-            definitionView = dsCSData.DDR.DefaultView;
+            definitionView = new DataView(dsCSData.DDR);
             definitionView.RowFilter = "DID='" + chainageRow.DID.ToString() + "'";
             definitionView.Sort = "Length asc";
             ddrRows = new CSData.DDRRow[definitionView.Count];
@@ -627,14 +627,14 @@ namespace CS
                   rightToe = new double[3]{ rightFormation[rightFormation.Length - 2], rightFormation[rightFormation.Length - 1], 0.0 };
               }
             }
-            // With berms, the sections, toes, formations and areas all come from the berm routine,
-            // which updates them through ref arguments.
+            // With berms, the berm routine carries the formation lines out through ref arguments,
+            // adding a berm wherever a slope rises or falls past the berm limit.
             if (this.chkbxBerm.Checked)
               this.CrossSectionWithBermsAndToePoints(ref leftSections, ref rightSections, ref leftToe, ref rightToe, ref scratchPoint, leftCutSlope, leftFillSlope, rightCutSlope, rightFillSlope, leftGround, rightGround, ref leftFormation, ref rightFormation, ref leftCutArea, ref leftFillArea, ref rightCutArea, ref rightFillArea, intersection);
-            if (!this.chkbxBerm.Checked)
             {
-              // Without berms, both sides are recomputed from the current formation lines, which
-              // already include an edge drain when there is one.
+              // Both sides are then recomputed from the current formation lines, which already
+              // include the berms and an edge drain when there are any; this gives the cut and
+              // fill regions the areas below are summed from.
               leftSections = MathFunctions.CrossSectionsOfTwoLines_Mod(leftGround, leftFormation, leftCutSlope, leftFillSlope, 0.0, 0.0, 4, out leftCutArea, out leftFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out leftToe, out scratchPoint, out leftCutRegions, out leftFillRegions);
               if (leftToe.Length == 0)
                 leftToe = new double[3]{ leftFormation[0], leftFormation[1], 0.0 };
