@@ -589,6 +589,10 @@ namespace CS
             /// </summary>
             private void FormControlsSettings()
             {
+                    // The grids are unhooked while their sources are rebound: Mono's grid reads the
+                    // new list at the old row position and throws when the list is shorter.
+                    object leftSource = this.dgvLeft.DataSource, rightSource = this.dgvRight.DataSource;
+                    this.chinageDataGridView.DataSource = this.dgvLeft.DataSource = this.dgvRight.DataSource = null;
                     this.projectBindingSource.DataSource = dsCSData;
                     this.projectBindingSource.DataMember = dsCSData.Project.TableName;
 
@@ -614,6 +618,9 @@ namespace CS
                     this.dvRight = dsCSData.TDR.DefaultView;
                     this.tDLBindingSource.DataSource = dvLeft;
                     this.tDRBindingSource.DataSource = dvRight;
+                    this.chinageDataGridView.DataSource = this.chinageBindingSource;
+                    this.dgvLeft.DataSource = leftSource;
+                    this.dgvRight.DataSource = rightSource;
 
                 // The breakline option is reset to off every time a project is bound, whatever
                 // value was stored with it.
