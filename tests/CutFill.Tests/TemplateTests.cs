@@ -52,7 +52,7 @@ namespace CutFill.Tests
 
                 // A new slope template has a Cut and a Fill row a side. With the definition picked
                 // again (the grid lists both rows then), the left Cut slope is edited in dgvLeft
-                // (its Slope column found by name: under Mono the grid puts the key column third)
+                // (its Slope column found by name)
                 // and the left side copied over the right one.
                 ProgramFixture.Call(form, "ddlDefinition_SelectedIndexChanged", null, EventArgs.Empty);
                 DataGridView left = (DataGridView)ProgramFixture.Field(form, "dgvLeft");
