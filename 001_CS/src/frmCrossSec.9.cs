@@ -277,8 +277,7 @@ namespace CS
                         {
                             // Inserting at 0 and 1 for each point puts later points first, so the
                             // line piece's inner points appear in reverse ahead of the boundary
-                            // slice. The result is a closed ring only when both pieces run between
-                            // the same two crossings in the same direction.
+                            // slice; the ring is closed after the loop.
                             _TempPoints.Insert(0, _EmbPolyCoordsList[i][2 * j]);
                             _TempPoints.Insert(1, _EmbPolyCoordsList[i][(2 * j) + 1]);
                         }

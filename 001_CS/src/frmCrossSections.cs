@@ -631,17 +631,15 @@ namespace CS
             // adding a berm wherever a slope rises or falls past the berm limit.
             if (this.chkbxBerm.Checked)
               this.CrossSectionWithBermsAndToePoints(ref leftSections, ref rightSections, ref leftToe, ref rightToe, ref scratchPoint, leftCutSlope, leftFillSlope, rightCutSlope, rightFillSlope, leftGround, rightGround, ref leftFormation, ref rightFormation, ref leftCutArea, ref leftFillArea, ref rightCutArea, ref rightFillArea, intersection);
-            {
-              // Both sides are then recomputed from the current formation lines, which already
-              // include the berms and an edge drain when there are any; this gives the cut and
-              // fill regions the areas below are summed from.
-              leftSections = MathFunctions.CrossSectionsOfTwoLines_Mod(leftGround, leftFormation, leftCutSlope, leftFillSlope, 0.0, 0.0, 4, out leftCutArea, out leftFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out leftToe, out scratchPoint, out leftCutRegions, out leftFillRegions);
-              if (leftToe.Length == 0)
-                leftToe = new double[3]{ leftFormation[0], leftFormation[1], 0.0 };
-              rightSections = MathFunctions.CrossSectionsOfTwoLines_Mod(rightGround, rightFormation, 0.0, 0.0, rightCutSlope, rightFillSlope, 4, out rightCutArea, out rightFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out scratchPoint, out rightToe, out rightCutRegions, out rightFillRegions);
-              if (rightToe.Length == 0)
-                rightToe = new double[3]{ rightFormation[rightFormation.Length - 2], rightFormation[rightFormation.Length - 1], 0.0 };
-            }
+            // The sections are recomputed in every case from the current formation lines,
+            // which already include the berms and an edge drain when there are any; this gives
+            // the cut and fill regions the areas below are summed from.
+            leftSections = MathFunctions.CrossSectionsOfTwoLines_Mod(leftGround, leftFormation, leftCutSlope, leftFillSlope, 0.0, 0.0, 4, out leftCutArea, out leftFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out leftToe, out scratchPoint, out leftCutRegions, out leftFillRegions);
+            if (leftToe.Length == 0)
+              leftToe = new double[3]{ leftFormation[0], leftFormation[1], 0.0 };
+            rightSections = MathFunctions.CrossSectionsOfTwoLines_Mod(rightGround, rightFormation, 0.0, 0.0, rightCutSlope, rightFillSlope, 4, out rightCutArea, out rightFillArea, MathFunctions.CutandFillSlopes.Projected_Slope, out scratchPoint, out rightToe, out rightCutRegions, out rightFillRegions);
+            if (rightToe.Length == 0)
+              rightToe = new double[3]{ rightFormation[rightFormation.Length - 2], rightFormation[rightFormation.Length - 1], 0.0 };
             // A drain at the toe can only be built after the sections above have found the toe, so
             // this block must stay after the section calculation.
             if (leftDrainAtToe)

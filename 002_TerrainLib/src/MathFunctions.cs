@@ -516,7 +516,7 @@ namespace TerrainLib
         /// What the caller means the side slopes of CrossSectionsOfTwoLines_Mod to be. Every
         /// caller gets the same rule from each value: a side whose slope pair is not zero has its
         /// slope run from the formation end to the ground, and the meeting point is the toe; a
-        /// zero pair projects nothing. One path therefore serves all four.
+        /// zero pair projects nothing. One path therefore serves all five.
         /// </summary>
         public enum CutandFillSlopes
         {

@@ -19,9 +19,7 @@ namespace Autodesk.AutoCAD.Interop.Common
 
     public class AcadAcCmColor
     {
-        private int rgb;
-        public ACAD_COLOR ColorIndex { get; set; } = ACAD_COLOR.acByLayer;
-        public void SetRGB(int red, int green, int blue) { rgb = (red << 16) | (green << 8) | blue; }
+        public void SetRGB(int red, int green, int blue) { }
     }
 
     public abstract class AcadEntity
@@ -210,9 +208,6 @@ namespace Autodesk.AutoCAD.Interop.Common
     public class AcadBlocks : IEnumerable
     {
         private readonly List<AcadBlock> blocks = new List<AcadBlock>();
-
-        public int Count => blocks.Count;
-        public AcadBlock Item(object index) { return Named.Item(blocks, index, b => b.Name); }
 
         public AcadBlock Add(object insertionPoint, string name)
         {
