@@ -250,6 +250,7 @@ namespace CS
                 }
             }
             GetFirstPage();
+            this.Text = "Contoso CutFill [" + ProjectName + "]";
         }
 
         private void saveToolStripMenuItem_Click(object sender, EventArgs e)
