@@ -34,7 +34,11 @@ namespace CS
                 form.AcceptButton = ok;
                 form.CancelButton = cancel;
                 InputBoxResult result = new InputBoxResult();
+                Control focused = frmCrossSec.ME == null ? null : frmCrossSec.ME.ActiveControl;
                 result.ReturnCode = form.ShowDialog();
+                // Mono does not give the keyboard back to the main window when a dialog closes.
+                if (focused != null)
+                    focused.Focus();
                 result.Text = textBox.Text;
                 return result;
             }
