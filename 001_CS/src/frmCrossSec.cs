@@ -618,6 +618,8 @@ namespace CS
                     this.dvRight = dsCSData.TDR.DefaultView;
                     this.tDLBindingSource.DataSource = dvLeft;
                     this.tDRBindingSource.DataSource = dvRight;
+                    foreach (DataTable lines in new DataTable[] { dsCSData.TDL, dsCSData.TDR, dsCSData.SDL, dsCSData.SDR, dsCSData.DDL, dsCSData.DDR })
+                        lines.TableNewRow += (sender, e) => e.Row[0] = ddlTemplate.SelectedValue;
                     this.chinageDataGridView.DataSource = this.chinageBindingSource;
                     this.dgvLeft.DataSource = leftSource;
                     this.dgvRight.DataSource = rightSource;
