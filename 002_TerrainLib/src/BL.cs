@@ -54,6 +54,8 @@ namespace TerrainLib
         {
             if (e.KeyChar != (char)4 || Grid.SelectedCells.Count < 2)
                 return;
+            // A cell being edited is committed first, or its editor would write over the filled value.
+            Grid.EndEdit();
             foreach (DataGridViewColumn Column in Grid.Columns)
             {
                 DataGridViewCell Top = null;
@@ -66,7 +68,6 @@ namespace TerrainLib
                     if (Cell.ColumnIndex == Column.Index && Cell != Top && !Cell.ReadOnly)
                         Cell.Value = Top.Value;
             }
-            Grid.EndEdit();
             e.Handled = true;
         }
 
