@@ -639,7 +639,10 @@ namespace CS
 
         private void btnCopy_Click(object sender, EventArgs e)
         {
+            // Under Mono the template box loses its pick when AcceptChanges resets the table's view.
+            object template = ddlTemplate.SelectedValue;
             dsCSData.AcceptChanges();
+            ddlTemplate.SelectedValue = template;
             DataRow[] drCollections, drCollectionsReverse;
             DataRow drCur;
             if (btnCopy.Tag.ToString() == "0")//From left to right
