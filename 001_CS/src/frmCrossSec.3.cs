@@ -513,6 +513,10 @@ namespace CS
 
                         dsCSData.SDR.AddSDRRow(srSD, 10.0, "100%", "Cut");
                         dsCSData.SDR.AddSDRRow(srSD, 10.0, "50%", "Fill");
+                        // The SLOPE grids are set up on a template's two rows, which the first
+                        // template has only now, so the set-up runs again and the template is kept.
+                        ddlDefinition_SelectedIndexChanged(sender, e);
+                        ddlTemplate.SelectedValue = srSD.SID;
                     }
                     catch (Exception)
                     {
