@@ -629,7 +629,9 @@ namespace CS
                 drProj.AddBreakline = false;
 
                 // Selects the first definition type, so ddlDefinition must already hold at least
-                // one item.
+                // one item. It is unselected first, so that its handler binds the template box and
+                // grids to this project even when TOP was already selected.
+                this.ddlDefinition.SelectedIndex = -1;
                 this.ddlDefinition.SelectedIndex = 0;
 
                 // Run depends on the coordinate groups. With zero or one group row, neither block

@@ -20,9 +20,11 @@ namespace CutFill.Tests
         [Fact]
         public void NewProject_StartsFromPrj1DefaultsAndBindsTheTables()
         {
+            program.NewProject("Road0");
             program.NewProject("Road1");
             program.Run(() =>
             {
+                Assert.Equal("Contoso CutFill [Road1]", program.Form.Text);
                 Assert.Equal("Road1", frmCrossSec.drProj.Name);
                 Assert.Equal(frmCrossSec.dsApplicationSettings.Project[0].FLACI, frmCrossSec.drProj.FLACI);
                 BindingSource chainages = (BindingSource)ProgramFixture.Field(program.Form, "chinageBindingSource");
@@ -39,6 +41,8 @@ namespace CutFill.Tests
         {
             string folder = program.NewProject("Start1");
             program.Run(() => ProgramFixture.Call(program.Form, "SaveProject"));
+            // This window's title moves on, so only the started program can show Start1.
+            program.NewProject("Start0");
             ProcessStartInfo start = new ProcessStartInfo("mono", "CS.exe \"" + Path.Combine(folder, "Start1.pcs") + "\"");
             start.WorkingDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
             start.UseShellExecute = false;
