@@ -87,27 +87,45 @@ namespace CutFill.Tests
             return frmCrossSec.dsCSData.Chinage.Select(r => Math.Round((double)r[column], 6)).ToArray();
         }
 
-        // A template and drain position set on the first chainage are filled down to the next
-        // with Ctrl+D on the selected cells.
+        /// <summary>An item picked in a combo box cell as a user does: the cell clicked, its editor
+        /// opened on the item, then another cell clicked.</summary>
+        private static void Pick(DataGridView grid, int column, int row, string item)
+        {
+            grid.CurrentCell = grid[column, row];
+            grid.BeginEdit(false);
+            ((ComboBox)grid.EditingControl).Text = item;
+            grid.CurrentCell = grid[0, row == 0 ? 1 : 0];
+        }
+
+        // The chainage grid's combo boxes keep the template and drain position picked, and Ctrl+D
+        // fills them down over the selection, whose last cell is being edited.
         [Fact]
-        public void ChainageGrid_AssignsTemplates_CtrlDFillsDown()
+        public void ChainageGrid_PicksTemplatesAndDrains_CtrlDFillsDown()
         {
             Setup("Chainages");
             program.Run(() =>
             {
                 CSData data = frmCrossSec.dsCSData;
                 TemplateTests.AddTemplate(program.Form, "DRAIN", "Ditch");
-                DataGridView grid = (DataGridView)ProgramFixture.Field(program.Form, "chinageDataGridView");
-                Assert.True(data.Chinage.All(r => r.IsNull("DID")));
+                TemplateTests.AddTemplate(program.Form, "TOP", "Wide");
+                DataGridView grid = TemplateTests.Grid(program.Form, "chinageDataGridView");
+                int tid = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "tIDDataGridViewTextBoxColumn")).Index;
                 int did = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "dIDDataGridViewTextBoxColumn")).Index;
                 int ld = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "Column1")).Index;
-                grid.Rows[0].Cells[did].Value = data.DrainDefinition[0].DID;
-                grid.Rows[0].Cells[ld].Value = (short)0;
-                grid.ClearSelection();
-                foreach (int row in new[] { 0, 1 })
-                    grid.Rows[row].Cells[did].Selected = grid.Rows[row].Cells[ld].Selected = true;
+                Pick(grid, tid, 0, "Wide");
+                Pick(grid, did, 0, "Ditch");
+                Pick(grid, ld, 0, "At formation edge");
+                Assert.Equal("Wide", data.Chinage[0].TopDefinitionRow.Name);
+                Assert.Equal("Ditch", data.Chinage[0].DrainDefinitionRow.Name);
+                Assert.Equal((short)0, data.Chinage[0].LD);
+
+                grid.CurrentCell = grid[ld, 1];
+                grid.BeginEdit(false);
+                foreach (int column in new[] { tid, did, ld })
+                    grid.Rows[0].Cells[column].Selected = grid.Rows[1].Cells[column].Selected = true;
                 ProgramFixture.Call(program.Form, "chinageDataGridView_KeyPress", grid, new KeyPressEventArgs((char)4));
-                ((BindingSource)ProgramFixture.Field(program.Form, "chinageBindingSource")).EndEdit();
+                grid.CurrentCell = grid[0, 0];
+                Assert.Equal(new[] { "Wide", "Wide" }, data.Chinage.Select(r => r.TopDefinitionRow.Name));
                 Assert.Equal(new[] { "Ditch", "Ditch" }, data.Chinage.Select(r => r.DrainDefinitionRow.Name));
                 Assert.Equal(new short[] { 0, 0 }, data.Chinage.Select(r => r.LD));
                 Assert.Equal(new short[] { 1, 1 }, data.Chinage.Select(r => r.RD));
@@ -151,10 +169,16 @@ namespace CutFill.Tests
                 data.DDR.AddDDRRow(data.DrainDefinition[0], 1, "-100%");
                 foreach (CSData.ChinageRow row in data.Chinage)
                     row.DID = data.DrainDefinition[0].DID;
-                frmCrossSec.drProj.GenerateSubgrade = true;
+                ((TabControl)ProgramFixture.Field(program.Form, "tabControl1")).SelectedIndex = 2;
                 ((CheckBox)ProgramFixture.Field(program.Form, "chkAddBreakline")).Checked = true;
             });
-            RunDirect();
+            // Run > Start process straight after the tick: the subgrade the dialog sets edits the
+            // project row, which must not untick "Add breaklines".
+            StartProcess(dialog =>
+            {
+                ((CheckBox)ProgramFixture.Field(dialog, "chkbxSGThnkness")).Checked = true;
+                ((RadioButton)ProgramFixture.Field(dialog, "radioBtn_GLFL")).Checked = true;
+            });
 
             Assert.Equal(new[] { "0,0.500,0.500,8.250,8.250,1.750,1.750,0.000,0.000,1.500,1.500,0.500,0.500",
                 "10,8.500,8.500,0.000,0.000,0.000,0.000,2.000,2.000,0.000,0.000,0.000,0.000" },

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CS;
@@ -23,45 +24,157 @@ namespace CutFill.Tests
         internal static string AddTemplate(frmCrossSec form, string definition, string name, bool refused = false)
         {
             string message = null;
-            ((ComboBox)ProgramFixture.Field(form, "ddlDefinition")).SelectedItem = definition;
+            ComboBox definitions = (ComboBox)ProgramFixture.Field(form, "ddlDefinition");
+            form.ActiveControl = definitions;
+            definitions.SelectedItem = definition;
             ProgramFixture.Answer(box =>
             {
                 box.Controls.OfType<TextBox>().First().Text = name;
                 if (refused)
                     ProgramFixture.Answer(shown => message = (string)ProgramFixture.Field(shown, "msgbox_text"));
             });
-            ProgramFixture.Call(form, "btnAddTemplate_Click", null, EventArgs.Empty);
+            Click(form, "btnAddTemplate");
             return message;
         }
 
-        [Fact]
-        public void Templates_AddEachKind_DuplicateRefused_CopyLeftToRight()
+        internal static DataGridView Grid(frmCrossSec form, string name)
         {
-            program.NewProject("Templates");
+            return (DataGridView)ProgramFixture.Field(form, name);
+        }
+
+        /// <summary>The button takes the focus, as a click gives it, and is clicked.</summary>
+        internal static void Click(frmCrossSec form, string button)
+        {
+            Button clicked = (Button)ProgramFixture.Field(form, button);
+            form.ActiveControl = clicked;
+            clicked.PerformClick();
+        }
+
+        /// <summary>A key pressed in control, passed on as the keyboard's are.</summary>
+        internal static void Key(Control control, Keys key)
+        {
+            Message down = Message.Create(control.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            control.PreProcessControlMessage(ref down);
+            Application.DoEvents();
+        }
+
+        /// <summary>Text typed into the grid's current cell: its editor opened and filled.</summary>
+        internal static void Type(DataGridView grid, string text)
+        {
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+        }
+
+        /// <summary>A row typed as a user does: the new row's first cell clicked, the offset typed,
+        /// Tab, the slope typed, Return.</summary>
+        private static void TypeRow(frmCrossSec form, DataGridView grid, string offset, string slope)
+        {
+            form.ActiveControl = grid;
+            grid.CurrentCell = grid[1, grid.NewRowIndex];
+            Application.DoEvents();
+            Type(grid, offset);
+            Key(grid.EditingControl, Keys.Tab);
+            Type(grid, slope);
+            Key(grid.EditingControl, Keys.Enter);
+        }
+
+        private static string[] Lines(System.Collections.Generic.IEnumerable<CSData.LineRow> rows)
+        {
+            return rows.Select(r => r.Length + " " + r.Slope).ToArray();
+        }
+
+        // Rows typed into each side's new row are kept, copied to the other side, and read back
+        // after Save and Open; the first SLOPE template sets up its grid on its two rows.
+        [Fact]
+        public void Templates_TypedIntoBothSides_CopiedAndKeptThroughSaveAndOpen()
+        {
+            string folder = program.NewProject("Templates");
             program.Run(() =>
             {
                 frmCrossSec form = program.Form;
-                CSData data = frmCrossSec.dsCSData;
+                DataGridView left = Grid(form, "dgvLeft"), right = Grid(form, "dgvRight");
+                TabControl sides = (TabControl)ProgramFixture.Field(form, "tbSelection");
                 Assert.Null(AddTemplate(form, "TOP", "Urban"));
+                TypeRow(form, left, "4", "2%");
+                TypeRow(form, left, "7.5", "-3%");
+                Click(form, "btnCopy");
                 Assert.Null(AddTemplate(form, "DRAIN", "Ditch"));
-                Assert.Null(AddTemplate(form, "SLOPE", "Steep"));
-                Assert.Equal("Steep already exists", AddTemplate(form, "SLOPE", "Steep", true));
-                Assert.Equal(new[] { "Urban" }, data.TopDefinition.Select(r => r.Name));
-                Assert.Equal(new[] { "Ditch" }, data.DrainDefinition.Select(r => r.Name));
-                Assert.Equal(new[] { "Steep" }, data.SlopeDefinition.Select(r => r.Name));
+                sides.SelectedIndex = 1;
+                TypeRow(form, right, "1", "-100%");
+                Click(form, "btnCopy");
+                sides.SelectedIndex = 0;
 
-                // A new slope template has a Cut and a Fill row a side. With the definition picked
-                // again (the grid lists both rows then), the left Cut slope is edited in dgvLeft
-                // (its Slope column found by name)
-                // and the left side copied over the right one.
-                ProgramFixture.Call(form, "ddlDefinition_SelectedIndexChanged", null, EventArgs.Empty);
-                DataGridView left = (DataGridView)ProgramFixture.Field(form, "dgvLeft");
-                Assert.Equal(2, left.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
-                left.Rows[0].Cells[left.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "Slope").Index].Value = "150%";
-                left.EndEdit();
-                ProgramFixture.Call(form, "btnCopy_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { "Cut 150%", "Fill 50%" }, data.SDR.Select(r => r.SlopeType + " " + r.Slope).OrderBy(s => s));
+                Assert.Null(AddTemplate(form, "SLOPE", "Steep"));
+                Assert.Equal("Slope", left.Columns[2].HeaderText);
+                Assert.False(left.AllowUserToAddRows);
+                left.CurrentCell = left[2, 0];
+                Type(left, "150%");
+                Key(left.EditingControl, Keys.Enter);
+                Click(form, "btnCopy");
+                Assert.Equal("Steep already exists", AddTemplate(form, "SLOPE", "Steep", true));
+
+                ProgramFixture.Call(form, "SaveProject");
+                ProgramFixture.Call(form, "OpenFile", Path.Combine(folder, "Templates.pcs"));
+                CSData data = frmCrossSec.dsCSData;
+                Assert.Equal(new[] { "4 2.00%", "7.5 -3.00%" }, Lines(data.TDL));
+                Assert.Equal(new[] { "4 2.00%", "7.5 -3.00%" }, Lines(data.TDR));
+                Assert.Equal(new[] { "1 -100.00%" }, Lines(data.DDL));
+                Assert.Equal(new[] { "1 -100.00%" }, Lines(data.DDR));
+                Assert.Equal(new[] { "Cut 150.00%", "Fill 50%" }, data.SDR.Select(r => r.SlopeType + " " + r.Slope));
             });
+        }
+
+        // A project opened from its file in a window started anew: Copy To Right copies the second
+        // TOP template, the pick kept; the right SLOPE grid, first shown then, shows its rows without
+        // its key column.
+        [Fact]
+        public void OpenedProject_CopiesTheSecondTemplate_RightSlopeGridHidesItsKey()
+        {
+            string folder = program.NewProject("Opened");
+            frmCrossSec form = null;
+            program.Run(() =>
+            {
+                DataGridView typed = Grid(program.Form, "dgvLeft");
+                AddTemplate(program.Form, "TOP", "Std");
+                TypeRow(program.Form, typed, "4", "2%");
+                AddTemplate(program.Form, "TOP", "Wide");
+                TypeRow(program.Form, typed, "6", "3%");
+                AddTemplate(program.Form, "SLOPE", "Steep");
+                ProgramFixture.Call(program.Form, "SaveProject");
+                form = new frmCrossSec();
+                // Its splash, shown modally on a thread that is aborted, leaves disabled the windows
+                // open before it, which only a test has.
+                program.Form.Enabled = true;
+                form.Load -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, "Form1_Load");
+                form.Show();
+            });
+            try
+            {
+                program.Run(() =>
+                {
+                    ProgramFixture.Call(form, "OpenFile", Path.Combine(folder, "Opened.pcs"));
+                    ComboBox templates = (ComboBox)ProgramFixture.Field(form, "ddlTemplate");
+                    templates.SelectedIndex = 1;
+                    Click(form, "btnCopy");
+                    Assert.Equal("Wide", templates.Text);
+                    Assert.Equal(new[] { "6 3.00%" }, Lines(frmCrossSec.dsCSData.TDR));
+
+                    ((ComboBox)ProgramFixture.Field(form, "ddlDefinition")).SelectedItem = "SLOPE";
+                    ((TabControl)ProgramFixture.Field(form, "tbSelection")).SelectedIndex = 1;
+                    DataGridView right = Grid(form, "dgvRight");
+                    right.Refresh();
+                    Assert.False(right.Columns["SID"].Visible);
+                    Assert.Equal(new[] { "Cut", "Fill" }, right.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["SlopeType"].Value));
+                });
+            }
+            finally
+            {
+                program.Run(() =>
+                {
+                    form.Dispose();
+                    typeof(frmCrossSec).GetField("ME", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, program.Form);
+                });
+            }
         }
 
         // View opens the selected template in a window of its own, which draws it: a TOP
