@@ -583,6 +583,13 @@ namespace CS
 
             }
 
+            /// <summary>A template line row gets the picked template's key as it is made, so the
+            /// grid's key filter keeps the row the user is typing into.</summary>
+            private void LineRow_New(object sender, DataTableNewRowEventArgs e)
+            {
+                e.Row[0] = ddlTemplate.SelectedValue;
+            }
+
             /// <summary>
             /// Points every binding source at the current dsCSData. It must run again whenever
             /// dsCSData is replaced, or the grids keep showing the old tables.
@@ -619,7 +626,11 @@ namespace CS
                     this.tDLBindingSource.DataSource = dvLeft;
                     this.tDRBindingSource.DataSource = dvRight;
                     foreach (DataTable lines in new DataTable[] { dsCSData.TDL, dsCSData.TDR, dsCSData.SDL, dsCSData.SDR, dsCSData.DDL, dsCSData.DDR })
-                        lines.TableNewRow += (sender, e) => e.Row[0] = ddlTemplate.SelectedValue;
+                    {
+                        // Once for each table, though Open binds the same tables twice.
+                        lines.TableNewRow -= LineRow_New;
+                        lines.TableNewRow += LineRow_New;
+                    }
                     this.chinageDataGridView.DataSource = this.chinageBindingSource;
                     this.dgvLeft.DataSource = leftSource;
                     this.dgvRight.DataSource = rightSource;
