@@ -367,9 +367,9 @@ namespace TerrainLib
                 Point2[2] = 0;
             }
 
-            if (Math.Round(IntPoint[0], 4) - Math.Round(Point1[0], 4) != 0 && ((Math.Round(Point1[0], 4) < Math.Round(IntPoint[0], 4)) && (Math.Round(IntPoint[0], 4) < Math.Round(Point2[0], 4)) || (Math.Round(Point2[0], 4) < Math.Round(IntPoint[0], 4) && Math.Round(IntPoint[0], 4) < Math.Round(Point1[0], 4)))) // Getting Fraction from X distances
+            if (Math.Round(Point2[0], 4) - Math.Round(Point1[0], 4) != 0 && ((Math.Round(Point1[0], 4) <= Math.Round(IntPoint[0], 4)) && (Math.Round(IntPoint[0], 4) <= Math.Round(Point2[0], 4)) || (Math.Round(Point2[0], 4) <= Math.Round(IntPoint[0], 4) && Math.Round(IntPoint[0], 4) <= Math.Round(Point1[0], 4)))) // Getting Fraction from X distances
             {
-                if ((Math.Round(Point1[0], 4) < Math.Round(IntPoint[0], 4)) && (Math.Round(IntPoint[0], 4) < Math.Round(Point2[0], 4)))
+                if ((Math.Round(Point1[0], 4) <= Math.Round(IntPoint[0], 4)) && (Math.Round(IntPoint[0], 4) <= Math.Round(Point2[0], 4)))
                 {
                     // The fraction is measured from Point2, so interpolation runs from Point2
                     // toward Point1. Example: X from 0 to 10 with IntPoint X 4 gives a fraction of
@@ -481,8 +481,8 @@ namespace TerrainLib
             if (GroundCoordinates[GroundCoordinates.Length - 2] >= SectionPoint[0])
             {
                 // Unlike the forward scan there is no break, so the last bracketing pair found,
-                // the one nearest the start, wins. The loop stops before reaching index 2.
-                for (int i = GroundCoordinates.Length - 2; i > 3; i = i - 2)
+                // the one nearest the start, wins.
+                for (int i = GroundCoordinates.Length - 2; i > 1; i = i - 2)
                 {
                     if (GroundCoordinates[i] >= SectionPoint[0] && SectionPoint[0] >= GroundCoordinates[i - 2])
                     {
