@@ -187,7 +187,7 @@ namespace CS
                                         // When the formation and ground start at the same Y, the
                                         // first intersection is the shared start point. Starting
                                         // the offset at 3 skips that one X,Y,Z triple.
-                                        if (CodsFL[1] == CodsGL[1])
+                                        if (CodsFL[1] == tempGLPts[1])
                                         {
                                             myLoopCounter1 += 3;
                                             LineCnt += 2;
@@ -201,6 +201,7 @@ namespace CS
                                 }
                                 catch
                                 {
+                                    throw;
                                 }
                             }
                             if (IntPtR != null)
@@ -211,7 +212,7 @@ namespace CS
                                 {
                                     if (IntPtR.Length > 3)
                                     {
-                                        if (CodsFR[1] == CodsGR[1])
+                                        if (CodsFR[1] == tempGRPts[1])
                                         {
                                             myLoopCounter += 3;
                                             LineCnt += 2;
@@ -224,6 +225,7 @@ namespace CS
                                 }
                                 catch
                                 {
+                                    throw;
                                 }
                             }
 
@@ -248,6 +250,7 @@ namespace CS
                             }
                             catch
                             {
+                                throw;
                             }
                            
                         
@@ -297,7 +300,7 @@ namespace CS
 
                             double[] Pt = new double[3];
 
-                            StreamWriter LogFName = File.AppendText("D:\\Products\\CS\\CS\\bin\\Debug\\FLCordsLeft.csv");
+                            StreamWriter LogFName = File.AppendText(strApplicationPath + "FLCordsLeft.csv");
                             String str = "";
 
                             try
@@ -322,7 +325,7 @@ namespace CS
                                 LogFName.Close();
                             }
 
-                            LogFName = File.AppendText("D:\\Products\\CS\\CS\\bin\\Debug\\FLCordsRight.csv");
+                            LogFName = File.AppendText(strApplicationPath + "FLCordsRight.csv");
                             try
                             {
                                 str = Chinage.ToString() + "," + CodsFR[0].ToString() + ",";
@@ -498,6 +501,7 @@ namespace CS
                     }
                     catch
                     {
+                        throw;
                     }
                 }
 
@@ -505,6 +509,7 @@ namespace CS
             }
             catch
             {
+                throw;
             }
 
             // The chainage layer is hidden after its areas have been measured.
@@ -540,8 +545,8 @@ namespace CS
             oSelSetLines = BL.objACAD.ActiveDocument.SelectionSets.Add("SsetLName");
 
             // Each pass handles one X,Y,Z triple, because i++ together with i += 2 advances i by
-            // 3. j moves by 3 to match.
-            for (int i = 0; i < intPtL.Length; i++)
+            // 3. i starts at j, a skipped first triple included, and j moves by 3 to match.
+            for (int i = j; i < intPtL.Length; i++)
             {
                 GetCrossingWindowCoords(j, newIntSetPoint, intPtL, out CoodsForZoom1, out CoodsForZoom2);
                 // The view is centred on the point before the crossing selection, since a window
