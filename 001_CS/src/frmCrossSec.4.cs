@@ -98,7 +98,7 @@ namespace CS
                 {
                     if (RorL == true)
                     {
-                        SlopeDefinition = 0.1;
+                        SlopeDefinition = SlopeDefinitionFill;
                         // In fill the constraint is negative so that each berm in
                         // AddSlopeDefinition steps downward. Berm width and crossfall signs flip
                         // with the side so the berm runs outward.
@@ -109,7 +109,7 @@ namespace CS
                     }
                     else
                     {
-                        SlopeDefinition = -0.1;
+                        SlopeDefinition = -SlopeDefinitionFill;
                         BermConstraint = -BermConstraintFill;
                         BermWidth = -BermFillW;
                         BermSlope = BermSlopeFill;
@@ -121,7 +121,7 @@ namespace CS
                 {
                     if (RorL == true)
                     {
-                        SlopeDefinition = 0.1;
+                        SlopeDefinition = SlopeDefinitionCut;
                         BermConstraint = BermConstraintCut;
                         BermWidth = BermCutW;
                         BermSlope = -BermSlopeCut;
@@ -129,7 +129,7 @@ namespace CS
                     }
                     else
                     {
-                        SlopeDefinition = -0.1;
+                        SlopeDefinition = -SlopeDefinitionCut;
                         BermConstraint = BermConstraintCut;
                         BermWidth = -BermCutW;
                         BermSlope = BermSlopeCut;
@@ -140,8 +140,8 @@ namespace CS
                 else//Indicates Area
                 {
                     IntSecPts = new double[2];
-                    IntSecPts[0] = IntPts[0];
-                    IntSecPts[1] = IntPts[1];
+                    IntSecPts[0] = ISectPts[0];
+                    IntSecPts[1] = ISectPts[1];
                     FLine_TD.AddVertex(vcF, IntSecPts);
                     FLine_TD.Update();
                 }
@@ -229,7 +229,7 @@ namespace CS
             }
             catch
             {
-                
+                throw;
             }
             return;
         }
@@ -296,11 +296,11 @@ namespace CS
             PtsFL_TD[0] = 00;
             PtsFL_TD[1] = -4.5;
             PtsFL_TD[2] = -7.5;
-            // The formation falls at CamberTD from the centre. At x = -7.5 the level is -4.5 +
-            // 0.15 = -4.35, and at x = 10 it is -4.7.
-            PtsFL_TD[3] = PtsFL_TD[1] - (PtsFL_TD[2] * CamberTD);
+            // The formation falls at CamberTD from the centre. At x = -7.5 the level is -4.5 -
+            // 0.15 = -4.65, and at x = 10 it is -4.7.
+            PtsFL_TD[3] = PtsFL_TD[1] + (PtsFL_TD[2] * CamberTD);
             PtsFL_TD[4] = -10;
-            PtsFL_TD[5] = PtsFL_TD[1] - (PtsFL_TD[4] * CamberTD);
+            PtsFL_TD[5] = PtsFL_TD[1] + (PtsFL_TD[4] * CamberTD);
             PtsFR_TD[0] = 00;
             PtsFR_TD[1] = -4.5;
             PtsFR_TD[2] = 10;
