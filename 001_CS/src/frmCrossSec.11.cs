@@ -215,7 +215,7 @@ namespace CS
                     // Vertical line at the first right ground x plus the offset, reaching 10000
                     // below and above the ground.
                     double[] BrklineCoordsR = { drProj.RightBreakineOffset + GlineCoordsR[0] , 
-                                               -10000 + GlineCoordsL[1],
+                                               -10000 + GlineCoordsR[1],
                                                drProj.RightBreakineOffset + GlineCoordsR[0] , 
                                                10000 + GlineCoordsR[1]};
                     double[] BreaklineCoordsR = BrklineCoordsR;
