@@ -314,6 +314,12 @@ namespace CS
             foreach (DataRowView rowView in definitionView)
               ddrRows[index++] = (CSData.DDRRow) rowView.Row;
           }
+          else
+          {
+            // A chainage with no DRAIN template has no drain, not the last chainage's.
+            ddlRows = (CSData.DDLRow[]) null;
+            ddrRows = (CSData.DDRRow[]) null;
+          }
           // Builds the left formation polyline from the centre outward as x,y pairs. The first
           // pair is (0, centre RL), followed by one pair per template row.
           double slope = 0.0;

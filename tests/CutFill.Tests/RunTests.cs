@@ -191,6 +191,26 @@ namespace CutFill.Tests
             });
         }
 
+        // The drain is given to chainage 0 only: chainage 10, which has none, keeps the plain
+        // cut of 10 a side.
+        [Fact]
+        public void GroundFormationRun_DrainOnlyWhereGiven()
+        {
+            string folder = Setup("OneDrain");
+            program.Run(() =>
+            {
+                CSData data = frmCrossSec.dsCSData;
+                TemplateTests.AddTemplate(program.Form, "DRAIN", "Ditch");
+                data.DDL.AddDDLRow(data.DrainDefinition[0], 1, "-100%");
+                data.DDR.AddDDRRow(data.DrainDefinition[0], 1, "-100%");
+                data.Chinage[0].DID = data.DrainDefinition[0].DID;
+            });
+            RunDirect();
+
+            Assert.Equal(new[] { "0,0.500,0.500,12.000,12.000", "10,10.000,10.000,0.000,0.000" },
+                File.ReadAllLines(Path.Combine(folder, "OneDrain.csv")).Skip(1));
+        }
+
         // Berms 2 wide and level, one wherever a slope passes 1 m. Chainage 0: the fill slope
         // falls 1 to (-6,101), the berm runs to (-8,101), the slope goes on to the toe (-10,100):
         // 1 + 2 + 3 + 8 = 14 a side. Chainage 10: (-5,99), berm to (-7,99), toe (-8,100):
