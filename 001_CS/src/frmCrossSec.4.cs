@@ -297,7 +297,7 @@ namespace CS
             PtsFL_TD[1] = -4.5;
             PtsFL_TD[2] = -7.5;
             // The formation falls at CamberTD from the centre. At x = -7.5 the level is -4.5 -
-            // 0.15 = -4.65, and at x = 10 it is -4.7.
+            // 0.15 = -4.65, and at x = -10 it is -4.7.
             PtsFL_TD[3] = PtsFL_TD[1] + (PtsFL_TD[2] * CamberTD);
             PtsFL_TD[4] = -10;
             PtsFL_TD[5] = PtsFL_TD[1] + (PtsFL_TD[4] * CamberTD);
