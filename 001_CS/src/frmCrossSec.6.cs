@@ -617,7 +617,6 @@ namespace CS
                         if (AL.Name != "Layout1")
                         {
                             TerrainLib.BL.objACAD.ActiveDocument.Layouts.Add(layoutNameInc.ToString());
-                            AL.Delete();
                         }
                     }
                     catch { }

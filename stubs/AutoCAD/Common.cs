@@ -256,7 +256,13 @@ namespace Autodesk.AutoCAD.Interop.Common
         internal AcadLayout(List<AcadLayout> owner, string name) { this.owner = owner; Name = name; }
 
         public string Name { get; }
-        public void Delete() { owner.Remove(this); }
+
+        // As in AutoCAD, a layout that is already deleted cannot be deleted again.
+        public void Delete()
+        {
+            if (!owner.Remove(this))
+                throw new InvalidOperationException("Object was erased: " + Name);
+        }
     }
 
     public class AcadLayouts : IEnumerable

@@ -62,6 +62,23 @@ namespace CutFill.Tests
             });
         }
 
+        // A layout beside Model and Layout1 is replaced by a numbered one and deleted once; it was
+        // deleted a second time, which AutoCAD refuses, and the print stopped there.
+        [Fact]
+        public void Print_ReplacesALayoutOtherThanLayout1()
+        {
+            program.NewProject("Layouts");
+            program.Run(() =>
+            {
+                AcadLayouts layouts = new AcadApplicationClass().ActiveDocument.Layouts;
+                layouts.Add("Sheet 2");
+                ProgramFixture.Answer(dialog => dialog.DialogResult = DialogResult.OK);
+                ProgramFixture.Call(program.Form, "printToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Model", "56020", "Layout1" }, layouts.Cast<AcadLayout>().Select(l => l.Name));
+                layouts.Cast<AcadLayout>().ElementAt(1).Delete();
+            });
+        }
+
         [Fact]
         public void Form1_DrawsTheTrianglesOfTheGroundPointsAsClosedPolylines()
         {
