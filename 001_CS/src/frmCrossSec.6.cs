@@ -26,7 +26,7 @@ namespace CS
             BL.WriteFile(CutFillDetailsFilePath, CutFillDetailsCSV);
             #endregion
             int i = dsCSData.Chinage.Rows.Count;
-            dsCSData.WriteXml(@"c:\abc.xml");
+            dsCSData.WriteXml(Path.Combine(Path.GetTempPath(), "abc.xml"));
             this.dtNewPoitsList = dsCSData.ROW.Clone();
 
             //===========================================================
@@ -95,6 +95,7 @@ namespace CS
                         }
                         catch
                         {
+                            throw;
                         }
                         #endregion
                         #region Get Right Points
@@ -104,7 +105,7 @@ namespace CS
                         {
                             ChainageRite = GetLines(dv1, dr.Chainage, 'R');
                         }
-                        catch { }
+                        catch { throw; }
                         #endregion
                         #region Get Ladder Data Details
                         // Type '2' rows carry the centre level. If several rows match, the last
@@ -212,7 +213,7 @@ namespace CS
                         double SlopeL = 0;
                         double[] crAr;
                         int sd1 = 0;
-                        if (crTDL.Length > 0)
+                        if (crTDL != null && crTDL.Length > 0)
                         {
                             // There are two doubles per template row, plus one leading pair for
                             // the centre point at offset 0 and level dr1.RL.
@@ -269,7 +270,7 @@ namespace CS
                         ChainageMid2 = 0f;
                         OffsetLevel2 = 0f;
 
-                        if (crTDR.Length > 0)
+                        if (crTDR != null && crTDR.Length > 0)
                         {
                             crAr = new double[crTDR.Length * 2 + 2];
                             sd1 = 0;
@@ -351,7 +352,7 @@ namespace CS
                                 TDSlopeR, SDSlopeR, 4,
                                 out CutArea2, out FillArea2, MathFunctions.CutandFillSlopes.FillDown1_CutUp2, out area, out MyCutFillData);
                         }
-                        catch { }
+                        catch { throw; }
 
                         crAr = null;
                         int sd = 0;
