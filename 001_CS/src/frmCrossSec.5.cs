@@ -29,7 +29,7 @@ namespace CS
             double[] pt2 = new double[3];
             double[] pt3 = new double[3];
             double[] pt4 = new double[3];
-            double pi = 3.14;
+            double pi = Math.PI;
             pt1[0] = BasePoint[0] + 1;
             pt1[1] = BasePoint[1];
             pt1[2] = BasePoint[2];
@@ -117,18 +117,24 @@ namespace CS
             string line;
             string[] Arr;
 
-            foreach (DataRowView rowView in coordsView)
+            try
             {
-                // One file line is read for each design row, in the view's order. If the file has
-                // fewer lines, ReadLine returns null and Split throws.
-                line = soubor.ReadLine();
-                Arr = line.Split(',');
-                rowView["Offset"] = 0;
-                // The seventh comma field (index 6) is taken as the level. The offset is reset to
-                // zero.
-                rowView["RL"] = Convert.ToDouble(Arr[6]);
+                foreach (DataRowView rowView in coordsView)
+                {
+                    // One file line is read for each design row, in the view's order. If the file has
+                    // fewer lines, ReadLine returns null and Split throws.
+                    line = soubor.ReadLine();
+                    Arr = line.Split(',');
+                    rowView["Offset"] = 0;
+                    // The seventh comma field (index 6) is taken as the level. The offset is reset to
+                    // zero.
+                    rowView["RL"] = Convert.ToDouble(Arr[6]);
+                }
             }
-            soubor.Close();
+            finally
+            {
+                soubor.Close();
+            }
         }
 
         private void btnCSGen_Click(object sender, EventArgs e)
@@ -213,14 +219,14 @@ namespace CS
                     {
                         rblpLHS1 = GetLines(coordsView, chRow.Chainage, 'L');
                     }
-                    catch{}
+                    catch{ throw; }
                     coordsView.Sort = "Offset asc";
                     coordsView.RowFilter = "Ch_ID='" + chRow.Chainage + "' and Offset>0 and Type='1'";
                     try
                     {
                         rblpRHS1 = GetLines(coordsView, chRow.Chainage, 'R');
                     }
-                    catch{}
+                    catch{ throw; }
                     coordsView.RowFilter = "Ch_ID='" + chRow.Chainage + "' and  Type='2'";
                     CSData.CoordsRow CList = null;
                     // Only the last design row for the chainage is kept. With no design row, CList
@@ -269,9 +275,9 @@ namespace CS
                     // on the outward edge. The out values carry the cut and fill areas written to
                     // the CSV.
                     ArrayList finApollys = MathFunctions.CrossSectionsOfTwoLines_Mod(rblpLHS1, rblpLHS, Math.Abs( 1/xfnSlopeCut), Math.Abs(1/xfnSlopeFill), 0, 0, 4, out  cAreaLHS, out fAreaLHS, TerrainLib.MathFunctions.CutandFillSlopes.IsOtherSide, out vchecklimL, out  vfillcolLimit);
-                    // The block name uses only the whole part of the chainage, so chainages such
-                    // as 100.2 and 100.7 share one block.
-                    blocks255 = BL.CreateBlockIfNone(pt255, "Chainage_" + ((int)chRow.Chainage).ToString());
+                    // The block is named after the whole chainage, as its layer is, so chainages
+                    // such as 100.2 and 100.7 get a block each.
+                    blocks255 = BL.CreateBlockIfNone(pt255, "Chainage_" + chRow.Chainage.ToString());
                     try
                     { 
                          for(int k=0; k<= finApollys.Count -1;k++)
@@ -339,7 +345,7 @@ namespace CS
                     blocks255.AddLine(new[] { ( rblpRHS[0]), rblpRHS[1]- 5, 0.0 }, new[] { (rblpRHS[0]), rblpRHS[1] + 5, 0.0 }).color = ACAD_COLOR.acBlue;
 
                     blockref255 = (AcadBlockReference)BL.objACAD.ActiveDocument.ModelSpace.InsertBlock
-                  (pt255, "Chainage_" + ((int)chRow.Chainage).ToString(), 1, 1, 1, 0, GroupID);
+                  (pt255, "Chainage_" + chRow.Chainage.ToString(), 1, 1, 1, 0, GroupID);
 
                     try
                     {
@@ -527,7 +533,7 @@ namespace CS
 
             BL.objACAD.Update();
             // Exactly two lines are expected at an intersection. Extra lines are removed one by
-            // one until two remain.
+            // one until two remain or every line has been looked at.
             if (SsetL.Count > 2)
             {
                 MessageBox.Show("Serious matter; we have three lines in the selection set; sort them out", AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -541,14 +547,16 @@ namespace CS
                     // its ends matches the main point.
                     if ((Math.Round(pt5[0], 4) != Math.Round(PtMainline[0], 4)) && (Math.Round(pt5[1], 4) != Math.Round(PtMainline[1], 4)))
                     {
-                        if ((Math.Round(pt7[0], 4) != Math.Round(PtMainline[0], 4)) && pt7[1] != PtMainline[1])
+                        if ((Math.Round(pt7[0], 4) != Math.Round(PtMainline[0], 4)) && (Math.Round(pt7[1], 4) != Math.Round(PtMainline[1], 4)))
                         {
                             SsetL.RemoveItems(new AcadLine[] { (AcadLine)SsetL.Item(IX) });
+                            // The next line has moved into this place, so it is looked at next.
+                            IX = IX - 1;
                         }
                     }
                     IX = IX + 1;
                     kL = SsetL.Count;
-                } while (kL > 2);
+                } while (kL > 2 && IX < kL);
                 FirstSLine = null;
                 SecondSLine = null;
 
