@@ -775,7 +775,7 @@ namespace CS
             if (dsCSData.CoordsGroup.Rows.Count > 1)
             {
                 CSData.CoordsGroupRow cgRow = dsCSData.CoordsGroup.FindByType(1);
-                if (cgRow.GroupName != null)
+                if (cgRow != null && cgRow.GroupName != null)
                     runToolStripMenuItem.Enabled = true;
                 else
                     runToolStripMenuItem.Enabled = false;

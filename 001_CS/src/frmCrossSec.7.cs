@@ -267,10 +267,12 @@ namespace CS
         {
             try
             {
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
-                BinaryFormatter bf = new BinaryFormatter();
-                bf.Serialize(fs, ds as object);
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Create))
+                {
+                    BinaryFormatter bf = new BinaryFormatter();
+                    bf.Serialize(fs, ds as object);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -283,16 +285,34 @@ namespace CS
             CSData ds = new CSData();
             try
             {
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
-                BinaryFormatter bf = new BinaryFormatter();
-                ds = (CSData)bf.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Open))
+                {
+                    BinaryFormatter bf = new BinaryFormatter();
+                    // Only the types a saved project holds are built; a file naming any other is refused.
+                    bf.Binder = new PCSBinder();
+                    ds = (CSData)bf.Deserialize(fs);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
                 throw (ex);
             }
             return ds;
+        }
+
+        /// <summary>
+        /// What PCSDeserialize lets BinaryFormatter build: the CSData and the Version its DataSet
+        /// records with it.
+        /// </summary>
+        private class PCSBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(CSData).FullName) return typeof(CSData);
+                if (typeName == typeof(Version).FullName) return typeof(Version);
+                throw new System.Runtime.Serialization.SerializationException("Not a Contoso CutFill project: it holds " + typeName);
+            }
         }
 
         private void bermSlopeFillTextBox_Leave(object sender, EventArgs e)
@@ -321,8 +341,9 @@ namespace CS
                 PCSSerialize(ProjectLocation + ProjectName + ".pcs", dsCSData);
                 RecentProjectsData();
             }
-            catch
+            catch (Exception ex)
             {
+                TerrainLib.BL.eMsgBox("The project was not saved. " + ex.Message);
             }
 
         }

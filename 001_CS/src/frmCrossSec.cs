@@ -650,7 +650,7 @@ namespace CS
                 if (dsCSData.CoordsGroup.Rows.Count > 1)
                 {
                     CSData.CoordsGroupRow coordsGroupRow = dsCSData.CoordsGroup.FindByType(1);
-                    if (coordsGroupRow.GroupName != null)
+                    if (coordsGroupRow != null && coordsGroupRow.GroupName != null)
                         this.runToolStripMenuItem.Enabled = true;
                     else
                         this.runToolStripMenuItem.Enabled = false;

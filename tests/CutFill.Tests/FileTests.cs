@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using CS;
 using Xunit;
@@ -55,6 +58,52 @@ namespace CutFill.Tests
                 File.Delete(pcs);
                 Menu("saveToolStripMenuItem_Click");
                 Assert.True(File.Exists(pcs));
+            });
+        }
+
+        [Serializable]
+        public class NotAProject
+        {
+            public static bool Built;
+            [OnDeserialized] private void Read(StreamingContext context) { Built = true; }
+        }
+
+        // A project whose ground group was cleared holds formation and a progress level, neither
+        // of type 1, and opens with Run off. A file holding another type is refused unbuilt.
+        [Fact]
+        public void Open_AProjectWithoutGround_AndRefusesAFileOfAnotherType()
+        {
+            string folder = program.NewProject("NoGround");
+            string csv = Path.Combine(folder, "l.csv"), other = Path.Combine(folder, "Other.pcs");
+            File.WriteAllText(csv, "0,-5,100\n0,5,100\n");
+            using (FileStream fs = File.Create(other))
+                new BinaryFormatter().Serialize(fs, new NotAProject());
+            program.Run(() =>
+            {
+                foreach (string group in new[] { "GL", "FL", "PL" })
+                    ProgramFixture.Call(program.Form, "GetData", csv, 1, 2, 3, (short)1, group);
+                Menu("gLToolStripMenuItem_Click");
+                Menu("saveToolStripMenuItem_Click");
+                ProgramFixture.Call(program.Form, "OpenFile", Path.Combine(folder, "NoGround.pcs"));
+                Assert.Equal(new[] { "FL", "PL" }, frmCrossSec.dsCSData.CoordsGroup.Select(g => g.GroupName));
+                Assert.False(((ToolStripMenuItem)ProgramFixture.Field(program.Form, "runToolStripMenuItem")).Enabled);
+
+                Assert.Throws<TargetInvocationException>(() => ProgramFixture.Call(program.Form, "OpenFile", other));
+                Assert.False(NotAProject.Built);
+            });
+        }
+
+        [Fact]
+        public void Save_SaysWhenTheProjectIsNotWritten()
+        {
+            string folder = program.NewProject("Gone");
+            Directory.Delete(folder);
+            program.Run(() =>
+            {
+                string said = null;
+                ProgramFixture.Answer(message => said = (string)ProgramFixture.Field(message, "msgbox_text"));
+                Menu("saveToolStripMenuItem_Click");
+                Assert.StartsWith("The project was not saved.", said);
             });
         }
 
