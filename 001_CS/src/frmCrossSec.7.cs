@@ -219,6 +219,7 @@ namespace CS
                     chinageDataGridView.Columns[1].Visible = true;
                     chinageDataGridView.Columns[2].Visible = true;
                     chinageDataGridView.Columns[3].Visible = true;
+                    chinageDataGridView.Columns[6].Visible = true;
                 }
                 LABEL_PGBARCS1.Visible = true;
                 LABEL_PGBARCS2.Visible  = true;
@@ -238,7 +239,7 @@ namespace CS
             {
                 if (dsCSData.HasChanges())
                 {
-                    DialogResult dlResult = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult dlResult = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (dlResult == DialogResult.Yes)
                     {
                         SaveProject();
@@ -411,7 +412,7 @@ namespace CS
             {
                 if (dsCSData.HasChanges())
                 {
-                    dr = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    dr = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (dr == DialogResult.Yes) SaveProject();
                     else if (dr == DialogResult.Cancel) return;
                 }
@@ -654,7 +655,11 @@ namespace CS
 
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // LoadFLGLPL picks the last group, as an import wants; a tab change keeps the pick made
+            // among this project's groups.
+            int iSelected = cBoxInputData.DataSource == dsCSData.CoordsGroup ? SeclecIndex : -1;
             LoadFLGLPL();
+            if (iSelected >= 0 && iSelected < cBoxInputData.Items.Count) cBoxInputData.SelectedIndex = iSelected;
         }
 
 
