@@ -532,9 +532,9 @@ namespace CS
                         try
                         {
                             // In replace mode the first Coords row for this chainage and group is
-                            // overwritten. Only one point per chainage can be updated. Any error
-                            // in this step is ignored, and the line is skipped.
-                            dr = dsCSData.Coords.Select("Ch_ID='" + dRow.Chainage + "' and Type='" + gDataRow.GroupName + "'");
+                            // overwritten. Only one point per chainage can be updated. An error in
+                            // this step stops the import as any other does.
+                            dr = dsCSData.Coords.Select("Ch_ID='" + dRow.Chainage + "' and Type='" + gDataRow.Type + "'");
                             if (dr.Length > 0)
                             {
                                 dr[0]["offset"] = Convert.ToDouble(str[1]).ToString();                               
@@ -546,18 +546,18 @@ namespace CS
                             }
 
                         }
-                        catch { ;} 
+                        catch { throw; } 
                     }
 
 
 
                 }
             }
-            catch
+            catch (Exception e)
             {
-                // Any read or parse failure is rethrown as a plain Exception with no message. Rows
+                // Any read or parse failure is rethrown as a plain Exception with its cause. Rows
                 // added before the failure stay in the dataset.
-                System.Exception ex = new System.Exception();
+                System.Exception ex = new System.Exception(e.Message, e);
                 throw ex;
             }
             finally
@@ -601,9 +601,10 @@ namespace CS
                 }
                 else
                 {
-                    // A new group's LineType is the group count + 1, and the argument passed in is
-                    // not used.
-                    LineType = System.Convert.ToInt16(dsCSData.CoordsGroup.Rows.Count + 1);
+                    // A new ground (1) or formation (2) group keeps its LineType while no group
+                    // holds it; any other new group's LineType is the group count + 1.
+                    if (LineType > 2 || dsCSData.CoordsGroup.FindByType(LineType) != null)
+                        LineType = System.Convert.ToInt16(dsCSData.CoordsGroup.Rows.Count + 1);
                     gDataRow = dsCSData.CoordsGroup.AddCoordsGroupRow(LineDescription, LineType);
                 }
             }
@@ -653,10 +654,9 @@ namespace CS
 
                             try
                             {
-                                // The offset goes into the filter as text in the current culture's
-                                // format. Where the decimal separator is a comma, this filter
-                                // expression can fail, and the catch then skips the line.
-                                dr = dsCSData.Coords.Select("Ch_ID='" + dRow.Chainage + "' and Type='" + gDataRow.Type + "' and Offset=" + Convert.ToDouble(str[1]) + "");
+                                // The offset is a number literal in the filter, so it is written in
+                                // the invariant format. An error here stops the import at its row.
+                                dr = dsCSData.Coords.Select("Ch_ID='" + dRow.Chainage + "' and Type='" + gDataRow.Type + "' and Offset=" + Convert.ToDouble(str[1]).ToString(System.Globalization.CultureInfo.InvariantCulture) + "");
                                 if (dr.Length > 0)
                                 {
                                     dr[0]["offset"] = Convert.ToDouble(str[1]).ToString();
@@ -668,7 +668,7 @@ namespace CS
                                 }
 
                             }
-                            catch { ;} 
+                            catch { throw; } 
                         }
 
                    }

@@ -74,6 +74,36 @@ namespace CutFill.Tests
             });
         }
 
+        // Formation levels imported before ground levels keep type 2, so Clear data > GL clears the
+        // ground; replacing the ground stops at a bad line and says so.
+        [Fact]
+        public void ImportFormationFirst_KeepsTheTypes_ReplaceReportsABadLine()
+        {
+            string folder = program.NewProject("Order");
+            string fl = Csv(folder, "fl.csv", "0,0,101", "10,0,102");
+            string gl = Csv(folder, "gl.csv", "0,-5,100", "0,5,100");
+            string again = Csv(folder, "gl2.csv", "0,-5,99", "0,5,x");
+            program.Run(() =>
+            {
+                Import("formationLevelToolStripMenuItem_Click", fl);
+                Import("groundDataToolStripMenuItem_Click", gl);
+                Assert.Equal(new short[] { 2, 1 }, frmCrossSec.dsCSData.CoordsGroup.Select(g => g.Type));
+
+                string said = null;
+                ProgramFixture.AnswerFile(again, replace =>
+                {
+                    replace.DialogResult = DialogResult.Yes;
+                    ProgramFixture.Answer(message => said = (string)ProgramFixture.Field(message, "msgbox_text"));
+                });
+                ProgramFixture.Call(program.Form, "groundDataToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal("Input data was not in a correct format at row: 2", said);
+                Assert.Equal(99.0, frmCrossSec.dsCSData.Coords.Single(c => c.Type == 1 && c.Offset == -5).RL);
+
+                ProgramFixture.Call(program.Form, "gLToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "FL" }, frmCrossSec.dsCSData.CoordsGroup.Select(g => g.GroupName));
+            });
+        }
+
         [Fact]
         public void ImportProgress_AsksANameAndRefusesAnEmptyOrDuplicateOne()
         {
