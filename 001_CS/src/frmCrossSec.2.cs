@@ -43,6 +43,7 @@ namespace CS
                 // The Graphics comes from CreateGraphics, so everything drawn here is erased the
                 // next time the panel repaints. The panel stays correct only if Graph is called
                 // again.
+                if (this.gr != null) this.gr.Dispose();
                 this.gr = pnlVal.CreateGraphics();
                 this.gr.Clear(System.Drawing.Color.Black);
                 gr.DrawLine(this.OtherPen, System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32((pnlVal.Height * 2) / 3), System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32(0));
@@ -276,6 +277,7 @@ namespace CS
 
                         gr.DrawString("Left", fontLabel, Other, (pnlVal.Width/4)-5, TopLevel + 25);
                         gr.DrawString("Right", fontLabel, Other, (pnlVal.Width*3/4)-5, TopLevel + 25);
+                        fontLabel.Dispose();
 
                 }
                 else if (ddlDefinition.SelectedItem.ToString() == "SLOPE")
@@ -339,6 +341,7 @@ namespace CS
                         gr.DrawString("Left", labelsFont, Other, (pnlVal.Width/4)-5, pnlVal.Height-30);
                         gr.DrawString("Right", labelsFont, Other, (pnlVal.Width*3/4)-5, pnlVal.Height-30);
                     }
+                    labelsFont.Dispose();
                 }
                 else if (ddlDefinition.SelectedItem.ToString() == "DRAIN")
                 {
@@ -445,8 +448,10 @@ namespace CS
 
                         gr.DrawString("Left", fontLabel, Other, (pnlVal.Width/4)-5, pnlVal.Height-20);
                         gr.DrawString("Right", fontLabel, Other, (pnlVal.Width*3/4)-5, pnlVal.Height-20);
+                        fontLabel.Dispose();
 
                 }
+                yellowPen.Dispose(); dashPen.Dispose(); drOverPen.Dispose();
             }
             catch
             {
@@ -713,6 +718,7 @@ namespace CS
                         if (!l.LayerOn)
                             l.LayerOn = true;
                         LayerExist = true;
+                        lyr = l;
                         break;
                     }
                 }
@@ -728,8 +734,8 @@ namespace CS
                 }
                 catch { }
 
-                // lyr is assigned only when the layer was newly added. When the layer already
-                // existed or the add failed, ActiveLayer is given null.
+                // lyr is the existing layer or the one just added. When the add failed,
+                // ActiveLayer is given null.
                 objACAD.ActiveDocument.ActiveLayer = lyr;
             }
             catch (Exception e)
