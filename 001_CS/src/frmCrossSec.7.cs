@@ -219,6 +219,7 @@ namespace CS
                     chinageDataGridView.Columns[1].Visible = true;
                     chinageDataGridView.Columns[2].Visible = true;
                     chinageDataGridView.Columns[3].Visible = true;
+                    chinageDataGridView.Columns[6].Visible = true;
                 }
                 LABEL_PGBARCS1.Visible = true;
                 LABEL_PGBARCS2.Visible  = true;
@@ -238,7 +239,7 @@ namespace CS
             {
                 if (dsCSData.HasChanges())
                 {
-                    DialogResult dlResult = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult dlResult = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (dlResult == DialogResult.Yes)
                     {
                         SaveProject();
@@ -267,10 +268,12 @@ namespace CS
         {
             try
             {
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
-                BinaryFormatter bf = new BinaryFormatter();
-                bf.Serialize(fs, ds as object);
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Create))
+                {
+                    BinaryFormatter bf = new BinaryFormatter();
+                    bf.Serialize(fs, ds as object);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -283,16 +286,34 @@ namespace CS
             CSData ds = new CSData();
             try
             {
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
-                BinaryFormatter bf = new BinaryFormatter();
-                ds = (CSData)bf.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Open))
+                {
+                    BinaryFormatter bf = new BinaryFormatter();
+                    // Only the types a saved project holds are built; a file naming any other is refused.
+                    bf.Binder = new PCSBinder();
+                    ds = (CSData)bf.Deserialize(fs);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
                 throw (ex);
             }
             return ds;
+        }
+
+        /// <summary>
+        /// What PCSDeserialize lets BinaryFormatter build: the CSData and the Version its DataSet
+        /// records with it.
+        /// </summary>
+        private class PCSBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(CSData).FullName) return typeof(CSData);
+                if (typeName == typeof(Version).FullName) return typeof(Version);
+                throw new System.Runtime.Serialization.SerializationException("Not a Contoso CutFill project: it holds " + typeName);
+            }
         }
 
         private void bermSlopeFillTextBox_Leave(object sender, EventArgs e)
@@ -321,8 +342,9 @@ namespace CS
                 PCSSerialize(ProjectLocation + ProjectName + ".pcs", dsCSData);
                 RecentProjectsData();
             }
-            catch
+            catch (Exception ex)
             {
+                TerrainLib.BL.eMsgBox("The project was not saved. " + ex.Message);
             }
 
         }
@@ -390,7 +412,7 @@ namespace CS
             {
                 if (dsCSData.HasChanges())
                 {
-                    dr = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    dr = MessageBox.Show("Do you wish to save the changes you have made?", AppName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (dr == DialogResult.Yes) SaveProject();
                     else if (dr == DialogResult.Cancel) return;
                 }
@@ -633,7 +655,11 @@ namespace CS
 
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // LoadFLGLPL picks the last group, as an import wants; a tab change keeps the pick made
+            // among this project's groups.
+            int iSelected = cBoxInputData.DataSource == dsCSData.CoordsGroup ? SeclecIndex : -1;
             LoadFLGLPL();
+            if (iSelected >= 0 && iSelected < cBoxInputData.Items.Count) cBoxInputData.SelectedIndex = iSelected;
         }
 
 
