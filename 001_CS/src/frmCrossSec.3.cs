@@ -689,9 +689,9 @@ namespace CS
         {
             DataGridView dataGridView = sender as DataGridView;
 
-            // Only the value column (index 2) gets the key filter. The handler is attached each
-            // time an editor is shown, and the grid reuses its editing TextBox, so repeated edits
-            // stack several subscriptions.
+            // Only the value column (index 2) gets the key filter. The grid reuses its editing
+            // TextBox, so the handler is taken off first and attached once for that column.
+            e.Control.KeyPress -= new KeyPressEventHandler(tb_KeyPress);
             if (dataGridView.CurrentCell.ColumnIndex == 2)
             {
                 if (e.Control is TextBox)
@@ -706,9 +706,9 @@ namespace CS
         private void tb_KeyPress(object sender, KeyPressEventArgs e)
         {
             TextBox dataGridView = sender as TextBox;
-            // This allows digits, control keys, '.', '+' and '%'. Every branch after it sets
-            // Handled again, which overrides the result of this check.
-            if (!(Char.IsDigit(e.KeyChar)) && !(Char.IsControl(e.KeyChar)) && !(e.KeyChar.ToString() == ".") && !(e.KeyChar.ToString() == ("+")) && !(e.KeyChar.ToString() == ("%")))
+            // This allows digits, control keys, '.', '+', '%' and '-'; the checks after it
+            // narrow '%' and '-'.
+            if (!(Char.IsDigit(e.KeyChar)) && !(Char.IsControl(e.KeyChar)) && !(e.KeyChar.ToString() == ".") && !(e.KeyChar.ToString() == ("+")) && !(e.KeyChar.ToString() == ("%")) && !(e.KeyChar.ToString() == ("-")))
             {
                 e.Handled = true;
             }
@@ -723,8 +723,6 @@ namespace CS
             {
                 e.Handled = true;
             }
-            else
-                e.Handled = false;
 
         }
 

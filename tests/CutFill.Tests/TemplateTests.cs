@@ -58,6 +58,14 @@ namespace CutFill.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Characters typed into control, each passed on as the keyboard's are.</summary>
+        internal static void Press(Control control, string keys)
+        {
+            foreach (char key in keys)
+                typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(control, new object[] { Message.Create(control.Handle, 0x102, (IntPtr)key, IntPtr.Zero) });
+        }
+
         /// <summary>Text typed into the grid's current cell: its editor opened and filled.</summary>
         internal static void Type(DataGridView grid, string text)
         {
@@ -97,6 +105,13 @@ namespace CutFill.Tests
                 Assert.Null(AddTemplate(form, "TOP", "Urban"));
                 TypeRow(form, left, "4", "2%");
                 TypeRow(form, left, "7.5", "-3%");
+                // Keys typed into a slope cell: the letter is refused, the sign and number kept.
+                left.CurrentCell = left[2, 1];
+                Type(left, "");
+                Press(left.EditingControl, "-3x%");
+                string typed = left.EditingControl.Text;
+                left.CancelEdit();
+                Assert.Equal("-3%", typed);
                 Click(form, "btnCopy");
                 Assert.Null(AddTemplate(form, "DRAIN", "Ditch"));
                 sides.SelectedIndex = 1;
