@@ -223,12 +223,13 @@ namespace CS
 							tempRightMax = RowRightcount.Length;
 					}
 
-					// Total width is left max plus right max plus 10%, plus both median widths.
-					// For example, 10 + 8 gives 18, plus 1.8 gives 19.8, plus medians 2 + 2 gives
-					// 23.8. With a 950 px panel, Scale is about 39.9 px per unit.
-					System.Single X = System.Convert.ToSingle(tempRightMax + tempLeftMax + ((tempLeftMax + tempRightMax) * 10 / 100));
+					// Each side is drawn out from the centre, so the total width is twice the wider
+					// side plus 10%, plus twice the wider median. For example, 10 and 8 give 20, plus
+					// 2 gives 22, plus medians 2 and 2 gives 26. With a 950 px panel, Scale is about
+					// 36.5 px per unit.
+					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
-					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(Convert.ToDouble(txt1) + Convert.ToDouble(txt2));
+					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(2 * Math.Max(Convert.ToDouble(txt1), Convert.ToDouble(txt2)));
 
 					// If there are no rows and no median, X is 0 and Scale becomes infinite; the
 					// drawing calls that follow may then throw into the empty catch.
@@ -460,7 +461,7 @@ namespace CS
 							tempRightMax = RowRightcount.Length;
 					}
 
-					System.Single X = System.Convert.ToSingle(tempRightMax + tempLeftMax + ((tempLeftMax + tempRightMax) * 10 / 100));
+					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
 					// Unlike TOP, no median widths are added here, and with no rows Scale becomes
 					// infinite.

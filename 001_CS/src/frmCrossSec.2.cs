@@ -121,11 +121,12 @@ namespace CS
                         }
                     }
 
-                    // The total width gets 10% extra margin. For example, left 7.5 and right 7.5
-                    // give 15 + 1.5 = 16.5 units.
-                    float TotalWidth = (float)(Rval + Lval + ((Rval + Lval) * 10 / 100));
+                    // Each side is drawn out from the centreline, so the total width is twice the
+                    // wider side, with 10% extra margin, and twice the wider breakline offset. For
+                    // example, left 7.5 and right 5 give 15 + 1.5 = 16.5 units.
+                    float TotalWidth = (float)(2 * Math.Max(Rval, Lval) * 110 / 100);
 
-                    TotalWidth += (float)(System.Convert.ToDouble(this.txtBLeftBreaklineOffset.Text) + System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text));
+                    TotalWidth += (float)(2 * Math.Max(System.Convert.ToDouble(this.txtBLeftBreaklineOffset.Text), System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text)));
 
                     // Scale is pixels per unit across the whole panel. A 660 px panel with a total
                     // width of 16.5 gives 40 px per unit. If both sides are empty and the offsets
@@ -364,7 +365,7 @@ namespace CS
                     }
 
                     // DRAIN sizes its scale the same way as TOP, but without breakline offsets.
-                    float TotalWidth = (float)(Rval + Lval + ((Rval + Lval) * 10 / 100));
+                    float TotalWidth = (float)(2 * Math.Max(Rval, Lval) * 110 / 100);
 
                     this.Scale = pnlVal.Width / TotalWidth;
 

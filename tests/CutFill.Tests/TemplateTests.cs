@@ -192,9 +192,31 @@ namespace CutFill.Tests
             }
         }
 
+        /// <summary>The yellow pixels a panel shows on screen left and right of its centre line, and
+        /// on its left edge.</summary>
+        private static int[] Yellow(Panel panel)
+        {
+            int[] yellow = new int[3];
+            panel.Refresh();
+            using (Bitmap screen = new Bitmap(panel.Width, panel.Height))
+            {
+                using (Graphics g = Graphics.FromImage(screen))
+                    g.CopyFromScreen(panel.PointToScreen(Point.Empty), Point.Empty, panel.Size);
+                for (int x = 0; x < screen.Width; x++)
+                    for (int y = 0; y < screen.Height; y++)
+                    {
+                        Color c = screen.GetPixel(x, y);
+                        if (c.R > 200 && c.G > 200 && c.B < 80 && Math.Abs(x - panel.Width / 2) > 1)
+                            yellow[x < 3 ? 2 : x < panel.Width / 2 ? 0 : 1]++;
+                    }
+            }
+            return yellow;
+        }
+
         // View opens the selected template in a window of its own, which draws it: a TOP
-        // template 4 out each side at 2 % on black, its lines in yellow (about 500 pixels; with one side
-        // undrawn, about 160).
+        // template 4 then 12 out on the left and 4 on the right at 2 % on black, its lines in yellow
+        // (about 390 pixels left of the centre line, 120 right), the wider left side inside the
+        // panel, as in the main window's preview.
         [Fact]
         public void TemplatePreview_ViewOpensTheTemplateDrawn()
         {
@@ -205,29 +227,19 @@ namespace CutFill.Tests
                 CSData data = frmCrossSec.dsCSData;
                 AddTemplate(form, "TOP", "Urban");
                 data.TDL.AddTDLRow(data.TopDefinition[0], 4, "2%");
+                data.TDL.AddTDLRow(data.TopDefinition[0], 12, "2%");
                 data.TDR.AddTDRRow(data.TopDefinition[0], 4, "2%");
                 string shown = null;
-                int yellow = 0;
+                int[] yellow = null;
                 ProgramFixture.Answer(dialog =>
                 {
                     shown = ProgramFixture.Field(dialog, "TextValfrm") + " " + ProgramFixture.Field(dialog, "IDValfrm");
-                    Panel panel = (Panel)ProgramFixture.Field(dialog, "pnlGrp");
-                    panel.Refresh();
-                    using (Bitmap screen = new Bitmap(panel.Width, panel.Height))
-                    {
-                        using (Graphics g = Graphics.FromImage(screen))
-                            g.CopyFromScreen(panel.PointToScreen(Point.Empty), Point.Empty, panel.Size);
-                        for (int x = 0; x < screen.Width; x++)
-                            for (int y = 0; y < screen.Height; y++)
-                            {
-                                Color c = screen.GetPixel(x, y);
-                                if (c.R > 200 && c.G > 200 && c.B < 80) yellow++;
-                            }
-                    }
+                    yellow = Yellow((Panel)ProgramFixture.Field(dialog, "pnlGrp"));
                 });
                 ProgramFixture.Call(form, "lnkView_LinkClicked", null, null);
                 Assert.Equal("TOP " + data.TopDefinition[0].TID, shown);
-                Assert.True(yellow > 300, yellow + " yellow pixels");
+                foreach (int[] drawn in new[] { yellow, Yellow((Panel)ProgramFixture.Field(form, "pnlGrp")) })
+                    Assert.True(drawn[0] > 200 && drawn[1] > 60 && drawn[2] == 0, string.Join(" ", drawn) + " yellow pixels left, right, on the left edge");
             });
         }
     }
