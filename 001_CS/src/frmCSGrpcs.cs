@@ -361,7 +361,7 @@ namespace CS
 						C1 += 1;
 					}
 
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Y1 + 25);
 					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Y1 + 25);
 				}
@@ -374,7 +374,7 @@ namespace CS
 					dvLeft = frmCrossSec.dsCSData.SDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.SDR.DefaultView;
 					penY.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 
 					// TextVal is "SLOPE" here, so this check always passes.
 					if (TextVal != "")
@@ -541,10 +541,14 @@ namespace CS
 						C1 += 1;
 					}
 
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
 					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
 				}
+				penY.Dispose();
+				penDash.Dispose();
+				penM.Dispose();
+				gr.Dispose();
 			}
 			catch {
 			}
