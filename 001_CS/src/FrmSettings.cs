@@ -432,7 +432,7 @@ namespace CS
         private void ColorChange_OnClick(object sender, System.EventArgs e)
         {
             System.Windows.Forms.TextBox localTxtBox = (System.Windows.Forms.TextBox)sender;
-            ColorIndex.ACIDialogBox setColor = new ColorIndex.ACIDialogBox();
+            ColorIndex.ACIDialogBox setColor;
             switch (localTxtBox.Name)
             {
                 case "txtGLColor":
@@ -461,6 +461,9 @@ namespace CS
                     break;
                 case "txtBKAreaColor":
                     setColor = new ColorIndex.ACIDialogBox(frmCrossSec.drProj.BKACI);
+                    break;
+                default:
+                    setColor = new ColorIndex.ACIDialogBox();
                     break;
             }
             // Swatch and project row change only when the picker returns OK; closing it any other
@@ -512,6 +515,7 @@ namespace CS
                         break;
                 }
             }
+            setColor.Dispose();
         }
 
         private void btOkay_Click(object sender, EventArgs e)
