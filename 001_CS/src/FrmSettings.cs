@@ -471,7 +471,7 @@ namespace CS
             if (setColor.ShowDialog(this) == DialogResult.OK)
             {
                 // The choice goes straight into the Project row before Ok or Cancel is pressed, so
-                // Cancel relies on RejectChanges to restore the row.
+                // Cancel restores it from the row's last accepted values.
                 localTxtBox.BackColor = Color.FromArgb(setColor.R, setColor.G, setColor.B);
                 switch (localTxtBox.Name)
                 {
@@ -539,8 +539,8 @@ namespace CS
             }
             catch { }
 
-            // Marks the Project rows unchanged, so a later RejectChanges (for example Cancel in
-            // the next dialog) can no longer undo these colours.
+            // Marks the Project rows unchanged, so a later Cancel (in the next dialog) can no
+            // longer undo these colours.
             frmCrossSec.dsCSData.Project.AcceptChanges();
             
             // Set even when the table update above failed and its exception was swallowed.
@@ -550,10 +550,11 @@ namespace CS
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            // Rolls every Project row back to its last AcceptChanges state, which also undoes
-            // colours written by ColorChange_OnClick during this dialog; the drawing colours are
-            // read back from the row.
-            frmCrossSec.dsCSData.Project.RejectChanges();
+            // Rolls the project's colours back to their last accepted values (Ok accepts them),
+            // which undoes colours written by ColorChange_OnClick during this dialog and leaves the
+            // project's other values as they are; the drawing colours are read back from the row.
+            foreach (string aci in new[] { "GLACI", "FLACI", "PLACI", "TXACI", "BDACI", "CAACI", "FAACI", "SGACI", "BKACI" })
+                frmCrossSec.drProj[aci] = frmCrossSec.drProj[aci, System.Data.DataRowVersion.Original];
             frmCrossSec.GLACIColor = frmCrossSec.drProj.GLACI;
             frmCrossSec.FLACIColor = frmCrossSec.drProj.FLACI;
             frmCrossSec.PLACIColor = frmCrossSec.drProj.PLACI;

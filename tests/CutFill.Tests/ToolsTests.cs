@@ -29,6 +29,11 @@ namespace CutFill.Tests
             program.NewProject("Colours");
             program.Run(() =>
             {
+                // A berm width typed in the main window before the dialog opens stays through Cancel.
+                ((TabControl)ProgramFixture.Field(program.Form, "tabControl1")).SelectedIndex = 2;
+                TextBox width = (TextBox)ProgramFixture.Field(program.Form, "bermCutWTextBox");
+                width.Text = "3";
+                width.DataBindings[0].WriteValue();
                 int before = frmCrossSec.drProj.GLACI;
                 ProgramFixture.Call(program.Form, "settingsToolStripMenuItem_Click", null, EventArgs.Empty);
                 FrmSettings settings = Application.OpenForms.OfType<FrmSettings>().Single();
@@ -41,6 +46,7 @@ namespace CutFill.Tests
                 ProgramFixture.Call(settings, "btnCancel_Click", null, EventArgs.Empty);
                 Assert.Equal(before, frmCrossSec.drProj.GLACI);
                 Assert.Equal(before, (int)ProgramFixture.Field(typeof(frmCrossSec), "GLACIColor"));
+                Assert.Equal(3, frmCrossSec.drProj.BermCutW);
                 Assert.True(settings.IsDisposed);
             });
         }
