@@ -28,7 +28,10 @@ namespace CS
 					cBoxInputData.SelectedIndex=SeclecIndex;
 				}
 			}
-			catch{}
+			catch(Exception Ex)
+			{
+				MessageBox.Show(Ex.Message, AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
 		}
 
 		
@@ -102,6 +105,8 @@ namespace CS
 			objPen.EndCap=System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 			float width=pnlGrp.Width/20;
 			float height=pnlGrp.Height*2/3;
+			objPen.Dispose();
+			gf.Dispose();
 		}
 
 		private void pnlSecnalView_MouseHover(object sender, System.EventArgs e)
@@ -118,7 +123,15 @@ namespace CS
 		private void lnkView_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			frmCSGrpcs objfrmPlotW;
-			objfrmPlotW=new frmCSGrpcs(ddlDefinition.SelectedItem.ToString(),Convert.ToInt32(ddlTemplate.SelectedValue),chkAddBreakline.Checked,Convert.ToDouble(txtBLeftBreaklineOffset.Text),Convert.ToDouble(txtBRightBreaklineOffset.Text));
+			try
+			{
+				objfrmPlotW=new frmCSGrpcs(ddlDefinition.SelectedItem.ToString(),Convert.ToInt32(ddlTemplate.SelectedValue),chkAddBreakline.Checked,Convert.ToDouble(txtBLeftBreaklineOffset.Text),Convert.ToDouble(txtBRightBreaklineOffset.Text));
+			}
+			catch(FormatException)
+			{
+				MessageBox.Show("Invalid data." + "\n" + "Enter real number.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				return;
+			}
 			objfrmPlotW.ShowDialog(this);
 		}
 
