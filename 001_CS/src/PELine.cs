@@ -39,11 +39,10 @@ namespace CS
             set
             {
                 _StartPoint = value;
-                // Inserting at index 0 in reverse order puts X, Y, Z at the front. The old start
-                // values are kept, so Coords then holds nine values.
-                _Coords.Insert(0, value.Z);
-                _Coords.Insert(0, value.Y);
-                _Coords.Insert(0, value.X);
+                // The start's X, Y, Z take the first three values, so Coords keeps its six.
+                _Coords[0] = value.X;
+                _Coords[1] = value.Y;
+                _Coords[2] = value.Z;
             }
         }
 
@@ -56,11 +55,10 @@ namespace CS
             set
             {
                 _EndPoint = value;
-                // Appends rather than replaces, so after setting EndPoint the last three values
-                // are the new end and the old end stays before them.
-                _Coords.Add(value.X);
-                _Coords.Add(value.Y);
-                _Coords.Add(value.Z);
+                // The end's X, Y, Z take the last three values, so Coords keeps its six.
+                _Coords[3] = value.X;
+                _Coords[4] = value.Y;
+                _Coords[5] = value.Z;
             }
         }
 
