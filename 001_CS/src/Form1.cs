@@ -38,7 +38,12 @@ namespace CS
 
             DataView bindingDavDummyPoints = ds.ROW.DefaultView;
             // Sorting the view by each column in turn gives the minimum and maximum of that column
-            // from its first and last rows. An empty table would make the index -1 fail.
+            // from its first and last rows, so a file with no points is reported and left.
+            if (bindingDavDummyPoints.Count == 0)
+            {
+                MessageBox.Show("The ground data file holds no points.");
+                return;
+            }
             bindingDavDummyPoints.Sort = "EASTING Asc";
 
             maxX = (float)Convert.ToDouble(bindingDavDummyPoints[bindingDavDummyPoints.Count - 1]["EASTING"]);
