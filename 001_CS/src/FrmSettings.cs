@@ -432,7 +432,7 @@ namespace CS
         private void ColorChange_OnClick(object sender, System.EventArgs e)
         {
             System.Windows.Forms.TextBox localTxtBox = (System.Windows.Forms.TextBox)sender;
-            ColorIndex.ACIDialogBox setColor = new ColorIndex.ACIDialogBox();
+            ColorIndex.ACIDialogBox setColor;
             switch (localTxtBox.Name)
             {
                 case "txtGLColor":
@@ -462,13 +462,16 @@ namespace CS
                 case "txtBKAreaColor":
                     setColor = new ColorIndex.ACIDialogBox(frmCrossSec.drProj.BKACI);
                     break;
+                default:
+                    setColor = new ColorIndex.ACIDialogBox();
+                    break;
             }
             // Swatch and project row change only when the picker returns OK; closing it any other
             // way leaves both as they were.
             if (setColor.ShowDialog(this) == DialogResult.OK)
             {
                 // The choice goes straight into the Project row before Ok or Cancel is pressed, so
-                // Cancel relies on RejectChanges to restore the row.
+                // Cancel restores it from the row's last accepted values.
                 localTxtBox.BackColor = Color.FromArgb(setColor.R, setColor.G, setColor.B);
                 switch (localTxtBox.Name)
                 {
@@ -512,6 +515,7 @@ namespace CS
                         break;
                 }
             }
+            setColor.Dispose();
         }
 
         private void btOkay_Click(object sender, EventArgs e)
@@ -535,8 +539,8 @@ namespace CS
             }
             catch { }
 
-            // Marks the Project rows unchanged, so a later RejectChanges (for example Cancel in
-            // the next dialog) can no longer undo these colours.
+            // Marks the Project rows unchanged, so a later Cancel (in the next dialog) can no
+            // longer undo these colours.
             frmCrossSec.dsCSData.Project.AcceptChanges();
             
             // Set even when the table update above failed and its exception was swallowed.
@@ -546,10 +550,11 @@ namespace CS
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            // Rolls every Project row back to its last AcceptChanges state, which also undoes
-            // colours written by ColorChange_OnClick during this dialog; the drawing colours are
-            // read back from the row.
-            frmCrossSec.dsCSData.Project.RejectChanges();
+            // Rolls the project's colours back to their last accepted values (Ok accepts them),
+            // which undoes colours written by ColorChange_OnClick during this dialog and leaves the
+            // project's other values as they are; the drawing colours are read back from the row.
+            foreach (string aci in new[] { "GLACI", "FLACI", "PLACI", "TXACI", "BDACI", "CAACI", "FAACI", "SGACI", "BKACI" })
+                frmCrossSec.drProj[aci] = frmCrossSec.drProj[aci, System.Data.DataRowVersion.Original];
             frmCrossSec.GLACIColor = frmCrossSec.drProj.GLACI;
             frmCrossSec.FLACIColor = frmCrossSec.drProj.FLACI;
             frmCrossSec.PLACIColor = frmCrossSec.drProj.PLACI;

@@ -223,12 +223,13 @@ namespace CS
 							tempRightMax = RowRightcount.Length;
 					}
 
-					// Total width is left max plus right max plus 10%, plus both median widths.
-					// For example, 10 + 8 gives 18, plus 1.8 gives 19.8, plus medians 2 + 2 gives
-					// 23.8. With a 950 px panel, Scale is about 39.9 px per unit.
-					System.Single X = System.Convert.ToSingle(tempRightMax + tempLeftMax + ((tempLeftMax + tempRightMax) * 10 / 100));
+					// Each side is drawn out from the centre, so the total width is twice the wider
+					// side plus 10%, plus twice the wider median. For example, 10 and 8 give 20, plus
+					// 2 gives 22, plus medians 2 and 2 gives 26. With a 950 px panel, Scale is about
+					// 36.5 px per unit.
+					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
-					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(Convert.ToDouble(txt1) + Convert.ToDouble(txt2));
+					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(2 * Math.Max(Convert.ToDouble(txt1), Convert.ToDouble(txt2)));
 
 					// If there are no rows and no median, X is 0 and Scale becomes infinite; the
 					// drawing calls that follow may then throw into the empty catch.
@@ -360,7 +361,7 @@ namespace CS
 						C1 += 1;
 					}
 
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Y1 + 25);
 					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Y1 + 25);
 				}
@@ -373,7 +374,7 @@ namespace CS
 					dvLeft = frmCrossSec.dsCSData.SDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.SDR.DefaultView;
 					penY.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 
 					// TextVal is "SLOPE" here, so this check always passes.
 					if (TextVal != "")
@@ -460,7 +461,7 @@ namespace CS
 							tempRightMax = RowRightcount.Length;
 					}
 
-					System.Single X = System.Convert.ToSingle(tempRightMax + tempLeftMax + ((tempLeftMax + tempRightMax) * 10 / 100));
+					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
 					// Unlike TOP, no median widths are added here, and with no rows Scale becomes
 					// infinite.
@@ -540,10 +541,14 @@ namespace CS
 						C1 += 1;
 					}
 
-					Font stringFontTemp = new Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
+					Font stringFontTemp = headFont;
 					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
 					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
 				}
+				penY.Dispose();
+				penDash.Dispose();
+				penM.Dispose();
+				gr.Dispose();
 			}
 			catch {
 			}
