@@ -123,7 +123,7 @@ namespace CutFill.Tests
             Assert.Equal(6, MathFunctions.GetAreaOfPolygon2D(ring), 9);
         }
 
-        // The worked example of frmCrossSections.cs: origin (100,50), x scale 2, y scale 10.
+        // The worked example of the ground and formation sections: origin (100,50), x scale 2, y scale 10.
         [Fact]
         public void ScalingAboutOrigin_AndBoundingBox()
         {

@@ -528,7 +528,7 @@ namespace TerrainLib
             PointofIntersection,
             /// <summary>The berm passes: the slope is run to the ground to find the toe, which decides whether a berm is added.</summary>
             Sloped,
-            /// <summary>The older section code (frmCrossSec.6.cs OLDCSCode), which no job reaches.</summary>
+            /// <summary>The older section code (OLDCSCode), which no job reaches.</summary>
             FillDown1_CutUp2
         }
 
