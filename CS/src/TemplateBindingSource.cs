@@ -29,7 +29,7 @@ namespace CS
         private readonly List<DataRowView> added = new List<DataRowView>();
         private readonly List<Point> moves = new List<Point>();
         private bool blockNew, newRowEnded, newRowCancelled, enterPressed, settling, adding, changing, holding;
-        private int count = -1;
+        private int lastCount = -1;
 
         private TemplateBindingSource(IContainer container, DataGridView grid) : base(container)
         {
@@ -168,7 +168,7 @@ namespace CS
                 Settle();
             }
             // A committed new row is reported as added a second time, with the count unchanged.
-            if (e.ListChangedType == ListChangedType.ItemMoved || (e.ListChangedType == ListChangedType.ItemAdded && Count == count))
+            if (e.ListChangedType == ListChangedType.ItemMoved || (e.ListChangedType == ListChangedType.ItemAdded && Count == lastCount))
                 e = new ListChangedEventArgs(ListChangedType.ItemChanged, e.NewIndex);
             // A row the program adds goes after the grid's new row there, so the grid's rows are built again.
             else if (e.ListChangedType == ListChangedType.ItemAdded && !adding)
@@ -187,7 +187,7 @@ namespace CS
                 blockNew = true;
                 Settle();
             }
-            count = Count;
+            lastCount = Count;
             changing = true;
             base.OnListChanged(e);
             blockNew = blockNew && holding;
