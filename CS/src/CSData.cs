@@ -232,10 +232,10 @@ namespace CS
                 AddColumn("OpenFileLocation", typeof(string), "");
                 foreach (string aci in new[] { "GLACI", "FLACI", "PLACI", "BDACI", "CAACI", "FAACI", "SGACI", "BKACI", "TXACI" })
                     AddColumn(aci, typeof(int), 7);
-                foreach (string value in new[] { "CamberTD", "SlopeDefinitionCut", "SlopeDefinitionFill", "BermCutW", "BermFillW",
+                foreach (string column in new[] { "CamberTD", "SlopeDefinitionCut", "SlopeDefinitionFill", "BermCutW", "BermFillW",
                     "BermConstraintCut", "BermConstraintFill", "BermSlopeCut", "BermSlopeFill", "SubgradeThickness",
                     "LeftBreaklineOffset", "RightBreakineOffset" })
-                    AddColumn(value, typeof(double), 0.0);
+                    AddColumn(column, typeof(double), 0.0);
                 AddColumn("GenerateSubgrade", typeof(bool), false);
                 AddColumn("AddBreakline", typeof(bool), false);
             }
@@ -385,12 +385,12 @@ namespace CS
         /// </summary>
         public abstract class LineDataTable<TRow> : TypedDataTable<TRow> where TRow : DataRow
         {
-            protected LineDataTable(string tableName, string keyColumn, bool slopeType) : base(tableName)
+            protected LineDataTable(string tableName, string keyColumn, bool hasSlopeType) : base(tableName)
             {
                 AddColumn(keyColumn, typeof(string));
                 AddColumn("Length", typeof(double));
                 AddColumn("Slope", typeof(string));
-                if (slopeType)
+                if (hasSlopeType)
                     AddColumn("SlopeType", typeof(string));
             }
         }
