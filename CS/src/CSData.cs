@@ -55,7 +55,7 @@ namespace CS
         /// <summary>A parent row's primary key value, or DBNull for no parent.</summary>
         protected static object KeyOf(DataRow parent)
         {
-            return parent == null ? (object)DBNull.Value : parent[parent.Table.PrimaryKey[0]];
+            return parent == null ? DBNull.Value : parent[parent.Table.PrimaryKey[0]];
         }
 
         protected TRow FindByKey(object key)

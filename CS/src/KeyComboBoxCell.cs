@@ -38,7 +38,7 @@ namespace CS
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-            ((ComboBox)DataGridView.EditingControl).Text = Convert.ToString(initialFormattedValue);
+            DataGridView.EditingControl.Text = Convert.ToString(initialFormattedValue);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace CutFill.Tests
         {
             grid.CurrentCell = grid[column, row];
             grid.BeginEdit(false);
-            ((ComboBox)grid.EditingControl).Text = item;
+            grid.EditingControl.Text = item;
             grid.CurrentCell = grid[0, row == 0 ? 1 : 0];
         }
 
