@@ -27,8 +27,7 @@ namespace CutFill.Tests
                 Assert.Equal("Contoso CutFill [Road1]", program.Form.Text);
                 Assert.Equal("Road1", frmCrossSec.drProj.Name);
                 Assert.Equal(frmCrossSec.dsApplicationSettings.Project[0].FLACI, frmCrossSec.drProj.FLACI);
-                BindingSource chainages = (BindingSource)ProgramFixture.Field(program.Form, "chinageBindingSource");
-                Assert.Same(frmCrossSec.dsCSData, chainages.DataSource);
+                Assert.Same(frmCrossSec.dsCSData, ((BindingSource)ProgramFixture.Field(program.Form, "chinageBindingSource")).DataSource);
                 Assert.Equal("TOP", ((ComboBox)ProgramFixture.Field(program.Form, "ddlDefinition")).Text);
             });
         }
