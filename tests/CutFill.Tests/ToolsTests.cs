@@ -68,8 +68,8 @@ namespace CutFill.Tests
             });
         }
 
-        // A layout beside Model and Layout1 is replaced by a numbered one and deleted once; it was
-        // deleted a second time, which AutoCAD refuses, and the print stopped there.
+        // A layout beside Model and Layout1 is replaced by a numbered one and deleted once:
+        // AutoCAD refuses a second delete.
         [Fact]
         public void Print_ReplacesALayoutOtherThanLayout1()
         {
@@ -106,8 +106,7 @@ namespace CutFill.Tests
                     using (Form1 form = new Form1())
                         ProgramFixture.Call(form, "button1_Click", null, EventArgs.Empty);
                     AcadLWPolyline[] drawn = space.Skip(before).Cast<AcadLWPolyline>().ToArray();
-                    // Four hull points round one inside: four triangles, each with the inside point
-                    // (5,4); (1,10) lay outside the old super triangle and came out wrong.
+                    // Four hull points round one inside: four triangles, each with the inside point (5,4).
                     Assert.Equal(4, drawn.Length);
                     Assert.All(drawn, p => Assert.True(p.Closed));
                     Assert.All(drawn, p => Assert.Contains("5,4", Enumerable.Range(0, 3).Select(i => ((double[])p.Coordinates)[2 * i] + "," + ((double[])p.Coordinates)[2 * i + 1])));
