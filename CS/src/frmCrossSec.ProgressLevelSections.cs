@@ -16,10 +16,10 @@ namespace CS
 
         void CrossSectionsCalculationsBetweenTwoProgressLevelsORGroundandProgressLevels(BackgroundWorker bgw, short Level1_Type, short Level2_Type)
         {
-            // Vertical exaggeration. Y is drawn at XScale * scāle, which equals YScale. For
-            // example, XScale 1 and YScale 10 give scāle 10, so one unit of level becomes ten
+            // Vertical exaggeration. Y is drawn at XScale * yxRatio, which equals YScale. For
+            // example, XScale 1 and YScale 10 give yxRatio 10, so one unit of level becomes ten
             // drawing units.
-            double scāle = YScale/XScale;
+            double yxRatio = YScale/XScale;
             double minX = Double.MaxValue;
             double maxX = double.MinValue;
             double maxY = double.MinValue;
@@ -172,7 +172,7 @@ namespace CS
                         lineEnd = (double[])areaDL[i];
                         // The right-side polygons are scaled about the left origin as well, so
                         // both halves of the section share one frame and join at the centre line.
-                        double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                        double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                         pline = new DXF2dPolylineClass(ptDL);
                         // The layer name is the chainage text, which puts each section on its own
                         // layer in the one drawing.
@@ -185,7 +185,7 @@ namespace CS
                     for (int i = 0; i < areaDR.Count; i++)
                     {
                         lineEnd = (double[])areaDR[i];
-                        double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                        double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                         pline = new DXF2dPolylineClass(ptDR);
                         pline.LayerName = Line;
                         pline.IsClosed = true;
@@ -206,7 +206,7 @@ namespace CS
                 foreach (Object objDL in areaDL)
                 {
                     lineEnd = (double[])objDL;
-                    double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                    double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDL, false, out ext1, out ext2);
                     if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -217,7 +217,7 @@ namespace CS
                 foreach (Object objDR in areaDR)
                 {
                     lineEnd = (double[])objDR;
-                    double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                    double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDR, false, out ext1, out ext2);
                     if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -225,7 +225,7 @@ namespace CS
                     if (minX > ext1[0]) minX = ext1[0];
                     if (maxX < ext2[0]) maxX = ext2[0];
                 }
-                double[] ptsL1L = MathFunctions.ScalingPoints(extL1Ln, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL1L = MathFunctions.ScalingPoints(extL1Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1L, false, out ext1, out ext2);
                 if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -233,7 +233,7 @@ namespace CS
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL2L = MathFunctions.ScalingPoints(extL2Ln, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL2L = MathFunctions.ScalingPoints(extL2Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2L, false, out ext1, out ext2);
                 if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -241,7 +241,7 @@ namespace CS
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL1R = MathFunctions.ScalingPoints(extL1Rn, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL1R = MathFunctions.ScalingPoints(extL1Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1R, false, out ext1, out ext2);
                 if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -249,7 +249,7 @@ namespace CS
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL2R = MathFunctions.ScalingPoints(extL2Rn, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL2R = MathFunctions.ScalingPoints(extL2Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2R, false, out ext1, out ext2);
                 if (minL1R > ext1[1]) minL1R = ext1[1];
 
@@ -259,22 +259,22 @@ namespace CS
 
                 // Turns the lowest drawn y back into a level, cuts it to a whole number and takes
                 // one more off, so the datum sits below everything drawn. The (int) cast cuts
-                // toward zero. For example, with extPtL[1] = 100, scāle * XScale = 10 and minL1R =
+                // toward zero. For example, with extPtL[1] = 100, yxRatio * XScale = 10 and minL1R =
                 // 75: 100 + (75 - 100) / 10 = 97.5, cast gives 97, minus 1 gives a datum level of
                 // 96.
-                drawZeroLevel = (int)(extPtL[1] + (minL1R - extPtL[1]) / (scāle * XScale)) - 1;
+                drawZeroLevel = (int)(extPtL[1] + (minL1R - extPtL[1]) / (yxRatio * XScale)) - 1;
                 lineEnd = new double[3];
                 lineEnd[0] = minX - 2 * XScale;
                 // This is the drawn y of the datum level, measured from the origin level in level
-                // steps of scāle * XScale. With the numbers above: 100 + (96 - 100) * 10 = 60.
+                // steps of yxRatio * XScale. With the numbers above: 100 + (96 - 100) * 10 = 60.
                 // Every table row below is placed relative to this y.
-                lineEnd[1] = extPtL[1] + (drawZeroLevel - extPtL[1]) * scāle * XScale;
+                lineEnd[1] = extPtL[1] + (drawZeroLevel - extPtL[1]) * yxRatio * XScale;
                 // Vertical level axis, half an XScale right of the table's left edge. Its height
                 // is the whole number of level steps up to maxY, plus one step, so its top lines
                 // up with the last tick drawn by the loop below.
                 double[] lineEndn = { lineEnd[0] + 0.5 * XScale, lineEnd[1],
                                   lineEnd[0] + 0.5 * XScale,lineEnd[1]+
-                                  (int)((maxY - lineEnd[1]) / (scāle * XScale) ) * scāle * XScale + scāle * XScale
+                                  (int)((maxY - lineEnd[1]) / (yxRatio * XScale) ) * yxRatio * XScale + yxRatio * XScale
                               };
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.ACIColorIndex = BorderACIColor;
@@ -282,11 +282,11 @@ namespace CS
                 DXFFile.AddEntity(pline);
                 // One tick and label for each whole level, from the datum to one level above the
                 // top of the data. i is a double but only ever holds whole values.
-                for (double i = drawZeroLevel; i <= (int)(extPtL[1] + (maxY - extPtL[1]) / (scāle * XScale)) + 1; i++)
+                for (double i = drawZeroLevel; i <= (int)(extPtL[1] + (maxY - extPtL[1]) / (yxRatio * XScale)) + 1; i++)
                 {
                     lineEndn = new double[3];
                     lineEndn[0] = lineEnd[0] + 0.4 * XScale;
-                    lineEndn[1] = extPtL[1] + (i - extPtL[1]) * scāle * XScale;
+                    lineEndn[1] = extPtL[1] + (i - extPtL[1]) * yxRatio * XScale;
                     double[] dWc = lineEndn;
                     // Only the first tick gets the "Datum" prefix on its level.
                     txEnt = new DXFTextClass(dWc, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
@@ -727,13 +727,13 @@ namespace CS
                         // The largest of the four areas sets the width of the LEFT value column.
                         // For example, 123.456 formats to 7 characters, which gives len = 7 * 2 *
                         // 0.2 = 2.8. The RIGHT column starts at that offset and the LEFT column at
-                        // gāf = 1.0.
+                        // leftColumn = 1.0.
                         copy = new double[] { areaR, emb_areaR, areaL, emb_areaL };
                         Array.Sort(copy);
                         Array.Reverse(copy);
                         double lendec = copy[0].ToString("#00.000").Length;
                         double dy = 0.0;
-                        double gāf = 5 * quater;
+                        double leftColumn = 5 * quater;
                         double len = lendec * 2 * quater;
                         lineEndn = new double[3];
                         lineEndn[0] = lineEnd[0];
@@ -744,7 +744,7 @@ namespace CS
                         // lineEnd stops holding the datum point from here on. Nothing after this
                         // depends on it.
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
+                        lineEnd[0] = extLn1[0] + leftColumn;
                         lineEnd[1] = extLn1[1] - dy;
                         txEnt = new DXFTextClass(lineEnd, "LEFT", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
@@ -767,7 +767,7 @@ namespace CS
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
+                        lineEnd[0] = extLn1[0] + leftColumn;
                         lineEnd[1] = extLn1[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
@@ -790,7 +790,7 @@ namespace CS
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
+                        lineEnd[0] = extLn1[0] + leftColumn;
                         lineEnd[1] = extLn1[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, emb_areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
@@ -807,14 +807,14 @@ namespace CS
 
                         lineEnd = new double[3];
                         lineEnd[0] = extPtL[0] + (-extPtL[0]) * XScale;
-                        lineEnd[1] = maxY + scāle * XScale;
+                        lineEnd[1] = maxY + yxRatio * XScale;
                         // Line holds the chainage text, so it must parse as a number under the
                         // current culture for this title.
                         txEnt = new DXFTextClass(lineEnd, "CH:-" + Convert.ToDouble(Line).ToString("#0.0"), 2 * quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         txEnt.TextAlignment = TextAlignmentOptions.TextBottomLeft;
-                        txEnt.AlignmentPoint = new double[] { extPtL[0] + (-extPtL[0]) * XScale, maxY + scāle * XScale, 0.0 };
+                        txEnt.AlignmentPoint = new double[] { extPtL[0] + (-extPtL[0]) * XScale, maxY + yxRatio * XScale, 0.0 };
                         DXFFile.AddEntity(txEnt);
                     }
 
