@@ -40,8 +40,8 @@ namespace CS
             double[] extPtR = new double[3];
             double[] lineEnd = null;
 
-            double minL1R = Double.MaxValue;
-            double oldOffsetR = 0.0;
+            double minY = Double.MaxValue;
+            double lastLabelX = 0.0;
 
             // quater is the text height and the basic layout unit. Gaps, row heights and column
             // offsets are multiples of it.
@@ -71,10 +71,10 @@ namespace CS
             double areaR = 0.0;
             double emb_areaR = 0.0;
             double emb_areaL = 0.0;
-            DataView chains = dsCSData.Coords.DefaultView;
+            DataView coordsView = dsCSData.Coords.DefaultView;
             // This sort is overwritten before every query below. Each side sets its own sort and
             // filter.
-            chains.Sort = "Offset asc";
+            coordsView.Sort = "Offset asc";
             maxRows = dsCSData.Chinage.Count;
             foreach (CSData.ChinageRow chinageRow in dsCSData.Chinage)
             {
@@ -83,8 +83,8 @@ namespace CS
                 minX = Double.MaxValue;
                 maxX = Double.MinValue;
                 maxY = Double.MinValue;
-                minL1R = Double.MaxValue;
-                oldOffsetR = 0.0;
+                minY = Double.MaxValue;
+                lastLabelX = 0.0;
                 // A cancel stops before this chainage is written. Rows already in the CSV stay
                 // there, and no DXF is created.
                 if (bgw.CancellationPending)
@@ -104,15 +104,15 @@ namespace CS
                 areaL = 0.0;
                 areaR = 0.0;
                     Line = chinageRow.Chainage.ToString();
-                    chains.Sort = "Offset desc";
+                    coordsView.Sort = "Offset desc";
                     // Left points have Offset <= 0 and are sorted from the centre outward. The
                     // reverse below makes them run from the far left toward the centre. Offset 0
                     // passes both filters, so a centre point belongs to both sides.
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level1_Type + "' ";
-                    extL1Ln = GetLines(chains,chinageRow.Chainage,'L');
-                    chains.Sort = "Offset asc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level1_Type + "'";
-                    extL1Rn = GetLines(chains,chinageRow.Chainage,'R');
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level1_Type + "' ";
+                    extL1Ln = GetLines(coordsView,chinageRow.Chainage,'L');
+                    coordsView.Sort = "Offset asc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level1_Type + "'";
+                    extL1Rn = GetLines(coordsView,chinageRow.Chainage,'R');
                     extL1Ln = Reverse2DPoints(extL1Ln);
                     // A chainage missing either side of either level is skipped completely: no CSV
                     // row, no drawing, and Cut/Fill stay at the 0 set above.
@@ -121,12 +121,12 @@ namespace CS
                         continue;
                     }
                     Line = chinageRow.Chainage.ToString();
-                    chains.Sort = "Offset desc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level2_Type + "' ";
-                    extL2Ln = GetLines(chains,chinageRow.Chainage,'L');
-                    chains.Sort = "Offset asc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level2_Type + "'";
-                    extL2Rn = GetLines(chains,chinageRow.Chainage,'R');
+                    coordsView.Sort = "Offset desc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level2_Type + "' ";
+                    extL2Ln = GetLines(coordsView,chinageRow.Chainage,'L');
+                    coordsView.Sort = "Offset asc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level2_Type + "'";
+                    extL2Rn = GetLines(coordsView,chinageRow.Chainage,'R');
                     extL2Ln = Reverse2DPoints(extL2Ln);
                     if (extL2Ln.Length < 1 || extL2Rn.Length < 1)
                     {
@@ -197,9 +197,9 @@ namespace CS
                          + emb_areaL.ToString(FmtData) + "," + areaR.ToString(FmtData)
                          + "," + emb_areaR.ToString(FmtData);
                     BL.WriteFile(AreasCSSavePath, csvLine);
-                // These extents are gathered in drawing coordinates after scaling. minL1R is the
+                // These extents are gathered in drawing coordinates after scaling. minY is the
                 // lowest drawn y and sets the datum.
-                minL1R = Double.MaxValue;
+                minY = Double.MaxValue;
                 double[] ext1, ext2;
                 ext1 = null;
                 ext2 = null;
@@ -208,7 +208,7 @@ namespace CS
                     lineEnd = (double[])objDL;
                     double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDL, false, out ext1, out ext2);
-                    if (minL1R > ext1[1]) minL1R = ext1[1];
+                    if (minY > ext1[1]) minY = ext1[1];
 
                     if (maxY < ext2[1]) maxY = ext2[1];
                     if (minX > ext1[0]) minX = ext1[0];
@@ -219,7 +219,7 @@ namespace CS
                     lineEnd = (double[])objDR;
                     double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDR, false, out ext1, out ext2);
-                    if (minL1R > ext1[1]) minL1R = ext1[1];
+                    if (minY > ext1[1]) minY = ext1[1];
 
                     if (maxY < ext2[1]) maxY = ext2[1];
                     if (minX > ext1[0]) minX = ext1[0];
@@ -227,7 +227,7 @@ namespace CS
                 }
                 double[] ptsL1L = MathFunctions.ScalingPoints(extL1Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1L, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
@@ -235,7 +235,7 @@ namespace CS
 
                 double[] ptsL2L = MathFunctions.ScalingPoints(extL2Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2L, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
@@ -243,7 +243,7 @@ namespace CS
 
                 double[] ptsL1R = MathFunctions.ScalingPoints(extL1Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1R, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
@@ -251,7 +251,7 @@ namespace CS
 
                 double[] ptsL2R = MathFunctions.ScalingPoints(extL2Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2R, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
@@ -259,10 +259,10 @@ namespace CS
 
                 // Turns the lowest drawn y back into a level, cuts it to a whole number and takes
                 // one more off, so the datum sits below everything drawn. The (int) cast cuts
-                // toward zero. For example, with extPtL[1] = 100, yxRatio * XScale = 10 and minL1R =
+                // toward zero. For example, with extPtL[1] = 100, yxRatio * XScale = 10 and minY =
                 // 75: 100 + (75 - 100) / 10 = 97.5, cast gives 97, minus 1 gives a datum level of
                 // 96.
-                drawZeroLevel = (int)(extPtL[1] + (minL1R - extPtL[1]) / (yxRatio * XScale)) - 1;
+                drawZeroLevel = (int)(extPtL[1] + (minY - extPtL[1]) / (yxRatio * XScale)) - 1;
                 lineEnd = new double[3];
                 lineEnd[0] = minX - 2 * XScale;
                 // This is the drawn y of the datum level, measured from the origin level in level
@@ -287,20 +287,20 @@ namespace CS
                     lineEndn = new double[3];
                     lineEndn[0] = lineEnd[0] + 0.4 * XScale;
                     lineEndn[1] = extPtL[1] + (i - extPtL[1]) * yxRatio * XScale;
-                    double[] dWc = lineEndn;
+                    double[] position = lineEndn;
                     // Only the first tick gets the "Datum" prefix on its level.
-                    txEnt = new DXFTextClass(dWc, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
+                    txEnt = new DXFTextClass(position, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
                     txEnt.LayerName = Line;
                     txEnt.ACIColorIndex = TxLabelsACIColor;
                     txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
                     
-                    txEnt.AlignmentPoint = dWc;
+                    txEnt.AlignmentPoint = position;
                     DXFFile.AddEntity(txEnt);
                     lineEndn = new double[4];
                     lineEndn[0] = lineEnd[0] + 0.5 * XScale;
-                    lineEndn[1] = dWc[1];
+                    lineEndn[1] = position[1];
                     lineEndn[2] = lineEnd[0] + 0.4 * XScale;
-                    lineEndn[3] = dWc[1];
+                    lineEndn[3] = position[1];
                     pline = new DXF2dPolylineClass(lineEndn);
                     pline.ACIColorIndex = BorderACIColor;
                     pline.LayerName = Line;
@@ -511,7 +511,7 @@ namespace CS
                 {
                     double[] extLine = new double[3];
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     // A point is labelled only if its drawn x is at least quater away from the
                     // last labelled one, so the rotated labels do not overlap. The first point is
                     // always labelled. Skipped points lose their drop line as well, but the
@@ -520,12 +520,12 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1L[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL1L[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL1L[2 * i];
+                        lastLabelX = ptsL1L[2 * i];
                         wd = 90;
 
                         lineEndn = new double[3];
@@ -569,17 +569,17 @@ namespace CS
                         pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL1Rn.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1R[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL1R[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL1R[2 * i];
+                        lastLabelX = ptsL1R[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL1R[2 * i];
@@ -619,17 +619,17 @@ namespace CS
                         pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL2Ln.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2L[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL2L[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL2L[2 * i];
+                        lastLabelX = ptsL2L[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2L[2 * i];
@@ -666,17 +666,17 @@ namespace CS
                     pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL2Rn.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2R[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL2R[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL2R[2 * i];
+                        lastLabelX = ptsL2R[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2R[2 * i];
