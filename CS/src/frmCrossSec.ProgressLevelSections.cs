@@ -725,81 +725,81 @@ namespace CS
                     {
                         double[] copy;
                         // The largest of the four areas sets the width of the LEFT value column.
-                        // For example, 123.456 formats to 7 characters, which gives len = 7 * 2 *
+                        // For example, 123.456 formats to 7 characters, which gives rightColumn = 7 * 2 *
                         // 0.2 = 2.8. The RIGHT column starts at that offset and the LEFT column at
                         // leftColumn = 1.0.
                         copy = new double[] { areaR, emb_areaR, areaL, emb_areaL };
                         Array.Sort(copy);
                         Array.Reverse(copy);
-                        double lendec = copy[0].ToString("#00.000").Length;
+                        double widestValue = copy[0].ToString("#00.000").Length;
                         double dy = 0.0;
                         double leftColumn = 5 * quater;
-                        double len = lendec * 2 * quater;
+                        double rightColumn = widestValue * 2 * quater;
                         lineEndn = new double[3];
                         lineEndn[0] = lineEnd[0];
                         // The area block starts half a row below the bottom of the four-row table,
                         // which ends at 4 * ratio.
                         lineEndn[1] = lineEnd[1] - 4.5 * ratio;
-                        double[] extLn1 = lineEndn;
+                        double[] tableOrigin = lineEndn;
                         // lineEnd stops holding the datum point from here on. Nothing after this
                         // depends on it.
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + leftColumn;
-                        lineEnd[1] = extLn1[1] - dy;
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - dy;
                         txEnt = new DXFTextClass(lineEnd, "LEFT", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - dy;
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - dy;
                         txEnt = new DXFTextClass(lineEnd, "RIGHT", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         dy = 1.7 * quater;
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0];
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0];
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, "Cut:", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + leftColumn;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, areaR.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         dy += 1.4 * quater;
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0];
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0];
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, "EMB:", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + leftColumn;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, emb_areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, emb_areaR.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
