@@ -919,7 +919,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = CutAreaACIColor;
+              polyline.ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -930,7 +930,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = CutAreaACIColor;
+              polyline.ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -941,7 +941,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = FillAreaACIColor;
+              polyline.ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -952,7 +952,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = FillAreaACIColor;
+              polyline.ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -971,7 +971,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
+              polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -982,7 +982,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
+              polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -994,7 +994,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
+              polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1003,7 +1003,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
+              polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1011,7 +1011,7 @@ namespace CS
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
+              polyline.ACIColorIndex = BKAreaACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
@@ -1021,7 +1021,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BKAreaACIColor;
+              polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1030,7 +1030,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
+              polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1039,7 +1039,7 @@ namespace CS
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = SGAreaACIColor;
+              polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1129,7 +1129,7 @@ namespace CS
             // one more unit, so it reaches past the highest point.
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, labelBase[1], labelBase[0] + 0.5 * xScale, labelBase[1] + (double) (int) ((maxY - labelBase[1]) / (yxRatio * xScale)) * yxRatio * xScale + yxRatio * xScale });
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
+            polyline.ACIColorIndex = BorderACIColor;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             // One tick and label for each whole level from the datum up to one above the highest
             // level. Only the lowest label is prefixed "Datum".
@@ -1138,12 +1138,12 @@ namespace CS
               double[] position = new double[3]{ labelBase[0] + 0.4 * xScale, origin[1] + (gridLevel - origin[1]) * yxRatio * xScale, 0.0 };
               text = new DXFLibrary.DXFTextClass(position, (gridLevel == datumLevel ? "Datum" : "") + gridLevel.ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = position;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, position[1], labelBase[0] + 0.4 * xScale, position[1] });
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
+              polyline.ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
@@ -1163,23 +1163,23 @@ namespace CS
               double bottom = labelBase[1] - (double) (row + 1) * rowHeight;
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] + tableWidth, bottom, labelBase[0] + tableWidth, top });
               polyline.IsClosed = true;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
+              polyline.ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] - headerWidth, bottom, labelBase[0] - headerWidth, top });
               polyline.IsClosed = true;
-              ((DXFLibrary.Entity) polyline).ACIColorIndex = BorderACIColor;
+              polyline.ACIColorIndex = BorderACIColor;
               ((DXFLibrary.Entity) polyline).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) polyline);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 }, rowTitles[row], textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 };
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 }, rowUnits[row], textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 };
               dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1195,12 +1195,12 @@ namespace CS
               lastLabelX = leftGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, leftGround[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, leftGround[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               // A leader runs from each labelled point straight down to the top of the table.
@@ -1210,7 +1210,7 @@ namespace CS
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(leftGroundScaled);
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = GLACIColor;
+            polyline.ACIColorIndex = GLACIColor;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             lastLabelX = 0.0;
             for (int k = 0; k < rightGround.Length / 2; ++k)
@@ -1220,12 +1220,12 @@ namespace CS
               lastLabelX = rightGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, rightGround[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, rightGround[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightGroundScaled[2 * k], rightGroundScaled[2 * k + 1], rightGroundScaled[2 * k], labelBase[1] });
@@ -1233,7 +1233,7 @@ namespace CS
               dxf.AddEntity((DXFLibrary.Entity) polyline);
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(rightGroundScaled);
-            ((DXFLibrary.Entity) polyline).ACIColorIndex = GLACIColor;
+            polyline.ACIColorIndex = GLACIColor;
             ((DXFLibrary.Entity) polyline).LayerName = layerName;
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             double[] leftFormationScaled = MathFunctions.ScalingPoints(leftFormation, origin, xScale, xScale * yxRatio, 1.0, false);
@@ -1245,12 +1245,12 @@ namespace CS
               lastLabelX = leftFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, leftFormation[2 * k + 1].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, leftFormation[2 * k].ToString("#0.000"), textHeight);
               ((DXFLibrary.Entity) text).LayerName = layerName;
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ leftFormationScaled[2 * k], leftFormationScaled[2 * k + 1], leftFormationScaled[2 * k], labelBase[1] });
@@ -1265,12 +1265,12 @@ namespace CS
                 continue;
               lastLabelX = rightFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, rightFormation[2 * k + 1].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, rightFormation[2 * k].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.Rotation = 90.0;
               dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1283,12 +1283,12 @@ namespace CS
             // skipped.
             double leftToeX = origin[0] + (leftToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, leftToe[1].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+            text.ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, leftToe[0].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+            text.ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1297,12 +1297,12 @@ namespace CS
             dxf.AddEntity((DXFLibrary.Entity) polyline);
             double rightToeX = origin[0] + (rightToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, rightToe[1].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+            text.ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, rightToe[0].ToString("#0.000"), textHeight);
-            ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+            text.ACIColorIndex = TxLabelsACIColor;
             ((DXFLibrary.Entity) text).LayerName = layerName;
             text.Rotation = 90.0;
             dxf.AddEntity((DXFLibrary.Entity) text);
@@ -1325,52 +1325,52 @@ namespace CS
               // The area table sits half a row below the four level/offset rows.
               double[] tableOrigin = new double[3]{ labelBase[0], labelBase[1] - 4.5 * rowHeight, 0.0 };
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, "LEFT", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, "RIGHT", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               rowOffset = 1.7 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "Cut:", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftCutArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightCutArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               rowOffset += 1.4 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "EMB:", textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftFillArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightFillArea.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               dxf.AddEntity((DXFLibrary.Entity) text);
               if (generateSubgrade)
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "SG:", textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftSubgradeArea.ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightSubgradeArea.ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
               }
@@ -1378,17 +1378,17 @@ namespace CS
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "BL:", textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 // Each breakline total adds the cut, fill and both subgrade breakline areas for
                 // its side. The right total uses the B output of the subgrade call.
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutLeft + medSgAreaA + medFillLeft + medSgLeft).ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutRight + medSgAreaB + medFillRight + medSgRight).ToString("#0.000"), textHeight);
-                ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+                text.ACIColorIndex = TxLabelsACIColor;
                 ((DXFLibrary.Entity) text).LayerName = layerName;
                 dxf.AddEntity((DXFLibrary.Entity) text);
               }
@@ -1396,7 +1396,7 @@ namespace CS
               // chainage title sits above the centreline. The title is drawn only when area values
               // are shown.
               text = new DXFLibrary.DXFTextClass(new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 }, "CH:-" + Convert.ToDouble(layerName).ToString("#0.0"), 2.0 * textHeight);
-              ((DXFLibrary.Entity) text).ACIColorIndex = TxLabelsACIColor;
+              text.ACIColorIndex = TxLabelsACIColor;
               ((DXFLibrary.Entity) text).LayerName = layerName;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomLeft;
               text.AlignmentPoint = new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 };
