@@ -141,7 +141,7 @@ namespace CS
         totalChainages = dsCSData.Chinage.Count;
         // Each chainage row gives one cross-section. Its areas go to one CSV line and its drawing
         // goes to a DXF layer named after the chainage.
-        foreach (CSData.ChinageRow chainageRow in (TypedTableBase<CSData.ChinageRow>) dsCSData.Chinage)
+        foreach (CSData.ChinageRow chainageRow in dsCSData.Chinage)
         {
           // Cancelling here returns without writing the DXF. CSV lines already written for earlier
           // chainages stay in the file.
@@ -149,11 +149,11 @@ namespace CS
             return;
           // The per-chainage flag decides drain placement: 1 puts the drain at the toe of the
           // slope, anything else puts it at the formation edge.
-          if (chainageRow.LD == (short) 1)
+          if (chainageRow.LD == 1)
             leftDrainAtToe = true;
           else
             leftDrainAtToe = false;
-          if (chainageRow.RD == (short) 1)
+          if (chainageRow.RD == 1)
             rightDrainAtToe = true;
           else
             rightDrainAtToe = false;
@@ -204,7 +204,7 @@ namespace CS
           // Left ground points have offset <= 0 and are sorted by descending offset, so they run
           // from the centreline outward. They are reversed further down to run outermost-first.
           coordsView.Sort = "Offset desc";
-          coordsView.RowFilter = "Ch_ID='" + (object) chainageRow.Chainage + "' and Offset<=0 and Type='" + (object) Level1_Type + "' ";
+          coordsView.RowFilter = "Ch_ID='" + chainageRow.Chainage + "' and Offset<=0 and Type='" + Level1_Type + "' ";
           try
           {
             leftGround = this.GetLines(coordsView, chainageRow.Chainage, 'L');
@@ -216,7 +216,7 @@ namespace CS
           coordsView.Sort = "Offset asc";
           // Right ground points have offset >= 0, in ascending order, so they also run from the
           // centreline outward.
-          coordsView.RowFilter = "Ch_ID='" + (object) chainageRow.Chainage + "' and Offset>=0 and Type='" + (object) Level1_Type + "'";
+          coordsView.RowFilter = "Ch_ID='" + chainageRow.Chainage + "' and Offset>=0 and Type='" + Level1_Type + "'";
           try
           {
             rightGround = this.GetLines(coordsView, chainageRow.Chainage, 'R');
@@ -228,7 +228,7 @@ namespace CS
           // The centre level comes from the Level2_Type points at this chainage. If several match,
           // the last one in the view wins. If none match, centreRow stays null and the formation
           // build below fails when it reads RL.
-          coordsView.RowFilter = "Ch_ID='" + (object) chainageRow.Chainage + "' and  Type='" + (object) Level2_Type + "'";
+          coordsView.RowFilter = "Ch_ID='" + chainageRow.Chainage + "' and  Type='" + Level2_Type + "'";
           CSData.CoordsRow centreRow = (CSData.CoordsRow) null;
           foreach (DataRowView rowView in coordsView)
             centreRow = (CSData.CoordsRow) rowView.Row;
@@ -317,8 +317,8 @@ namespace CS
           else
           {
             // A chainage with no DRAIN template has no drain, not the last chainage's.
-            ddlRows = (CSData.DDLRow[]) null;
-            ddrRows = (CSData.DDRRow[]) null;
+            ddlRows = null;
+            ddrRows = null;
           }
           // Builds the left formation polyline from the centre outward as x,y pairs. The first
           // pair is (0, centre RL), followed by one pair per template row.
@@ -786,11 +786,11 @@ namespace CS
                   if (splitRegions.Count > 0)
                   {
                     foreach (double[] part in belowRegions)
-                      leftSubgradeExtraRegions.Add((object) part);
+                      leftSubgradeExtraRegions.Add(part);
                     foreach (double[] part in subgradeRegions)
-                      leftSubgradeRegions.Add((object) part);
+                      leftSubgradeRegions.Add(part);
                     foreach (double[] part in fillRegions)
-                      leftFillSectionRegions.Add((object) part);
+                      leftFillSectionRegions.Add(part);
                   }
                   // A split value of zero is taken to mean the subgrade line did not cut this
                   // region. The whole region is then classed as subgrade if it reaches the
@@ -810,16 +810,16 @@ namespace CS
                     // The offset line lies 0.001 under the formation. Any crossing means the
                     // region lies against the formation and belongs to the subgrade band.
                     if (MathFunctions.PointOfInterSectionOfTwoLWPolylines(closedRegion, 0.0, leftOffsetLine.ToArray(), 0.0).Length > 0)
-                      leftSubgradeRegions.Add((object) (double[]) leftFillRegions[k]);
+                      leftSubgradeRegions.Add((double[]) leftFillRegions[k]);
                     else
-                      leftFillSectionRegions.Add((object) (double[]) leftFillRegions[k]);
+                      leftFillSectionRegions.Add((double[]) leftFillRegions[k]);
                   }
                 }
                 else
-                  leftFillSectionRegions.Add((object) (double[]) leftFillRegions[k]);
+                  leftFillSectionRegions.Add((double[]) leftFillRegions[k]);
               }
               for (int k = 0; k < leftCutRegions.Count; ++k)
-                leftCutSectionRegions.Add((object) (double[]) leftCutRegions[k]);
+                leftCutSectionRegions.Add((double[]) leftCutRegions[k]);
             }
             catch
             {
@@ -845,11 +845,11 @@ namespace CS
                   if (splitRegions.Count > 0)
                   {
                     foreach (double[] part in belowRegions)
-                      rightSubgradeExtraRegions.Add((object) part);
+                      rightSubgradeExtraRegions.Add(part);
                     foreach (double[] part in subgradeRegions)
-                      rightSubgradeRegions.Add((object) part);
+                      rightSubgradeRegions.Add(part);
                     foreach (double[] part in fillRegions)
-                      rightFillSectionRegions.Add((object) part);
+                      rightFillSectionRegions.Add(part);
                   }
                   if (rightSplitValue2 == 0.0)
                   {
@@ -862,16 +862,16 @@ namespace CS
                       closedRegion = closedList.ToArray();
                     }
                     if (MathFunctions.PointOfInterSectionOfTwoLWPolylines(closedRegion, 0.0, rightOffsetLine.ToArray(), 0.0).Length > 0)
-                      rightSubgradeRegions.Add((object) (double[]) rightFillRegions[k]);
+                      rightSubgradeRegions.Add((double[]) rightFillRegions[k]);
                     else
-                      rightFillSectionRegions.Add((object) (double[]) rightFillRegions[k]);
+                      rightFillSectionRegions.Add((double[]) rightFillRegions[k]);
                   }
                 }
                 else
-                  rightFillSectionRegions.Add((object) (double[]) rightFillRegions[k]);
+                  rightFillSectionRegions.Add((double[]) rightFillRegions[k]);
               }
               for (int k = 0; k < rightCutRegions.Count; ++k)
-                rightCutSectionRegions.Add((object) (double[]) rightCutRegions[k]);
+                rightCutSectionRegions.Add((double[]) rightCutRegions[k]);
             }
             catch
             {
@@ -1411,15 +1411,15 @@ namespace CS
           }
           // Integer progress is capped at 99 until the file is written. For chainage 5 of 10 it
           // reports 5 * 99 / 10 = 49.
-          bgw.ReportProgress(processed * 99 / totalChainages, (object) (processed * 99 / totalChainages).ToString());
+          bgw.ReportProgress(processed * 99 / totalChainages, (processed * 99 / totalChainages).ToString());
         }
-        bgw.ReportProgress(99, (object) 99);
+        bgw.ReportProgress(99, 99);
         // A cancel that arrives after the last chainage still skips writing the DXF.
         if (bgw.CancellationPending)
           return;
         // Every chainage goes into one DXF file, each on its own layer named after its chainage.
         dxf.CreateFile(this.DxfFilePath);
-        bgw.ReportProgress(100, (object) 100);
+        bgw.ReportProgress(100, 100);
       }
       catch
       {
