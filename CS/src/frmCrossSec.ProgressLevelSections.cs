@@ -16,10 +16,10 @@ namespace CS
 
         void CrossSectionsCalculationsBetweenTwoProgressLevelsORGroundandProgressLevels(BackgroundWorker bgw, short Level1_Type, short Level2_Type)
         {
-            // Vertical exaggeration. Y is drawn at XScale * scāle, which equals YScale. For
-            // example, XScale 1 and YScale 10 give scāle 10, so one unit of level becomes ten
+            // Vertical exaggeration. Y is drawn at XScale * yxRatio, which equals YScale. For
+            // example, XScale 1 and YScale 10 give yxRatio 10, so one unit of level becomes ten
             // drawing units.
-            double scāle = YScale/XScale;
+            double yxRatio = YScale/XScale;
             double minX = Double.MaxValue;
             double maxX = double.MinValue;
             double maxY = double.MinValue;
@@ -40,8 +40,8 @@ namespace CS
             double[] extPtR = new double[3];
             double[] lineEnd = null;
 
-            double minL1R = Double.MaxValue;
-            double oldOffsetR = 0.0;
+            double minY = Double.MaxValue;
+            double lastLabelX = 0.0;
 
             // quater is the text height and the basic layout unit. Gaps, row heights and column
             // offsets are multiples of it.
@@ -71,10 +71,10 @@ namespace CS
             double areaR = 0.0;
             double emb_areaR = 0.0;
             double emb_areaL = 0.0;
-            DataView chains = dsCSData.Coords.DefaultView;
+            DataView coordsView = dsCSData.Coords.DefaultView;
             // This sort is overwritten before every query below. Each side sets its own sort and
             // filter.
-            chains.Sort = "Offset asc";
+            coordsView.Sort = "Offset asc";
             maxRows = dsCSData.Chinage.Count;
             foreach (CSData.ChinageRow chinageRow in dsCSData.Chinage)
             {
@@ -83,8 +83,8 @@ namespace CS
                 minX = Double.MaxValue;
                 maxX = Double.MinValue;
                 maxY = Double.MinValue;
-                minL1R = Double.MaxValue;
-                oldOffsetR = 0.0;
+                minY = Double.MaxValue;
+                lastLabelX = 0.0;
                 // A cancel stops before this chainage is written. Rows already in the CSV stay
                 // there, and no DXF is created.
                 if (bgw.CancellationPending)
@@ -104,15 +104,15 @@ namespace CS
                 areaL = 0.0;
                 areaR = 0.0;
                     Line = chinageRow.Chainage.ToString();
-                    chains.Sort = "Offset desc";
+                    coordsView.Sort = "Offset desc";
                     // Left points have Offset <= 0 and are sorted from the centre outward. The
                     // reverse below makes them run from the far left toward the centre. Offset 0
                     // passes both filters, so a centre point belongs to both sides.
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level1_Type + "' ";
-                    extL1Ln = GetLines(chains,chinageRow.Chainage,'L');
-                    chains.Sort = "Offset asc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level1_Type + "'";
-                    extL1Rn = GetLines(chains,chinageRow.Chainage,'R');
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level1_Type + "' ";
+                    extL1Ln = GetLines(coordsView,chinageRow.Chainage,'L');
+                    coordsView.Sort = "Offset asc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level1_Type + "'";
+                    extL1Rn = GetLines(coordsView,chinageRow.Chainage,'R');
                     extL1Ln = Reverse2DPoints(extL1Ln);
                     // A chainage missing either side of either level is skipped completely: no CSV
                     // row, no drawing, and Cut/Fill stay at the 0 set above.
@@ -121,12 +121,12 @@ namespace CS
                         continue;
                     }
                     Line = chinageRow.Chainage.ToString();
-                    chains.Sort = "Offset desc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level2_Type + "' ";
-                    extL2Ln = GetLines(chains,chinageRow.Chainage,'L');
-                    chains.Sort = "Offset asc";
-                    chains.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level2_Type + "'";
-                    extL2Rn = GetLines(chains,chinageRow.Chainage,'R');
+                    coordsView.Sort = "Offset desc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level2_Type + "' ";
+                    extL2Ln = GetLines(coordsView,chinageRow.Chainage,'L');
+                    coordsView.Sort = "Offset asc";
+                    coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset>=0 and Type='" + Level2_Type + "'";
+                    extL2Rn = GetLines(coordsView,chinageRow.Chainage,'R');
                     extL2Ln = Reverse2DPoints(extL2Ln);
                     if (extL2Ln.Length < 1 || extL2Rn.Length < 1)
                     {
@@ -172,7 +172,7 @@ namespace CS
                         lineEnd = (double[])areaDL[i];
                         // The right-side polygons are scaled about the left origin as well, so
                         // both halves of the section share one frame and join at the centre line.
-                        double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                        double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                         pline = new DXF2dPolylineClass(ptDL);
                         // The layer name is the chainage text, which puts each section on its own
                         // layer in the one drawing.
@@ -185,7 +185,7 @@ namespace CS
                     for (int i = 0; i < areaDR.Count; i++)
                     {
                         lineEnd = (double[])areaDR[i];
-                        double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                        double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                         pline = new DXF2dPolylineClass(ptDR);
                         pline.LayerName = Line;
                         pline.IsClosed = true;
@@ -197,18 +197,18 @@ namespace CS
                          + emb_areaL.ToString(FmtData) + "," + areaR.ToString(FmtData)
                          + "," + emb_areaR.ToString(FmtData);
                     BL.WriteFile(AreasCSSavePath, csvLine);
-                // These extents are gathered in drawing coordinates after scaling. minL1R is the
+                // These extents are gathered in drawing coordinates after scaling. minY is the
                 // lowest drawn y and sets the datum.
-                minL1R = Double.MaxValue;
+                minY = Double.MaxValue;
                 double[] ext1, ext2;
                 ext1 = null;
                 ext2 = null;
                 foreach (Object objDL in areaDL)
                 {
                     lineEnd = (double[])objDL;
-                    double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                    double[] ptDL = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDL, false, out ext1, out ext2);
-                    if (minL1R > ext1[1]) minL1R = ext1[1];
+                    if (minY > ext1[1]) minY = ext1[1];
 
                     if (maxY < ext2[1]) maxY = ext2[1];
                     if (minX > ext1[0]) minX = ext1[0];
@@ -217,41 +217,41 @@ namespace CS
                 foreach (Object objDR in areaDR)
                 {
                     lineEnd = (double[])objDR;
-                    double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * scāle, 1, false);
+                    double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                     MathFunctions.GetBoundingBox(ptDR, false, out ext1, out ext2);
-                    if (minL1R > ext1[1]) minL1R = ext1[1];
+                    if (minY > ext1[1]) minY = ext1[1];
 
                     if (maxY < ext2[1]) maxY = ext2[1];
                     if (minX > ext1[0]) minX = ext1[0];
                     if (maxX < ext2[0]) maxX = ext2[0];
                 }
-                double[] ptsL1L = MathFunctions.ScalingPoints(extL1Ln, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL1L = MathFunctions.ScalingPoints(extL1Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1L, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL2L = MathFunctions.ScalingPoints(extL2Ln, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL2L = MathFunctions.ScalingPoints(extL2Ln, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2L, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL1R = MathFunctions.ScalingPoints(extL1Rn, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL1R = MathFunctions.ScalingPoints(extL1Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL1R, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
                 if (maxX < ext2[0]) maxX = ext2[0];
 
-                double[] ptsL2R = MathFunctions.ScalingPoints(extL2Rn, extPtL, XScale, XScale * scāle, 1, false);
+                double[] ptsL2R = MathFunctions.ScalingPoints(extL2Rn, extPtL, XScale, XScale * yxRatio, 1, false);
                 MathFunctions.GetBoundingBox(ptsL2R, false, out ext1, out ext2);
-                if (minL1R > ext1[1]) minL1R = ext1[1];
+                if (minY > ext1[1]) minY = ext1[1];
 
                 if (maxY < ext2[1]) maxY = ext2[1];
                 if (minX > ext1[0]) minX = ext1[0];
@@ -259,22 +259,22 @@ namespace CS
 
                 // Turns the lowest drawn y back into a level, cuts it to a whole number and takes
                 // one more off, so the datum sits below everything drawn. The (int) cast cuts
-                // toward zero. For example, with extPtL[1] = 100, scāle * XScale = 10 and minL1R =
+                // toward zero. For example, with extPtL[1] = 100, yxRatio * XScale = 10 and minY =
                 // 75: 100 + (75 - 100) / 10 = 97.5, cast gives 97, minus 1 gives a datum level of
                 // 96.
-                drawZeroLevel = (int)(extPtL[1] + (minL1R - extPtL[1]) / (scāle * XScale)) - 1;
+                drawZeroLevel = (int)(extPtL[1] + (minY - extPtL[1]) / (yxRatio * XScale)) - 1;
                 lineEnd = new double[3];
                 lineEnd[0] = minX - 2 * XScale;
                 // This is the drawn y of the datum level, measured from the origin level in level
-                // steps of scāle * XScale. With the numbers above: 100 + (96 - 100) * 10 = 60.
+                // steps of yxRatio * XScale. With the numbers above: 100 + (96 - 100) * 10 = 60.
                 // Every table row below is placed relative to this y.
-                lineEnd[1] = extPtL[1] + (drawZeroLevel - extPtL[1]) * scāle * XScale;
+                lineEnd[1] = extPtL[1] + (drawZeroLevel - extPtL[1]) * yxRatio * XScale;
                 // Vertical level axis, half an XScale right of the table's left edge. Its height
                 // is the whole number of level steps up to maxY, plus one step, so its top lines
                 // up with the last tick drawn by the loop below.
                 double[] lineEndn = { lineEnd[0] + 0.5 * XScale, lineEnd[1],
                                   lineEnd[0] + 0.5 * XScale,lineEnd[1]+
-                                  (int)((maxY - lineEnd[1]) / (scāle * XScale) ) * scāle * XScale + scāle * XScale
+                                  (int)((maxY - lineEnd[1]) / (yxRatio * XScale) ) * yxRatio * XScale + yxRatio * XScale
                               };
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.ACIColorIndex = BorderACIColor;
@@ -282,25 +282,25 @@ namespace CS
                 DXFFile.AddEntity(pline);
                 // One tick and label for each whole level, from the datum to one level above the
                 // top of the data. i is a double but only ever holds whole values.
-                for (double i = drawZeroLevel; i <= (int)(extPtL[1] + (maxY - extPtL[1]) / (scāle * XScale)) + 1; i++)
+                for (double i = drawZeroLevel; i <= (int)(extPtL[1] + (maxY - extPtL[1]) / (yxRatio * XScale)) + 1; i++)
                 {
                     lineEndn = new double[3];
                     lineEndn[0] = lineEnd[0] + 0.4 * XScale;
-                    lineEndn[1] = extPtL[1] + (i - extPtL[1]) * scāle * XScale;
-                    double[] dWc = lineEndn;
+                    lineEndn[1] = extPtL[1] + (i - extPtL[1]) * yxRatio * XScale;
+                    double[] position = lineEndn;
                     // Only the first tick gets the "Datum" prefix on its level.
-                    txEnt = new DXFTextClass(dWc, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
+                    txEnt = new DXFTextClass(position, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
                     txEnt.LayerName = Line;
                     txEnt.ACIColorIndex = TxLabelsACIColor;
                     txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
                     
-                    txEnt.AlignmentPoint = dWc;
+                    txEnt.AlignmentPoint = position;
                     DXFFile.AddEntity(txEnt);
                     lineEndn = new double[4];
                     lineEndn[0] = lineEnd[0] + 0.5 * XScale;
-                    lineEndn[1] = dWc[1];
+                    lineEndn[1] = position[1];
                     lineEndn[2] = lineEnd[0] + 0.4 * XScale;
-                    lineEndn[3] = dWc[1];
+                    lineEndn[3] = position[1];
                     pline = new DXF2dPolylineClass(lineEndn);
                     pline.ACIColorIndex = BorderACIColor;
                     pline.LayerName = Line;
@@ -511,7 +511,7 @@ namespace CS
                 {
                     double[] extLine = new double[3];
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     // A point is labelled only if its drawn x is at least quater away from the
                     // last labelled one, so the rotated labels do not overlap. The first point is
                     // always labelled. Skipped points lose their drop line as well, but the
@@ -520,12 +520,12 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1L[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL1L[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL1L[2 * i];
+                        lastLabelX = ptsL1L[2 * i];
                         wd = 90;
 
                         lineEndn = new double[3];
@@ -569,17 +569,17 @@ namespace CS
                         pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL1Rn.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1R[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL1R[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL1R[2 * i];
+                        lastLabelX = ptsL1R[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL1R[2 * i];
@@ -619,17 +619,17 @@ namespace CS
                         pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL2Ln.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2L[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL2L[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL2L[2 * i];
+                        lastLabelX = ptsL2L[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2L[2 * i];
@@ -666,17 +666,17 @@ namespace CS
                     pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
-                    oldOffsetR = 0.0;
+                    lastLabelX = 0.0;
                     for (int i = 0; i < extL2Rn.Length / 2; i++)
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2R[2 * i] - oldOffsetR) < quater)
+                            if (System.Math.Abs(ptsL2R[2 * i] - lastLabelX) < quater)
                             {
                                 continue;
                             }
                         }
-                        oldOffsetR = ptsL2R[2 * i];
+                        lastLabelX = ptsL2R[2 * i];
                         wd = 90;
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2R[2 * i];
@@ -725,81 +725,81 @@ namespace CS
                     {
                         double[] copy;
                         // The largest of the four areas sets the width of the LEFT value column.
-                        // For example, 123.456 formats to 7 characters, which gives len = 7 * 2 *
+                        // For example, 123.456 formats to 7 characters, which gives rightColumn = 7 * 2 *
                         // 0.2 = 2.8. The RIGHT column starts at that offset and the LEFT column at
-                        // gāf = 1.0.
+                        // leftColumn = 1.0.
                         copy = new double[] { areaR, emb_areaR, areaL, emb_areaL };
                         Array.Sort(copy);
                         Array.Reverse(copy);
-                        double lendec = copy[0].ToString("#00.000").Length;
+                        double widestValue = copy[0].ToString("#00.000").Length;
                         double dy = 0.0;
-                        double gāf = 5 * quater;
-                        double len = lendec * 2 * quater;
+                        double leftColumn = 5 * quater;
+                        double rightColumn = widestValue * 2 * quater;
                         lineEndn = new double[3];
                         lineEndn[0] = lineEnd[0];
                         // The area block starts half a row below the bottom of the four-row table,
                         // which ends at 4 * ratio.
                         lineEndn[1] = lineEnd[1] - 4.5 * ratio;
-                        double[] extLn1 = lineEndn;
+                        double[] tableOrigin = lineEndn;
                         // lineEnd stops holding the datum point from here on. Nothing after this
                         // depends on it.
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
-                        lineEnd[1] = extLn1[1] - dy;
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - dy;
                         txEnt = new DXFTextClass(lineEnd, "LEFT", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - dy;
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - dy;
                         txEnt = new DXFTextClass(lineEnd, "RIGHT", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         dy = 1.7 * quater;
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0];
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0];
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, "Cut:", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, areaR.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         dy += 1.4 * quater;
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0];
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0];
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, "EMB:", quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + gāf;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + leftColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, emb_areaL.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
-                        lineEnd[0] = extLn1[0] + len;
-                        lineEnd[1] = extLn1[1] - (dy);
+                        lineEnd[0] = tableOrigin[0] + rightColumn;
+                        lineEnd[1] = tableOrigin[1] - (dy);
                         txEnt = new DXFTextClass(lineEnd, emb_areaR.ToString(FmtData), quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
@@ -807,14 +807,14 @@ namespace CS
 
                         lineEnd = new double[3];
                         lineEnd[0] = extPtL[0] + (-extPtL[0]) * XScale;
-                        lineEnd[1] = maxY + scāle * XScale;
+                        lineEnd[1] = maxY + yxRatio * XScale;
                         // Line holds the chainage text, so it must parse as a number under the
                         // current culture for this title.
                         txEnt = new DXFTextClass(lineEnd, "CH:-" + Convert.ToDouble(Line).ToString("#0.0"), 2 * quater);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
                         txEnt.LayerName = Line;
                         txEnt.TextAlignment = TextAlignmentOptions.TextBottomLeft;
-                        txEnt.AlignmentPoint = new double[] { extPtL[0] + (-extPtL[0]) * XScale, maxY + scāle * XScale, 0.0 };
+                        txEnt.AlignmentPoint = new double[] { extPtL[0] + (-extPtL[0]) * XScale, maxY + yxRatio * XScale, 0.0 };
                         DXFFile.AddEntity(txEnt);
                     }
 
