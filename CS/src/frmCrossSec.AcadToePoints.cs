@@ -25,11 +25,11 @@ namespace CS
             int vcF;
             int vcG;
 
-            FLPts = (double[])((IAcadLWPolyline)FLine_TD).Coordinates;
-            GLPts = (double[])((IAcadLWPolyline)Gline).Coordinates;
+            FLPts = (double[])FLine_TD.Coordinates;
+            GLPts = (double[])Gline.Coordinates;
             vcF = (FLPts.Length / 2);
             vcG = (GLPts.Length / 2);
-            LISectPts = (double[])((IAcadLWPolyline)FLine_TD).Coordinates;
+            LISectPts = (double[])FLine_TD.Coordinates;
             temp[0] = FLPts[FLPts.Length - 2];
             temp[1] = FLPts[FLPts.Length - 1];
             temp[2] = Chainage;
@@ -41,12 +41,12 @@ namespace CS
             if (RorL == true) PickPtsC[1] = GLPts[GLPts.Length - 1] + 0.0001; else PickPtsC[1] = GLPts[1] + 0.00001;
             PickPtsC[2] = Chainage;
 
-            objVerticalSec = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddXline(temp, PickPtsC);
+            objVerticalSec = BL.objACAD.ActiveDocument.ModelSpace.AddXline(temp, PickPtsC);
             objVerticalSec.Visible = true;
             try
             {
-                ISectPts = (double[])((IAcadLWPolyline)Gline).IntersectWith(objVerticalSec, AcExtendOption.acExtendNone);
-                SP = (double[])((IAcadLWPolyline)Gline).Coordinates;
+                ISectPts = (double[])Gline.IntersectWith(objVerticalSec, AcExtendOption.acExtendNone);
+                SP = (double[])Gline.Coordinates;
                 TmpPt[0] = SP[SP.Length - 2];
                 TmpPt[1] = SP[SP.Length - 1];
                 TmpPt[2] = Chainage;
@@ -70,7 +70,7 @@ namespace CS
                         SlopePt[0] = TmpPt[0] + delXSlope;
                         SlopePt[1] = TmpPt[1];
                         SlopePt[2] = Chainage;
-                        objRay = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddRay(TmpPt, SlopePt);
+                        objRay = BL.objACAD.ActiveDocument.ModelSpace.AddRay(TmpPt, SlopePt);
                         objRay.Visible = true;
                         IntPts = (double[])objRay.IntersectWith(objVerticalSec, AcExtendOption.acExtendNone);
                         IntSecPts = new double[2];
@@ -82,7 +82,7 @@ namespace CS
                         vcG++;
                         Gline.Update();
                         Gline.color = ACAD_COLOR.acRed;
-                        ISectPts = (double[])((IAcadLWPolyline)Gline).IntersectWith(objVerticalSec, AcExtendOption.acExtendNone);
+                        ISectPts = (double[])Gline.IntersectWith(objVerticalSec, AcExtendOption.acExtendNone);
                         objRay.Delete();
                     }
                     else
@@ -161,7 +161,7 @@ namespace CS
                         SlopePt[0] = TmpPt[0] + delXSlope;
                         SlopePt[1] = TmpPt[1];
                         SlopePt[2] = Chainage;
-                        objRay = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddRay(TmpPt, SlopePt);
+                        objRay = BL.objACAD.ActiveDocument.ModelSpace.AddRay(TmpPt, SlopePt);
                         objRay.Visible = true;
                         IntPts = (double[])objRaySlope.IntersectWith(objRay, AcExtendOption.acExtendNone);
                         // A berm is inserted each time the vertical drop or rise from the edge to
@@ -243,7 +243,7 @@ namespace CS
             TipPt[0] = EdgePt[0] + SlopeDefinition * 1E-03;
             TipPt[1] = EdgePt[1] + VDelta;
             TipPt[2] = Chainage;
-            return ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddRay(EdgePt, TipPt);
+            return BL.objACAD.ActiveDocument.ModelSpace.AddRay(EdgePt, TipPt);
         }
         /// <summary>
         /// This adds one slope run and one berm after the last formation vertex, then moves EdgePt
@@ -255,7 +255,7 @@ namespace CS
         {
             double[] BermPt = new double[2];
             double[] GL = new double[2];
-            double[] FLPts = (double[])((IAcadLWPolyline)Fline).Coordinates;
+            double[] FLPts = (double[])Fline.Coordinates;
             GL[0] = FLPts[FLPts.Length - 2];
 
             GL[1] = FLPts[FLPts.Length - 1];
@@ -321,15 +321,15 @@ namespace CS
             PtsGR[4] = 27;
             PtsGR[5] = -5;
 
-            AcadLWPolyline GL = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddLightWeightPolyline(PtsGL);
+            AcadLWPolyline GL = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(PtsGL);
             // All section lines lie at elevation Chainage. The construction xlines and rays use z
             // = Chainage too, so their intersections land in the same plane.
             GL.Elevation = Chainage;
-            AcadLWPolyline GR = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddLightWeightPolyline(PtsGR);
+            AcadLWPolyline GR = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(PtsGR);
             GR.Elevation = Chainage;
-            AcadLWPolyline FL_TD = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddLightWeightPolyline(PtsFL_TD);
+            AcadLWPolyline FL_TD = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(PtsFL_TD);
             FL_TD.Elevation = Chainage;
-            AcadLWPolyline FR_TD = ((IAcadModelSpace)((IAcadDocument)BL.objACAD.ActiveDocument).ModelSpace).AddLightWeightPolyline(PtsFR_TD);
+            AcadLWPolyline FR_TD = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(PtsFR_TD);
             FR_TD.Elevation = Chainage;
             
             // The left side is drawn with the left ground and formation, and the right side with
@@ -375,7 +375,7 @@ namespace CS
                 oExplodedLWPolyLineEntities[i] = (AcadEntity)oExplodedLWPolyLine[i];
             }
             object[] result = new object[1];
-            result = (object[])((IAcadModelSpace)((IAcadDocument)objACAD.ActiveDocument).ModelSpace).AddRegion(oExplodedLWPolyLineEntities);
+            result = (object[])objACAD.ActiveDocument.ModelSpace.AddRegion(oExplodedLWPolyLineEntities);
             // Only the first region returned is used.
             AcadRegion oRegion = (AcadRegion)result[0];
 
