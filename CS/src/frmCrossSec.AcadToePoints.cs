@@ -254,15 +254,15 @@ namespace CS
         void AddSlopeDefinition(ref int vcF, AcadLWPolyline Fline, double SlopeDefinition, double BermConstraint, double BermWidth, double BermSlope, double[] EdgePt)
         {
             double[] BermPt = new double[2];
-            double[] GL = new double[2];
+            double[] LastPt = new double[2];
             double[] FLPts = (double[])Fline.Coordinates;
-            GL[0] = FLPts[FLPts.Length - 2];
+            LastPt[0] = FLPts[FLPts.Length - 2];
 
-            GL[1] = FLPts[FLPts.Length - 1];
+            LastPt[1] = FLPts[FLPts.Length - 1];
             // The slope run is always |BermConstraint| high. Its horizontal length and direction
             // come from SlopeDefinition.
-            BermPt[0] = GL[0] + SlopeDefinition * Math.Abs(BermConstraint);
-            BermPt[1] = GL[1] + BermConstraint;
+            BermPt[0] = LastPt[0] + SlopeDefinition * Math.Abs(BermConstraint);
+            BermPt[1] = LastPt[1] + BermConstraint;
             Fline.AddVertex(vcF, BermPt);
             Fline.color = ACAD_COLOR.acRed;
             Fline.Update();
