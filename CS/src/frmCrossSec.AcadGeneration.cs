@@ -113,7 +113,7 @@ namespace CS
             // Only design rows (Type 2) get an RL from the file.
             coordsView.RowFilter = "Type='2' ";
 
-            System.IO.StreamReader soubor = new System.IO.StreamReader("C:\\Users\\jdoe\\Desktop\\AnlignedPathCords_rhs.csv");
+            System.IO.StreamReader reader = new System.IO.StreamReader("C:\\Users\\jdoe\\Desktop\\AnlignedPathCords_rhs.csv");
             string line;
             string[] Arr;
 
@@ -123,7 +123,7 @@ namespace CS
                 {
                     // One file line is read for each design row, in the view's order. If the file has
                     // fewer lines, ReadLine returns null and Split throws.
-                    line = soubor.ReadLine();
+                    line = reader.ReadLine();
                     Arr = line.Split(',');
                     rowView["Offset"] = 0;
                     // The seventh comma field (index 6) is taken as the level. The offset is reset to
@@ -133,7 +133,7 @@ namespace CS
             }
             finally
             {
-                soubor.Close();
+                reader.Close();
             }
         }
 
@@ -185,8 +185,8 @@ namespace CS
             string fCSAreas = "E:\\";
             // The text up to the last backslash of "E:\" is "E:", so the area file is
             // E:\AreasFile124.csv. The header line is written once before the chainage loop.
-            string Cdir = fCSAreas.Substring(0, fCSAreas.LastIndexOf('\\')) + "\\AreasFile124.csv";
-            BL.WriteFile(Cdir, resCList );
+            string areasFile = fCSAreas.Substring(0, fCSAreas.LastIndexOf('\\')) + "\\AreasFile124.csv";
+            BL.WriteFile(areasFile, resCList );
             double[] vchecklimL=new double[3];
             double[] vchecklimR = new double[3];
             double[]  vfillcolLimit = new double[3];
@@ -228,12 +228,12 @@ namespace CS
                     }
                     catch{ throw; }
                     coordsView.RowFilter = "Ch_ID='" + chRow.Chainage + "' and  Type='2'";
-                    CSData.CoordsRow CList = null;
-                    // Only the last design row for the chainage is kept. With no design row, CList
-                    // stays null and the chainage is skipped at line 208.
+                    CSData.CoordsRow designRow = null;
+                    // Only the last design row for the chainage is kept. With no design row, designRow
+                    // stays null and the chainage is skipped by the catch below.
                     foreach (DataRowView rowView in coordsView)
                     {
-                        CList = (CSData.CoordsRow)rowView.Row;
+                        designRow = (CSData.CoordsRow)rowView.Row;
                     }
                     double  cumsumv = (double)0;
                     int  i;
@@ -247,7 +247,7 @@ namespace CS
                             // below the design RL.
                             cumsumv = cumsumv + vslLHSslope[i] * Math.Abs((vslLHS[i] - vslLHS[i - 1])) / (double)100.0;
                         }
-                        rblpLHS[2 * i + 1] = CList.RL + cumsumv;
+                        rblpLHS[2 * i + 1] = designRow.RL + cumsumv;
                     }
                     cumsumv = 0;
                     for (i = 0; i <= vslRHS.Length-1; i++)
@@ -258,7 +258,7 @@ namespace CS
                             // Mirrors the left side, so both edges end 0.225085 below RL.
                             cumsumv = cumsumv + vslRHSslope[i] * Math.Abs(vslRHS[i] - vslRHS[i - 1]) / 100;
                         }
-                        rblpRHS[2 * i + 1] = CList.RL  + cumsumv;
+                        rblpRHS[2 * i + 1] = designRow.RL  + cumsumv;
                     }
                     // Both left arrays are reversed so their x values run from the outer edge
                     // inward, matching the order of the right side.
@@ -267,23 +267,23 @@ namespace CS
                     object GroupID = 0;
                     AcadText a1 = null;
                     double angles;
-                    var pt255 = new[] { rblpRHS[0], rblpRHS[1], 0.0 };
-                    AcadBlock blocks255 = null;
-                    AcadBlockReference blockref255 = null;
+                    var insertPt = new[] { rblpRHS[0], rblpRHS[1], 0.0 };
+                    AcadBlock chainageBlock = null;
+                    AcadBlockReference blockRef = null;
                     // On the left the slope ratios go in the first pair of arguments and zeros in
                     // the second. On the right the order is swapped, so each side gets its slopes
                     // on the outward edge. The out values carry the cut and fill areas written to
                     // the CSV.
-                    ArrayList finApollys = MathFunctions.CrossSectionsOfTwoLines_Mod(rblpLHS1, rblpLHS, Math.Abs( 1/xfnSlopeCut), Math.Abs(1/xfnSlopeFill), 0, 0, 4, out  cAreaLHS, out fAreaLHS, TerrainLib.MathFunctions.CutandFillSlopes.IsOtherSide, out vchecklimL, out  vfillcolLimit);
+                    ArrayList leftPolys = MathFunctions.CrossSectionsOfTwoLines_Mod(rblpLHS1, rblpLHS, Math.Abs( 1/xfnSlopeCut), Math.Abs(1/xfnSlopeFill), 0, 0, 4, out  cAreaLHS, out fAreaLHS, TerrainLib.MathFunctions.CutandFillSlopes.IsOtherSide, out vchecklimL, out  vfillcolLimit);
                     // The block is named after the whole chainage, as its layer is, so chainages
                     // such as 100.2 and 100.7 get a block each.
-                    blocks255 = BL.CreateBlockIfNone(pt255, "Chainage_" + chRow.Chainage.ToString());
+                    chainageBlock = BL.CreateBlockIfNone(insertPt, "Chainage_" + chRow.Chainage.ToString());
                     try
                     { 
-                         for(int k=0; k<= finApollys.Count -1;k++)
+                         for(int k=0; k<= leftPolys.Count -1;k++)
                         {
-                            blocks255.AddLightWeightPolyline((double[])finApollys[k]).Closed = true;
-                            double[] arraypolypoints = (double[])finApollys[k];
+                            chainageBlock.AddLightWeightPolyline((double[])leftPolys[k]).Closed = true;
+                            double[] arraypolypoints = (double[])leftPolys[k];
                             for( int j=0;j < arraypolypoints.Length / 2 ;j++)
                             {
                                 // The modulo wraps the last vertex back to the first. A label
@@ -299,7 +299,7 @@ namespace CS
                                 }
                                 // Each vertex is labelled with its level to three decimals, placed
                                 // at the vertex and then turned about that same point.
-                                a1 = blocks255.AddText(arraypolypoints[j * 2 + 1].ToString("#0.000"),
+                                a1 = chainageBlock.AddText(arraypolypoints[j * 2 + 1].ToString("#0.000"),
                                                          new[] { arraypolypoints[2 * j], arraypolypoints[2 * j + 1], 0.0 }, tHeight);
                                 a1.Rotate( new double []{arraypolypoints[2 * j], arraypolypoints[2 * j + 1], 0},angles);
                                 a1.color = ACAD_COLOR.acRed ;
@@ -309,15 +309,15 @@ namespace CS
                     }
                     catch
                     { }
-                    ArrayList finBpolys = MathFunctions.CrossSectionsOfTwoLines_Mod(rblpRHS1, rblpRHS, 0, 0, Math.Abs(1/xfnSlopeCut),Math.Abs(1/ xfnSlopeFill), 4, out cAreaRHS, out fAreaRHS , TerrainLib.MathFunctions.CutandFillSlopes.IsOtherSide,
+                    ArrayList rightPolys = MathFunctions.CrossSectionsOfTwoLines_Mod(rblpRHS1, rblpRHS, 0, 0, Math.Abs(1/xfnSlopeCut),Math.Abs(1/ xfnSlopeFill), 4, out cAreaRHS, out fAreaRHS , TerrainLib.MathFunctions.CutandFillSlopes.IsOtherSide,
                          out vfillcolLimit,out vchecklimR);
 
                     try
                     {
-                        for (int k = 0; k <= finBpolys.Count - 1; k++)
+                        for (int k = 0; k <= rightPolys.Count - 1; k++)
                         {
-                            blocks255.AddLightWeightPolyline((double[])(finBpolys[k])).Closed=true;
-                            double[] arraypolypoints = (double[])finBpolys[k];
+                            chainageBlock.AddLightWeightPolyline((double[])(rightPolys[k])).Closed=true;
+                            double[] arraypolypoints = (double[])rightPolys[k];
                             for (int j = 0; j < arraypolypoints.Length / 2; j++)
                             {
                                 if (arraypolypoints[2 * j] >= arraypolypoints[2 * (((j + 1) % (arraypolypoints.Length / 2)))])
@@ -328,7 +328,7 @@ namespace CS
                                 {
                                     angles = 90 * Math.PI / 180;
                                 }
-                                a1 = blocks255.AddText(arraypolypoints[j * 2 + 1].ToString("#0.000"),
+                                a1 = chainageBlock.AddText(arraypolypoints[j * 2 + 1].ToString("#0.000"),
                                                          new[] { arraypolypoints[2 * j], arraypolypoints[2 * j + 1], 0.0 }, tHeight);
                                 a1.Rotate(new double[] { arraypolypoints[2 * j], arraypolypoints[2 * j + 1], 0 }, angles);
                                 a1.color = ACAD_COLOR.acRed;
@@ -342,16 +342,16 @@ namespace CS
 
                     // A 10-unit vertical blue mark is drawn at the first right-side formation
                     // point, which is also the block insertion point.
-                    blocks255.AddLine(new[] { ( rblpRHS[0]), rblpRHS[1]- 5, 0.0 }, new[] { (rblpRHS[0]), rblpRHS[1] + 5, 0.0 }).color = ACAD_COLOR.acBlue;
+                    chainageBlock.AddLine(new[] { ( rblpRHS[0]), rblpRHS[1]- 5, 0.0 }, new[] { (rblpRHS[0]), rblpRHS[1] + 5, 0.0 }).color = ACAD_COLOR.acBlue;
 
-                    blockref255 = (AcadBlockReference)BL.objACAD.ActiveDocument.ModelSpace.InsertBlock
-                  (pt255, "Chainage_" + chRow.Chainage.ToString(), 1, 1, 1, 0, GroupID);
+                    blockRef = (AcadBlockReference)BL.objACAD.ActiveDocument.ModelSpace.InsertBlock
+                  (insertPt, "Chainage_" + chRow.Chainage.ToString(), 1, 1, 1, 0, GroupID);
 
                     try
                     {
                         // One CSV row per chainage holds the chainage followed by left cut, left
                         // fill, right cut and right fill, all to three decimals.
-                        BL.WriteFile(Cdir, chRow.Chainage.ToString("#0.000") + "," + (cAreaLHS).ToString("#0.000") + "," + (fAreaLHS).ToString("#0.000") + "," 
+                        BL.WriteFile(areasFile, chRow.Chainage.ToString("#0.000") + "," + (cAreaLHS).ToString("#0.000") + "," + (fAreaLHS).ToString("#0.000") + "," 
                             + (cAreaRHS).ToString("#0.000") + "," + (fAreaRHS ).ToString("#0.000"));
                     }
                     catch { }
