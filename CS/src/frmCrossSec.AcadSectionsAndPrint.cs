@@ -328,9 +328,9 @@ namespace CS
                         double[] MyCutFillData = new double[3];
                         double[] area = null;
                         List<double> TopLlist = new List<double>();
-                        List<double> DrainLlist = new List<double>();
-                        ArrayList alCut1 = new ArrayList();
-                        ArrayList alFill2 = new ArrayList();
+                        List<double> TopRlist = new List<double>();
+                        ArrayList alLeft = new ArrayList();
+                        ArrayList alRight = new ArrayList();
                         try
                         {
                             // Both left lines pass through Reverse2DPoints together, so the ground
@@ -341,14 +341,14 @@ namespace CS
                             // The left pass puts the cut and fill slopes in the first pair of
                             // slope arguments and zeros in the second pair. The right pass does
                             // the opposite, so each side uses only its own slopes.
-                            alCut1 = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageLeft, TopOnLeft,
+                            alLeft = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageLeft, TopOnLeft,
                                 TDSlopeL, SDSlopeL, 0, 0, 4,
                                 out CutArea, out FillArea, MathFunctions.CutandFillSlopes.FillDown1_CutUp2, out Cut_Fill, out area);
 
                             // On the right, the fourth-position output goes to area and the end
                             // point arrives in MyCutFillData. This mirrors the left call, where
                             // Cut_Fill takes that role.
-                            alFill2 = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageRite, TopOnRite, 0, 0,
+                            alRight = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageRite, TopOnRite, 0, 0,
                                 TDSlopeR, SDSlopeR, 4,
                                 out CutArea2, out FillArea2, MathFunctions.CutandFillSlopes.FillDown1_CutUp2, out area, out MyCutFillData);
                         }
@@ -455,15 +455,15 @@ namespace CS
 
                         // The right design line runs from the centre outward. It is the top
                         // template, then the end point from the right pass, then the drain.
-                        DrainLlist.AddRange(TopOnRite);
-                        DrainLlist.Add(MyCutFillData[0]);
-                        DrainLlist.Add(MyCutFillData[1]);
+                        TopRlist.AddRange(TopOnRite);
+                        TopRlist.Add(MyCutFillData[0]);
+                        TopRlist.Add(MyCutFillData[1]);
 
                         if (crDDR != null)
                             if (crDDR.Length > 0)
-                                DrainLlist.AddRange(DrainRite);
+                                TopRlist.AddRange(DrainRite);
                         
-                        TopOnRite = DrainLlist.ToArray();
+                        TopOnRite = TopRlist.ToArray();
 
                         // When a drain exists on a side, that side is intersected again using the
                         // joined line and zero slopes. The second pass replaces that side's areas
@@ -471,13 +471,13 @@ namespace CS
                         // first-pass results are kept.
                         if (crDDL != null)
                             if (crDDL.Length > 0)
-                                alCut1 = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageLeft, TopOnLeft,
+                                alLeft = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageLeft, TopOnLeft,
                                     0, 0, 0, 0, 4,
                                     out CutArea, out FillArea, MathFunctions.CutandFillSlopes.FillDown1_CutUp2, out Cut_Fill, out area);
 
                         if (crDDR != null)
                             if (crDDR.Length > 0)
-                                alFill2 = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageRite, TopOnRite,
+                                alRight = MathFunctions.CrossSectionsOfTwoLines_Mod(ChainageRite, TopOnRite,
                                     0, 0, 0, 0, 4,
                                     out CutArea2, out FillArea2, MathFunctions.CutandFillSlopes.FillDown1_CutUp2, out area, out MyCutFillData);
                         #endregion
@@ -488,20 +488,20 @@ namespace CS
                         double BlockAngle = 0.0;
                         double TextHight = .2;
                         AcadText tAcadText = null;
-                        for (int i1 = 0; i1 < alCut1.Count; i1++)
+                        for (int i1 = 0; i1 < alLeft.Count; i1++)
                         {
                             if (TerrainLib.BL.GetAcadStatus())
                             {
                                 // Every polygon returned by the intersection is drawn closed, so
                                 // its first and last vertices are joined.
-                                TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline((double[])alCut1[i1]).Closed = true;
+                                TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline((double[])alLeft[i1]).Closed = true;
                             }
                             else
                             {
                                 MessageBox.Show("AutoCAD is not open.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 return;
                             }
-                            double[] dt = (double[])alCut1[i1];
+                            double[] dt = (double[])alLeft[i1];
                             for (int j = 0; j < dt.Length / 2; j++)
                             {
                                 // The next vertex is taken modulo the vertex count, so the last
@@ -527,18 +527,18 @@ namespace CS
                                 }
                             }
                         }
-                        for (int i1 = 0; i1 < alFill2.Count; i1++)
+                        for (int i1 = 0; i1 < alRight.Count; i1++)
                         {
                             if (TerrainLib.BL.GetAcadStatus())
                             {
-                                TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline((double[])alFill2[i1]).Closed = true;
+                                TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline((double[])alRight[i1]).Closed = true;
                             }
                             else
                             {
                                 MessageBox.Show("AutoCAD is not open.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 return;
                             }
-                            double[] dt = (double[])alFill2[i1];
+                            double[] dt = (double[])alRight[i1];
                             for (int j = 0; j < dt.Length / 2; j++)
                             {
                                 if (dt[2 * j] >= dt[2 * ((j + 1) % (dt.Length / 2))])
@@ -569,10 +569,10 @@ namespace CS
                         // The joined design lines are drawn after the CSV row is written. They are
                         // then cleared, so the next chainage starts with empty lists.
                         TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(TopLlist.ToArray()).color = ACAD_COLOR.acBlue;
-                        TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(DrainLlist.ToArray()).color = ACAD_COLOR.acBlue;
+                        TerrainLib.BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(TopRlist.ToArray()).color = ACAD_COLOR.acBlue;
 
                         TopLlist.Clear();
-                        DrainLlist.Clear();
+                        TopRlist.Clear();
                     }
                     catch { }
                 }
