@@ -155,9 +155,9 @@ namespace CS
                 }
 
 
-                short[] oDataCode = new short[] { 0 };
+                short[] oGroupCode = new short[] { 0 };
                 object[] oSelectObject = new object[] { "Line" };
-                object groupCode = oDataCode;
+                object groupCode = oGroupCode;
                 object dataCode = oSelectObject;
                 int LineCnt = 0;
 
@@ -413,9 +413,9 @@ namespace CS
 
                         // Group code 8 filters by layer and 0 by entity type, so only regions on
                         // this chainage's layer are selected.
-                        oDataCode = new short[2] { 8 , 0 };
+                        oGroupCode = new short[2] { 8 , 0 };
                         oSelectObject = new object[2] { "ProEST_" + Chinage.ToString(), "Region" };
-                        groupCode = oDataCode;
+                        groupCode = oGroupCode;
                         dataCode = oSelectObject;
 
                         double[] FenceCoords = null;
@@ -607,36 +607,36 @@ namespace CS
 
             List<double[]> arr = new List<double[]>();
 
-            double[] CodsGL = null;
-            double[] CodsGR = null;
-            CodsGL = (double[])FlineL.Coordinates;
+            double[] CodsFL = null;
+            double[] CodsFR = null;
+            CodsFL = (double[])FlineL.Coordinates;
             double[] stPt = new double[3];
             double[] endPt = new double[3];
 
-            stPt[0] = CodsGL[0];
-            stPt[1] = CodsGL[1];
+            stPt[0] = CodsFL[0];
+            stPt[1] = CodsFL[1];
             stPt[2] = FlineL.Elevation;
 
             //end point
-            CodsGL = (double[])FlineL.Coordinates; ;
-            CodsGR = (double[])FlineR.Coordinates;
+            CodsFL = (double[])FlineL.Coordinates; ;
+            CodsFR = (double[])FlineR.Coordinates;
 
-            int arrSize = ((CodsGL.Length + 1) * 3) / 2;
+            int arrSize = ((CodsFL.Length + 1) * 3) / 2;
             int cnt = 0;
 
             arr = new List<double[]>();
 
-            for (int i = CodsGL.Length - 1; i >= 2; i -= 2)
+            for (int i = CodsFL.Length - 1; i >= 2; i -= 2)
             {
-                arr.Add(new double[3] { CodsGL[i - 1], CodsGL[i], FlineL.Elevation });
+                arr.Add(new double[3] { CodsFL[i - 1], CodsFL[i], FlineL.Elevation });
             }
 
 
-            arrSize = ((CodsGR.Length + 1) * 3) / 2;
+            arrSize = ((CodsFR.Length + 1) * 3) / 2;
 
-            for (int i = 0; i < CodsGR.Length - 1; i += 2)
+            for (int i = 0; i < CodsFR.Length - 1; i += 2)
             {
-                arr.Add(new double[3] { CodsGR[i], CodsGR[i + 1], FlineR.Elevation });
+                arr.Add(new double[3] { CodsFR[i], CodsFR[i + 1], FlineR.Elevation });
             }
 
             return arr;
