@@ -175,7 +175,7 @@ namespace CS
             // Side slopes are passed on below as 1/|slope|: the cut slope 1 gives 1 and the fill
             // slope -0.5 gives 2.
             double xfnSlopeCut = 1;
-            double xfnSlopeFill = (double)-0.5;
+            double xfnSlopeFill = -0.5;
             double cAreaLHS = 0;
             double fAreaLHS = 0;
             double cAreaRHS = 0;
@@ -191,9 +191,9 @@ namespace CS
             double[] vchecklimR = new double[3];
             double[]  vfillcolLimit = new double[3];
              double cutChainage=10;
-            double tHeight = (double) 0.05;
-            double midSlope = (double)1;
-            double cutslope = (double)1;
+            double tHeight = 0.05;
+            double midSlope = 1;
+            double cutslope = 1;
             // With one row per span, the shared BL settings apply to every section drawn below.
             int maxVOffsets = 1;
             int rSpan = 20;
@@ -235,7 +235,7 @@ namespace CS
                     {
                         designRow = (CSData.CoordsRow)rowView.Row;
                     }
-                    double  cumsumv = (double)0;
+                    double  cumsumv = 0;
                     int  i;
                     for (i = 0; i <= vslLHS.Length-1; i++)
                     {
@@ -245,7 +245,7 @@ namespace CS
                             // The fall accumulates step by step. On the left this gives -0.0375 at
                             // 1.5 m, -0.0875 at 3.5 m, -0.175 at 6 m and -0.225085 at 7.431 m
                             // below the design RL.
-                            cumsumv = cumsumv + vslLHSslope[i] * Math.Abs((vslLHS[i] - vslLHS[i - 1])) / (double)100.0;
+                            cumsumv = cumsumv + vslLHSslope[i] * Math.Abs((vslLHS[i] - vslLHS[i - 1])) / 100.0;
                         }
                         rblpLHS[2 * i + 1] = designRow.RL + cumsumv;
                     }
@@ -344,7 +344,7 @@ namespace CS
                     // point, which is also the block insertion point.
                     chainageBlock.AddLine(new[] { ( rblpRHS[0]), rblpRHS[1]- 5, 0.0 }, new[] { (rblpRHS[0]), rblpRHS[1] + 5, 0.0 }).color = ACAD_COLOR.acBlue;
 
-                    blockRef = (AcadBlockReference)BL.objACAD.ActiveDocument.ModelSpace.InsertBlock
+                    blockRef = BL.objACAD.ActiveDocument.ModelSpace.InsertBlock
                   (insertPt, "Chainage_" + chRow.Chainage.ToString(), 1, 1, 1, 0, GroupID);
 
                     try
@@ -573,9 +573,9 @@ namespace CS
                 // in SsetAll by two new segments that meet at PtMainline.
                 if ((Math.Round(pt5[0], 4) == Math.Round(intPtL[j], 4)) || (Math.Round(pt7[0], 4) == Math.Round(intPtL[j], 4)))
                 {
-                    FirstSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt4, PtMainline));
+                    FirstSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt4, PtMainline);
                     FirstSLine.color = ACAD_COLOR.acMagenta;
-                    SecondSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt6));
+                    SecondSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt6);
                     SecondSLine.color = ACAD_COLOR.acMagenta;
 
                     try
@@ -593,8 +593,8 @@ namespace CS
                 }
                 else if ((Math.Round(pt4[0], 4) == Math.Round(intPtL[j], 4)) || (Math.Round(pt6[0], 4) == Math.Round(intPtL[j], 4)))
                 {
-                    FirstSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt5, PtMainline));
-                    SecondSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt7));
+                    FirstSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt5, PtMainline);
+                    SecondSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt7);
                     try
                     {
                         SsetAll.RemoveItems(enametemp);
@@ -610,8 +610,8 @@ namespace CS
                 }
                 else
                 {
-                    FirstSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt5, PtMainline));
-                    SecondSLine = (AcadLine)(BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt7));
+                    FirstSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(pt5, PtMainline);
+                    SecondSLine = BL.objACAD.ActiveDocument.ModelSpace.AddLine(PtMainline, pt7);
                     try
                     {
                         SsetAll.RemoveItems(enametemp);

@@ -59,7 +59,7 @@ namespace CS
                     // the else branch adds just the formation end point.
                     CodsGR = new double[] { tempGRPts[0], tempGRPts[1], tempGRPts[2], tempGRPts[3] };
 
-                    GlineR = (AcadLWPolyline)BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGR);
+                    GlineR = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGR);
 
                     // Coordinates are flat X,Y pairs, so i always points at an X value. The first
                     // two vertices are already in the new polyline, which is why the loop starts
@@ -83,7 +83,7 @@ namespace CS
                 else
                 {
                     CodsGR = new double[] { tempGRPts[0], tempGRPts[1], CodsFR[CodsFR.Length - 2], CodsFR[CodsFR.Length - 1] };
-                    GlineR = (AcadLWPolyline)BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGR);
+                    GlineR = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGR);
                 }
 
                 tempGLPts = new double[CodsGL.Length];
@@ -95,7 +95,7 @@ namespace CS
                 if (tempGLPts[2] > CodsFL[CodsFL.Length - 2])
                 {
                     CodsGL = new double[] { tempGLPts[0], tempGLPts[1], tempGLPts[2], tempGLPts[3] };
-                    GlineL = (AcadLWPolyline)BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGL);
+                    GlineL = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGL);
 
                     for (int i = 4; i < tempGLPts.Length - 1; i += 2)
                     {
@@ -115,7 +115,7 @@ namespace CS
                 else
                 {
                     CodsGL = new double[] { tempGLPts[0], tempGLPts[1], CodsFL[CodsFL.Length - 2], CodsFL[CodsFL.Length - 1] };
-                    GlineL = (AcadLWPolyline)BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGL);
+                    GlineL = BL.objACAD.ActiveDocument.ModelSpace.AddLightWeightPolyline(CodsGL);
                 }
 
                 //Create Regions

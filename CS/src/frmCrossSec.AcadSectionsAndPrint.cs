@@ -576,7 +576,7 @@ namespace CS
                     }
                     catch { }
                 }
-                MessageBox.Show("The Cut fill area is saved in file at location:" + CutFillDetailsFilePath.ToString(), AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show("The Cut fill area is saved in file at location:" + CutFillDetailsFilePath, AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch
             {
