@@ -698,17 +698,17 @@ namespace CS
         {
             List<Object> alreturn = new List<object>();
             double[] retValue = new double[3];
-            // Loop around all segments of line 1 and line 3:
+            // Loop around all segments of line 1 and line 2:
             for (int i = 0; i < LWPL1_Coords2D.Length / 2 - 1; i++)
             {
                 for (int j = 0; j < LWPL2_Coords2D.Length / 2 - 1; j++)
                 {
 
-                    double[] LW1PL1 = new double[] { LWPL1_Coords2D[2 * i], LWPL1_Coords2D[2 * i + 1], 0 };  //  start point  line 1
-                    double[] LW1PL2 = new double[] { LWPL1_Coords2D[2 * i + 2], LWPL1_Coords2D[2 * i + 3], 0 };  //  end     point  line 1
-                    double[] LWPL2P1 = new double[] { LWPL2_Coords2D[2 * j], LWPL2_Coords2D[2 * j + 1], 0 };  //  start point  line 3
-                    double[] LWPL2p2 = new double[] { LWPL2_Coords2D[2 * j + 2], LWPL2_Coords2D[2 * j + 3], 0 };  //  end     point  line 3
-                    retValue = MathFunctions.GetIntersectPointTwoLines2D(LW1PL1, LW1PL2, LWPL2P1, LWPL2p2,false);
+                    double[] LWPL1P1 = new double[] { LWPL1_Coords2D[2 * i], LWPL1_Coords2D[2 * i + 1], 0 };  //  start point  line 1
+                    double[] LWPL1P2 = new double[] { LWPL1_Coords2D[2 * i + 2], LWPL1_Coords2D[2 * i + 3], 0 };  //  end     point  line 1
+                    double[] LWPL2P1 = new double[] { LWPL2_Coords2D[2 * j], LWPL2_Coords2D[2 * j + 1], 0 };  //  start point  line 2
+                    double[] LWPL2P2 = new double[] { LWPL2_Coords2D[2 * j + 2], LWPL2_Coords2D[2 * j + 3], 0 };  //  end     point  line 2
+                    retValue = MathFunctions.GetIntersectPointTwoLines2D(LWPL1P1, LWPL1P2, LWPL2P1, LWPL2P2,false);
                     if (retValue != null)
                         alreturn.Add(retValue);
                 }
