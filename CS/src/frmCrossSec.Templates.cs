@@ -705,7 +705,7 @@ namespace CS
 
         private void tb_KeyPress(object sender, KeyPressEventArgs e)
         {
-            TextBox dataGridView = sender as TextBox;
+            TextBox textBox = sender as TextBox;
             // This allows digits, control keys, '.', '+', '%' and '-'; the checks after it
             // narrow '%' and '-'.
             if (!(Char.IsDigit(e.KeyChar)) && !(Char.IsControl(e.KeyChar)) && !(e.KeyChar.ToString() == ".") && !(e.KeyChar.ToString() == ("+")) && !(e.KeyChar.ToString() == ("%")) && !(e.KeyChar.ToString() == ("-")))
@@ -715,11 +715,11 @@ namespace CS
 
             // A '%' is blocked only when the text already ends with one. An empty text also
             // matches, because IndexOf returns -1 and Length - 1 is -1 as well.
-            if ((e.KeyChar == '%') && (dataGridView.Text.ToString().IndexOf('%', 0) == dataGridView.Text.Length - 1))
+            if ((e.KeyChar == '%') && (textBox.Text.ToString().IndexOf('%', 0) == textBox.Text.Length - 1))
             {
                 e.Handled = true;
             }
-            else if ((e.KeyChar == '-') && (dataGridView.Text.ToString().IndexOf('-', 0) != -1) && dataGridView.Text.Length >= 0)
+            else if ((e.KeyChar == '-') && (textBox.Text.ToString().IndexOf('-', 0) != -1) && textBox.Text.Length >= 0)
             {
                 e.Handled = true;
             }

@@ -390,15 +390,15 @@ namespace CS
             /// </summary>
             public frmCrossSec()
         {
-                System.Threading.Thread XX = new System.Threading.Thread(DoSplash);
+                System.Threading.Thread splashThread = new System.Threading.Thread(DoSplash);
 
-                XX.Start();
+                splashThread.Start();
 
                 System.Threading.Thread.Sleep(2000);
 
                 // The splash thread is aborted after its 2 second window, so the Welcome dialog
                 // closes regardless of user input.
-                XX.Abort();
+                splashThread.Abort();
 
                 System.Threading.Thread.Sleep(1000);
 
