@@ -157,7 +157,7 @@ namespace CS
                     int k = 1;
 
                     this.Chainage = 0;
-                    float slopechangeesll = 0;
+                    float slopeRise = 0;
                     int offsetx = 0;
                     float offsety = 0;
 
@@ -167,16 +167,16 @@ namespace CS
                       xlinex = System.Convert.ToInt32(pnlVal.Width / 2) +2;
                         
                
-                        // The median breakline is drawn flat (slopechangeesll is 0 here) before
+                        // The median breakline is drawn flat (slopeRise is 0 here) before
                         // the left segments. Its dimension uses row k = 1, which pushes the
                         // segment dimensions up one row.
                         if (chkAddBreakline.Checked)
                         {
                             offsety = (float)System.Convert.ToDouble(this.txtBLeftBreaklineOffset.Text);
-                            gr.DrawLine(drOverPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopechangeesll);
+                            gr.DrawLine(drOverPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopeRise);
                            
                             	    gr.DrawString("Median", stringFont, Other, System.Convert.ToInt32(linex - (offsety * Scale)), ly - 15);
-                            ly -= slopechangeesll;
+                            ly -= slopeRise;
                             this.Chainage += offsety;
                          
                             strVal = Chainage.ToString("0.00");
@@ -204,15 +204,15 @@ namespace CS
                             // the current y (ly) rather than the segment width. With ly 325 and
                             // "2%", the rise is 325 * 0.02 / 2 = 3.25 px. A text that is not a
                             // number throws, and the whole drawing is dropped.
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 2;
+                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 2;
                             // Segment width is the cumulative Length minus the chainage reached so
                             // far. For lengths 3.5 then 7.5, the widths are 3.5 and 4.
                             offsety = (float)rl.Length - (float)Chainage;
                             // A positive slope value raises the line on screen, because screen y
                             // grows downward and the rise is subtracted.
-                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopechangeesll);
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopechangeesll);
-                            ly -= slopechangeesll;
+                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
+                            ly -= slopeRise;
                             this.Chainage += offsety;
                           
                             strVal = Chainage.ToString("0.00");
@@ -232,12 +232,12 @@ namespace CS
                         k = 1;
                         ly = TopLevel;
                         this.Chainage = 0;
-                        slopechangeesll = 0;
+                        slopeRise = 0;
                         if (chkAddBreakline.Checked)
                         {
                             offsety = (float)System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text);
-                            gr.DrawLine(drOverPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopechangeesll);
-                            ly -= slopechangeesll;
+                            gr.DrawLine(drOverPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
+                            ly -= slopeRise;
                             this.Chainage += System.Convert.ToDouble(offsety);
                          
                             strVal = Chainage.ToString("0.00");
@@ -254,13 +254,13 @@ namespace CS
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.TDRRow rl = (CSData.TDRRow)r.Row;
-                            slopechangeesll = (float)ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100) / 2;
+                            slopeRise = (float)ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100) / 2;
                             offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopechangeesll);
+                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
                             // Right-side slope labels are drawn at the segment start, while
                             // left-side labels are drawn at the segment end.
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopechangeesll);
-                            ly -= slopechangeesll;
+                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopeRise);
+                            ly -= slopeRise;
                             this.Chainage += offsety;
                  
                             strVal = Chainage.ToString("0.00");
@@ -303,10 +303,10 @@ namespace CS
                         this.dvLeft.Sort = "Length ASC";
                         this.dvRight.Sort = "Length ASC";
 
-                        float Height = 0;
-                        float TempRight = 0;
-                        float CurrentHeight = (float)Convert.ToInt32(pnlVal.Width / 2);
-                        float PCurrentHeight = (float)Convert.ToInt32(pnlVal.Height / 2);
+                        float Rise = 0;
+                        float EndY = 0;
+                        float CentreX = (float)Convert.ToInt32(pnlVal.Width / 2);
+                        float CentreY = (float)Convert.ToInt32(pnlVal.Height / 2);
                         
                         foreach (DataRowView r in this.dvLeft)
                         {
@@ -316,27 +316,27 @@ namespace CS
                             int NextX = Convert.ToInt32(pnlVal.Width / 2 - (this.Scale * (100) / 100));
                             CSData.SDLRow rl = (CSData.SDLRow)r.Row;
                             // The "%" is removed, so "50%" gives half of Scale in pixels.
-                            Height = (float)(this.Scale * Convert.ToDouble(rl.Slope.Replace("%", "")) / 100);
+                            Rise = (float)(this.Scale * Convert.ToDouble(rl.Slope.Replace("%", "")) / 100);
                             // Cut is drawn upward from the midpoint and Fill downward. Any other
-                            // SlopeType keeps the previous row's TempRight, or 0 for the first
+                            // SlopeType keeps the previous row's EndY, or 0 for the first
                             // row.
-                            if (rl.SlopeType == "Cut") TempRight = Convert.ToInt32(pnlVal.Height / 2 - Height);
-                            else if (rl.SlopeType == "Fill") TempRight = Convert.ToInt32(pnlVal.Height / 2 + Height);
-                            gr.DrawLine(yellowPen, Convert.ToInt32(CurrentHeight - 0), Convert.ToInt32(PCurrentHeight), Convert.ToInt32(NextX - 0), Convert.ToInt32(TempRight));
-                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX - 0), Convert.ToInt32(TempRight));
+                            if (rl.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
+                            else if (rl.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
+                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX - 0), Convert.ToInt32(CentreY), Convert.ToInt32(NextX - 0), Convert.ToInt32(EndY));
+                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX - 0), Convert.ToInt32(EndY));
                           
 
                         }
-                        Height = 0;
+                        Rise = 0;
                         foreach (DataRowView r in this.dvRight)
                         {
                             int NextX = Convert.ToInt32(pnlVal.Width / 2 + (this.Scale * (100) / 100));
                             CSData.SDRRow rr = (CSData.SDRRow)r.Row;
-                            Height = (float)(this.Scale * Convert.ToDouble(rr.Slope.Replace("%", "")) / 100);
-                            if (rr.SlopeType == "Cut") TempRight = Convert.ToInt32(pnlVal.Height / 2 - Height);
-                            else if (rr.SlopeType == "Fill") TempRight = Convert.ToInt32(pnlVal.Height / 2 + Height);
-                            gr.DrawLine(yellowPen, Convert.ToInt32(CurrentHeight + 0), Convert.ToInt32(PCurrentHeight), Convert.ToInt32(NextX+0), Convert.ToInt32(TempRight));
-                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX+0), Convert.ToInt32(TempRight));
+                            Rise = (float)(this.Scale * Convert.ToDouble(rr.Slope.Replace("%", "")) / 100);
+                            if (rr.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
+                            else if (rr.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
+                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX + 0), Convert.ToInt32(CentreY), Convert.ToInt32(NextX+0), Convert.ToInt32(EndY));
+                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX+0), Convert.ToInt32(EndY));
                        
                         }
                         gr.DrawString("Left", labelsFont, Other, (pnlVal.Width/4)-5, pnlVal.Height-30);
@@ -389,7 +389,7 @@ namespace CS
                     int k = 1;
 
                     this.Chainage = 0;
-                    float slopechangeesll = 0;
+                    float slopeRise = 0;
                     int offsetx = 0;
                     float offsety = 0;
 
@@ -399,12 +399,12 @@ namespace CS
                             CSData.DDLRow rl = (CSData.DDLRow)r.Row;
                             // DRAIN rises are divided by 20 instead of 2, so drains look ten times
                             // flatter than a TOP template with the same slope text.
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
+                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopechangeesll);
+                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopeRise);
 
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopechangeesll);
-                            ly -= slopechangeesll;
+                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
+                            ly -= slopeRise;
                             this.Chainage += offsety;
                          
                             strVal = Chainage.ToString("0.00");
@@ -421,17 +421,17 @@ namespace CS
                         k = 1;
                         ly = TopLevel;
                         this.Chainage = 0;
-                        slopechangeesll = 0;                       
+                        slopeRise = 0;                       
                       
                         this.Chainage = 0;
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.DDRRow rl = (CSData.DDRRow)r.Row;
-                            slopechangeesll = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
+                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopechangeesll);
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopechangeesll);
-                            ly -= slopechangeesll;
+                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopeRise);
+                            ly -= slopeRise;
                             this.Chainage += offsety;
                           
                             strVal = Chainage.ToString("0.00");
