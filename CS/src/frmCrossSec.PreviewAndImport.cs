@@ -204,7 +204,7 @@ namespace CS
                             // the current y (ly) rather than the segment width. With ly 325 and
                             // "2%", the rise is 325 * 0.02 / 2 = 3.25 px. A text that is not a
                             // number throws, and the whole drawing is dropped.
-                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 2;
+                            slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 2;
                             // Segment width is the cumulative Length minus the chainage reached so
                             // far. For lengths 3.5 then 7.5, the widths are 3.5 and 4.
                             offsety = (float)rl.Length - (float)Chainage;
@@ -254,12 +254,12 @@ namespace CS
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.TDRRow rl = (CSData.TDRRow)r.Row;
-                            slopeRise = (float)ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100) / 2;
+                            slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 2;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
                             // Right-side slope labels are drawn at the segment start, while
                             // left-side labels are drawn at the segment end.
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, Other, xlinex, ly - slopeRise);
                             ly -= slopeRise;
                             this.Chainage += offsety;
                  
@@ -305,8 +305,8 @@ namespace CS
 
                         float Rise = 0;
                         float EndY = 0;
-                        float CentreX = (float)Convert.ToInt32(pnlVal.Width / 2);
-                        float CentreY = (float)Convert.ToInt32(pnlVal.Height / 2);
+                        float CentreX = pnlVal.Width / 2;
+                        float CentreY = pnlVal.Height / 2;
                         
                         foreach (DataRowView r in this.dvLeft)
                         {
@@ -322,8 +322,8 @@ namespace CS
                             // row.
                             if (rl.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
                             else if (rl.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
-                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX - 0), Convert.ToInt32(CentreY), Convert.ToInt32(NextX - 0), Convert.ToInt32(EndY));
-                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX - 0), Convert.ToInt32(EndY));
+                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX), Convert.ToInt32(CentreY), NextX, Convert.ToInt32(EndY));
+                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, Other, NextX, Convert.ToInt32(EndY));
                           
 
                         }
@@ -335,8 +335,8 @@ namespace CS
                             Rise = (float)(this.Scale * Convert.ToDouble(rr.Slope.Replace("%", "")) / 100);
                             if (rr.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
                             else if (rr.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
-                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX + 0), Convert.ToInt32(CentreY), Convert.ToInt32(NextX+0), Convert.ToInt32(EndY));
-                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, Other, Convert.ToInt32(NextX+0), Convert.ToInt32(EndY));
+                            gr.DrawLine(yellowPen, Convert.ToInt32(CentreX), Convert.ToInt32(CentreY), NextX, Convert.ToInt32(EndY));
+                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, Other, NextX, Convert.ToInt32(EndY));
                        
                         }
                         gr.DrawString("Left", labelsFont, Other, (pnlVal.Width/4)-5, pnlVal.Height-30);
@@ -399,7 +399,7 @@ namespace CS
                             CSData.DDLRow rl = (CSData.DDLRow)r.Row;
                             // DRAIN rises are divided by 20 instead of 2, so drains look ten times
                             // flatter than a TOP template with the same slope text.
-                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
+                            slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopeRise);
 
@@ -427,10 +427,10 @@ namespace CS
                         foreach (DataRowView r in dvRight)
                         {
                             CSData.DDRRow rl = (CSData.DDRRow)r.Row;
-                            slopeRise = (float)(ly * (float)((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / (float)100)) / 20;
+                            slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 20;
                             offsety = (float)rl.Length - (float)Chainage;
                             gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(xlinex), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, Other, xlinex, ly - slopeRise);
                             ly -= slopeRise;
                             this.Chainage += offsety;
                           
