@@ -33,7 +33,7 @@ namespace CS
                 LvlDesc = "FL";
                 if (objDlg.ShowDialog() == DialogResult.OK)
                 {
-                    GetData(objDlg.FileName,Convert.ToInt32(1),Convert.ToInt32(2),Convert.ToInt32(3),LnType,LvlDesc);
+                    GetData(objDlg.FileName,1,2,3,LnType,LvlDesc);
                     try
                     {
                         LoadFLGLPL();
@@ -94,7 +94,7 @@ namespace CS
                 objDlg.Title = "Open a CSV file for importing Progress Level Data";
                 if (objDlg.ShowDialog() == DialogResult.OK)
                 {
-                    GetData(objDlg.FileName, Convert.ToInt32(1), Convert.ToInt32(2), Convert.ToInt32(3), ProgressLevelCount,r.Text);
+                    GetData(objDlg.FileName, 1, 2, 3, ProgressLevelCount,r.Text);
                     try
                     {
                         LoadFLGLPL();
@@ -271,7 +271,7 @@ namespace CS
                 using (FileStream fs = new FileStream(path, FileMode.Create))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
-                    bf.Serialize(fs, ds as object);
+                    bf.Serialize(fs, ds);
                     fs.Close();
                 }
             }
@@ -359,7 +359,7 @@ namespace CS
                 string sLocation = ProjectLocation == null ? null : ProjectLocation.Replace("'", "''");
                 drr = (CSData.RecentProjectsRow[])dsApplicationSettings.RecentProjects.Select("ProjectName='" + sName + "' AND ProjectLocation='" + sLocation + sName + ".pcs'");
                 if (drr.Length > 1)
-                    dsApplicationSettings.RecentProjects.RemoveRecentProjectsRow((CSData.RecentProjectsRow)drr[0]);
+                    dsApplicationSettings.RecentProjects.RemoveRecentProjectsRow(drr[0]);
             }
             while (dsApplicationSettings.RecentProjects.Rows.Count > 7)
             {
@@ -544,7 +544,7 @@ namespace CS
                 CSData.CoordsGroupRow[] cgr = (CSData.CoordsGroupRow[])dsCSData.CoordsGroup.Select("Type='" + Type + "'");
                 for (i = 0; i < cgr.Length; i++)
                 {
-                    dsCSData.CoordsGroup.RemoveCoordsGroupRow((CSData.CoordsGroupRow)cgr[i]);
+                    dsCSData.CoordsGroup.RemoveCoordsGroupRow(cgr[i]);
                 }
                 for (i = 0; i < dsCSData.Chinage.Rows.Count; i++)
                 {
@@ -634,7 +634,7 @@ namespace CS
         {
             try
             {
-                DataView dv = (DataView)dsCSData.Coords.DefaultView;
+                DataView dv = dsCSData.Coords.DefaultView;
                 dv.RowFilter =  "Type='" + cBoxInputData.SelectedValue + "'";
                 dv.Sort = "Ch_ID Asc";
                 dGVInputData.DataSource = dv;

@@ -715,11 +715,11 @@ namespace CS
 
             // A '%' is blocked only when the text already ends with one. An empty text also
             // matches, because IndexOf returns -1 and Length - 1 is -1 as well.
-            if ((e.KeyChar == '%') && (textBox.Text.ToString().IndexOf('%', 0) == textBox.Text.Length - 1))
+            if ((e.KeyChar == '%') && (textBox.Text.IndexOf('%', 0) == textBox.Text.Length - 1))
             {
                 e.Handled = true;
             }
-            else if ((e.KeyChar == '-') && (textBox.Text.ToString().IndexOf('-', 0) != -1) && textBox.Text.Length >= 0)
+            else if ((e.KeyChar == '-') && (textBox.Text.IndexOf('-', 0) != -1) && textBox.Text.Length >= 0)
             {
                 e.Handled = true;
             }

@@ -101,7 +101,7 @@ namespace CS
 		private void Grp()
 		{
 			Graphics gf=pnlGrp.CreateGraphics();
-			Pen objPen=new Pen(Color.Red,(float)1);
+			Pen objPen=new Pen(Color.Red,1);
 			objPen.EndCap=System.Drawing.Drawing2D.LineCap.ArrowAnchor;
 			float width=pnlGrp.Width/20;
 			float height=pnlGrp.Height*2/3;
