@@ -426,8 +426,7 @@ namespace CS
                 dlg.InitialDirectory = System.Environment.GetFolderPath(Environment.SpecialFolder.Recent);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                string dlgResult = dlg.FileName;
-                OpenFile(dlgResult);
+                OpenFile(dlg.FileName);
                 drProj = dsCSData.Project[0];
                 dsApplicationSettings.Project[0].OpenFileLocation = ProjectLocation;
                 this.dataToolStripMenuItem.Enabled = true;
@@ -517,8 +516,7 @@ namespace CS
 
         private void gLToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            short shType = 1;
-            ClearData(shType);
+            ClearData(1);
             CSData.CoordsGroupRow[] drGR = (CSData.CoordsGroupRow[])dsCSData.CoordsGroup.Select("Type>'" + 2 + "'");
             if (drGR.Length < 2)
                 this.runToolStripMenuItem.Enabled = false;
@@ -563,8 +561,7 @@ namespace CS
 
         private void formationLevelsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            short shType = 2;
-            ClearData(shType);
+            ClearData(2);
             if (dsCSData.CoordsGroup.Rows.Count > 1)
                 this.runToolStripMenuItem.Enabled = true;
             else
@@ -670,7 +667,6 @@ namespace CS
             dsCSData.AcceptChanges();
             ddlTemplate.SelectedValue = template;
             DataRow[] drCollections, drCollectionsReverse;
-            DataRow drCur;
             if (btnCopy.Tag.ToString() == "0")//From left to right
             {
                 switch (ddlDefinition.Text)
@@ -682,8 +678,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.TDR.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.TDR.Rows.Remove(drCur);
+                                dsCSData.TDR.Rows.Remove(dr);
                             }
                             CSData.TopDefinitionRow[] TD = (CSData.TopDefinitionRow[])dsCSData.TopDefinition.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             if (TD.Length > 0)
@@ -704,8 +699,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.SDR.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.SDR.Rows.Remove(drCur);
+                                dsCSData.SDR.Rows.Remove(dr);
                             }
                             CSData.SlopeDefinitionRow[] SD = (CSData.SlopeDefinitionRow[])dsCSData.SlopeDefinition.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             if (SD.Length > 0)
@@ -727,8 +721,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.DDR.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.DDR.Rows.Remove(drCur);
+                                dsCSData.DDR.Rows.Remove(dr);
                             }
                             CSData.DrainDefinitionRow[] DD = (CSData.DrainDefinitionRow[])dsCSData.DrainDefinition.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             if (DD.Length > 0)
@@ -755,8 +748,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.TDR.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.TDL.Rows.Remove(drCur);
+                                dsCSData.TDL.Rows.Remove(dr);
                             }
                             CSData.TopDefinitionRow[] TD = (CSData.TopDefinitionRow[])dsCSData.TopDefinition.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             if (TD.Length > 0)
@@ -778,8 +770,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.SDR.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.SDL.Rows.Remove(drCur);
+                                dsCSData.SDL.Rows.Remove(dr);
                             }
                             CSData.SlopeDefinitionRow[] SD = (CSData.SlopeDefinitionRow[])dsCSData.SlopeDefinition.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             if (SD.Length > 0)
@@ -800,8 +791,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.DDR.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.DDL.Rows.Remove(drCur);
+                                dsCSData.DDL.Rows.Remove(dr);
                             }
                             CSData.DrainDefinitionRow[] DD = (CSData.DrainDefinitionRow[])dsCSData.DrainDefinition.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             if (DD.Length > 0)

@@ -563,8 +563,7 @@ namespace CS
             {
                 // Any read or parse failure is rethrown as a plain Exception with its cause. Rows
                 // added before the failure stay in the dataset.
-                System.Exception ex = new System.Exception(e.Message, e);
-                throw ex;
+                throw new System.Exception(e.Message, e);
             }
             finally
             {
@@ -618,8 +617,7 @@ namespace CS
             {
                 // Any failure while finding or creating the group is reported as "data already
                 // exists", whatever the real cause.
-                System.Exception ex = new System.Exception(LineDescription + " data already exists.");
-                throw ex;
+                throw new System.Exception(LineDescription + " data already exists.");
             }
 
 

@@ -261,8 +261,7 @@ namespace CS
 
         private void ddlDefinition_SelectedIndexChanged(object sender, EventArgs e)
         {
-            String selectedIndex = ddlDefinition.Text;
-            switch (selectedIndex)
+            switch (ddlDefinition.Text)
             {
                 case "TOP":
                     ddlTemplate.DataSource = dsCSData.TopDefinition;
@@ -696,8 +695,7 @@ namespace CS
             {
                 if (e.Control is TextBox)
                 {
-                    TextBox tb = new TextBox();
-                    tb = (TextBox)e.Control;
+                    TextBox tb = (TextBox)e.Control;
                     tb.KeyPress += new KeyPressEventHandler(tb_KeyPress);
                 }
             }
