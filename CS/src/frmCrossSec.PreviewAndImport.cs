@@ -46,7 +46,7 @@ namespace CS
                 if (this.gr != null) this.gr.Dispose();
                 this.gr = pnlVal.CreateGraphics();
                 this.gr.Clear(System.Drawing.Color.Black);
-                gr.DrawLine(this.OtherPen, System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32((pnlVal.Height * 2) / 3), System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32(0));
+                gr.DrawLine(this.OtherPen, pnlVal.Width / 2, (pnlVal.Height * 2) / 3, pnlVal.Width / 2, 0);
                 string strVal = "";
                 int i = 0;
                 int y = 0;
@@ -77,8 +77,8 @@ namespace CS
                 this.penlines.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                 // Dotted reference line drawn at TopLevel across the panel, with a solid
                 // centreline running from it down to the bottom.
-                gr.DrawLine(this.penlines, System.Convert.ToInt32(pnlVal.Width / 100), System.Convert.ToInt32(TopLevel), System.Convert.ToInt32(pnlVal.Width), System.Convert.ToInt32(TopLevel));
-                gr.DrawLine(this.penl, System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32(TopLevel), System.Convert.ToInt32(pnlVal.Width / 2), System.Convert.ToInt32(pnlVal.Height));
+                gr.DrawLine(this.penlines, pnlVal.Width / 100, System.Convert.ToInt32(TopLevel), pnlVal.Width, System.Convert.ToInt32(TopLevel));
+                gr.DrawLine(this.penl, pnlVal.Width / 2, System.Convert.ToInt32(TopLevel), pnlVal.Width / 2, pnlVal.Height);
 
 
                 Pen yellowPen = new Pen(Color.Yellow);
@@ -163,8 +163,8 @@ namespace CS
 
                       // The left and right drawing starts sit 2 px on either side of the
                       // centreline, so the two sides don't overlap at the centre.
-                      linex = System.Convert.ToInt32(pnlVal.Width / 2) -2;
-                      xlinex = System.Convert.ToInt32(pnlVal.Width / 2) +2;
+                      linex = pnlVal.Width / 2 -2;
+                      xlinex = pnlVal.Width / 2 +2;
                         
                
                         // The median breakline is drawn flat (slopeRise is 0 here) before
@@ -180,10 +180,10 @@ namespace CS
                             this.Chainage += offsety;
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) -5 + System.Convert.ToInt32(linex - (offsety * Scale)))/2;
+                            offsetx = (pnlVal.Width / 2 -5 + System.Convert.ToInt32(linex - (offsety * Scale)))/2;
                             // The dimension line is split in two around its midpoint offsetx,
                             // leaving a gap where the chainage text is drawn.
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +20, System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +20, System.Convert.ToInt32(ly - 25 * k));
 
                             gr.DrawLine(dashPen, offsetx-5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
@@ -216,12 +216,12 @@ namespace CS
                             this.Chainage += offsety;
                           
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
                             // Each dimension row is drawn 25 px higher than the last, through 25 *
                             // k, so the chainage labels stack upward instead of overlapping.
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) - 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 20, System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 20, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(offsetx - 5), System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawLine(dashPen, offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
                             linex = System.Convert.ToInt32((linex - (offsety * Scale)-2));
                             gr.DrawLine(dashPen, linex, System.Convert.ToInt32(ly - 25 * k), linex, ly);
@@ -241,8 +241,8 @@ namespace CS
                             this.Chainage += System.Convert.ToDouble(offsety);
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) + 5, System.Convert.ToInt32(ly - 25 * k), offsetx - 5, System.Convert.ToInt32(ly - 25 * k));
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx - 5, System.Convert.ToInt32(ly - 25 * k));
 
                             gr.DrawLine(dashPen, offsetx + 10, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
@@ -264,8 +264,8 @@ namespace CS
                             this.Chainage += offsety;
                  
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
 
                             gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx + 5, System.Convert.ToInt32(ly - 25 * k) - 7);
@@ -381,8 +381,8 @@ namespace CS
                         this.dvLeft.RowFilter = "DID='" + this.ddlTemplate.SelectedValue + "'";
                         this.dvRight.RowFilter = "DID='" + this.ddlTemplate.SelectedValue + "'";
                     }
-                    int linex = System.Convert.ToInt32(pnlVal.Width / 2) -2;
-                    int xlinex = System.Convert.ToInt32(pnlVal.Width / 2) +2;
+                    int linex = pnlVal.Width / 2 -2;
+                    int xlinex = pnlVal.Width / 2 +2;
                     int lx = pnlVal.Width;
                     float ly = TopLevel;
 
@@ -408,10 +408,10 @@ namespace CS
                             this.Chainage += offsety;
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
                             gr.DrawLine(dashPen,  offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)) , System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +22, System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +22, System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
 
                             linex = System.Convert.ToInt32((linex - (offsety * Scale)-2));                            
@@ -435,8 +435,8 @@ namespace CS
                             this.Chainage += offsety;
                           
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (System.Convert.ToInt32(pnlVal.Width / 2) + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
-                            gr.DrawLine(dashPen, System.Convert.ToInt32(pnlVal.Width / 2) + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
 
                             gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety* Scale)), System.Convert.ToInt32(ly - 25 * k));
                             gr.DrawString(strVal, stringFont, Other, offsetx + 5, System.Convert.ToInt32(ly - 25 * k)-7);                          
