@@ -238,7 +238,7 @@ namespace CS
                             offsety = (float)System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text);
                             gr.DrawLine(drOverPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += System.Convert.ToDouble(offsety);
+                            this.Chainage += offsety;
                          
                             strVal = Chainage.ToString("0.00");
                             offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
