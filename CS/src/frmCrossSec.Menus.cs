@@ -33,7 +33,7 @@ namespace CS
                 LvlDesc = "FL";
                 if (objDlg.ShowDialog() == DialogResult.OK)
                 {
-                    GetData(objDlg.FileName,Convert.ToInt32(1),Convert.ToInt32(2),Convert.ToInt32(3),LnType,LvlDesc);
+                    GetData(objDlg.FileName,1,2,3,LnType,LvlDesc);
                     try
                     {
                         LoadFLGLPL();
@@ -94,7 +94,7 @@ namespace CS
                 objDlg.Title = "Open a CSV file for importing Progress Level Data";
                 if (objDlg.ShowDialog() == DialogResult.OK)
                 {
-                    GetData(objDlg.FileName, Convert.ToInt32(1), Convert.ToInt32(2), Convert.ToInt32(3), ProgressLevelCount,r.Text);
+                    GetData(objDlg.FileName, 1, 2, 3, ProgressLevelCount,r.Text);
                     try
                     {
                         LoadFLGLPL();
@@ -271,7 +271,7 @@ namespace CS
                 using (FileStream fs = new FileStream(path, FileMode.Create))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
-                    bf.Serialize(fs, ds as object);
+                    bf.Serialize(fs, ds);
                     fs.Close();
                 }
             }
@@ -359,7 +359,7 @@ namespace CS
                 string sLocation = ProjectLocation == null ? null : ProjectLocation.Replace("'", "''");
                 drr = (CSData.RecentProjectsRow[])dsApplicationSettings.RecentProjects.Select("ProjectName='" + sName + "' AND ProjectLocation='" + sLocation + sName + ".pcs'");
                 if (drr.Length > 1)
-                    dsApplicationSettings.RecentProjects.RemoveRecentProjectsRow((CSData.RecentProjectsRow)drr[0]);
+                    dsApplicationSettings.RecentProjects.RemoveRecentProjectsRow(drr[0]);
             }
             while (dsApplicationSettings.RecentProjects.Rows.Count > 7)
             {
@@ -426,8 +426,7 @@ namespace CS
                 dlg.InitialDirectory = System.Environment.GetFolderPath(Environment.SpecialFolder.Recent);
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                string dlgResult = dlg.FileName;
-                OpenFile(dlgResult);
+                OpenFile(dlg.FileName);
                 drProj = dsCSData.Project[0];
                 dsApplicationSettings.Project[0].OpenFileLocation = ProjectLocation;
                 this.dataToolStripMenuItem.Enabled = true;
@@ -517,8 +516,7 @@ namespace CS
 
         private void gLToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            short shType = 1;
-            ClearData(shType);
+            ClearData(1);
             CSData.CoordsGroupRow[] drGR = (CSData.CoordsGroupRow[])dsCSData.CoordsGroup.Select("Type>'" + 2 + "'");
             if (drGR.Length < 2)
                 this.runToolStripMenuItem.Enabled = false;
@@ -544,7 +542,7 @@ namespace CS
                 CSData.CoordsGroupRow[] cgr = (CSData.CoordsGroupRow[])dsCSData.CoordsGroup.Select("Type='" + Type + "'");
                 for (i = 0; i < cgr.Length; i++)
                 {
-                    dsCSData.CoordsGroup.RemoveCoordsGroupRow((CSData.CoordsGroupRow)cgr[i]);
+                    dsCSData.CoordsGroup.RemoveCoordsGroupRow(cgr[i]);
                 }
                 for (i = 0; i < dsCSData.Chinage.Rows.Count; i++)
                 {
@@ -563,8 +561,7 @@ namespace CS
 
         private void formationLevelsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            short shType = 2;
-            ClearData(shType);
+            ClearData(2);
             if (dsCSData.CoordsGroup.Rows.Count > 1)
                 this.runToolStripMenuItem.Enabled = true;
             else
@@ -634,7 +631,7 @@ namespace CS
         {
             try
             {
-                DataView dv = (DataView)dsCSData.Coords.DefaultView;
+                DataView dv = dsCSData.Coords.DefaultView;
                 dv.RowFilter =  "Type='" + cBoxInputData.SelectedValue + "'";
                 dv.Sort = "Ch_ID Asc";
                 dGVInputData.DataSource = dv;
@@ -670,7 +667,6 @@ namespace CS
             dsCSData.AcceptChanges();
             ddlTemplate.SelectedValue = template;
             DataRow[] drCollections, drCollectionsReverse;
-            DataRow drCur;
             if (btnCopy.Tag.ToString() == "0")//From left to right
             {
                 switch (ddlDefinition.Text)
@@ -682,8 +678,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.TDR.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.TDR.Rows.Remove(drCur);
+                                dsCSData.TDR.Rows.Remove(dr);
                             }
                             CSData.TopDefinitionRow[] TD = (CSData.TopDefinitionRow[])dsCSData.TopDefinition.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             if (TD.Length > 0)
@@ -704,8 +699,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.SDR.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.SDR.Rows.Remove(drCur);
+                                dsCSData.SDR.Rows.Remove(dr);
                             }
                             CSData.SlopeDefinitionRow[] SD = (CSData.SlopeDefinitionRow[])dsCSData.SlopeDefinition.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             if (SD.Length > 0)
@@ -727,8 +721,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.DDR.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollectionsReverse)
                             {
-                                drCur = dr;
-                                dsCSData.DDR.Rows.Remove(drCur);
+                                dsCSData.DDR.Rows.Remove(dr);
                             }
                             CSData.DrainDefinitionRow[] DD = (CSData.DrainDefinitionRow[])dsCSData.DrainDefinition.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             if (DD.Length > 0)
@@ -755,8 +748,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.TDR.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.TDL.Rows.Remove(drCur);
+                                dsCSData.TDL.Rows.Remove(dr);
                             }
                             CSData.TopDefinitionRow[] TD = (CSData.TopDefinitionRow[])dsCSData.TopDefinition.Select("TID='" + ddlTemplate.SelectedValue + "'");
                             if (TD.Length > 0)
@@ -778,8 +770,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.SDR.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.SDL.Rows.Remove(drCur);
+                                dsCSData.SDL.Rows.Remove(dr);
                             }
                             CSData.SlopeDefinitionRow[] SD = (CSData.SlopeDefinitionRow[])dsCSData.SlopeDefinition.Select("SID='" + ddlTemplate.SelectedValue + "'");
                             if (SD.Length > 0)
@@ -800,8 +791,7 @@ namespace CS
                             drCollectionsReverse = dsCSData.DDR.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             foreach (DataRow dr in drCollections)
                             {
-                                drCur = dr;
-                                dsCSData.DDL.Rows.Remove(drCur);
+                                dsCSData.DDL.Rows.Remove(dr);
                             }
                             CSData.DrainDefinitionRow[] DD = (CSData.DrainDefinitionRow[])dsCSData.DrainDefinition.Select("DID='" + ddlTemplate.SelectedValue + "'");
                             if (DD.Length > 0)
