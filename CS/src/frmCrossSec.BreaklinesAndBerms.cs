@@ -483,9 +483,9 @@ namespace CS
             // crossings. When it matches the line bearing to 3 decimals of a radian, the pieces
             // are swapped. This keeps the Left and Right outputs tied to the sides of the line
             // whatever vertex the walk started from.
-            double LeftRegionBrg = MathFunctions.GetAngleinRadiansOfLine2D(new double[] { RegionRightToAddX[0], RegionRightToAddX[1], 0 }, 
+            double RightRegionBrg = MathFunctions.GetAngleinRadiansOfLine2D(new double[] { RegionRightToAddX[0], RegionRightToAddX[1], 0 }, 
                                                                             new double[] { RegionRightToAddX[RegionRightToAddX.Count - 2], RegionRightToAddX[RegionRightToAddX.Count - 1], 0 });
-            if (Math.Round(SeperationLineBrg, 3) == Math.Round(LeftRegionBrg, 3))
+            if (Math.Round(SeperationLineBrg, 3) == Math.Round(RightRegionBrg, 3))
             {
                 RegionRight = RegionLeftToAddX.ToArray();
                 RegionLeft = RegionRightToAddX.ToArray();
