@@ -81,11 +81,10 @@ namespace CS
                     // below and above the last ground y. For example, a last point of (50, 100)
                     // with offset 5 gives a line from (45, -9900) to (45, 10100). The reach must
                     // exceed any region height or a crossing can be missed.
-                    double[] BrklineCoordsL = { -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
+                    double[] BreaklineCoordsL = { -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
                                                    -10000 + GlineCoordsL[GlineCoordsL.Length-1] , 
                                                    -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
                                                    10000 + GlineCoordsL[GlineCoordsL.Length-1] };
-                    double[] BreaklineCoordsL = BrklineCoordsL;
                     double[] PointOfIntersection;
                     double[] BreaklineSplittedRegionL;
                     double[] BreaklineSplittedRegionR;
@@ -214,11 +213,10 @@ namespace CS
                 {
                     // Vertical line at the first right ground x plus the offset, reaching 10000
                     // below and above the ground.
-                    double[] BrklineCoordsR = { drProj.RightBreakineOffset + GlineCoordsR[0] , 
+                    double[] BreaklineCoordsR = { drProj.RightBreakineOffset + GlineCoordsR[0] , 
                                                -10000 + GlineCoordsR[1],
                                                drProj.RightBreakineOffset + GlineCoordsR[0] , 
                                                10000 + GlineCoordsR[1]};
-                    double[] BreaklineCoordsR = BrklineCoordsR;
                     double[] PointOfIntersection;
                     double[] BreaklineSplittedRegionL;
                     double[] BreaklineSplittedRegionR;
