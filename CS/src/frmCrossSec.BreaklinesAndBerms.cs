@@ -528,7 +528,7 @@ namespace CS
         /// </summary>
         private void CrossSectionWithBermsAndToePoints(ref System.Collections.ArrayList RegionsArrayListL, 
             ref System.Collections.ArrayList RegionsArrayListR, 
-            ref double[] ToePointL, ref double[] ToePointR, ref double[] SomePoint, 
+            ref double[] ToePointL, ref double[] ToePointR, ref double[] ScratchPoint, 
             double CutSlopeLeft, double FillSlopeLeft, double CutSlopeRight, double FillSlopeRight, 
             double[] GlineCoordsL, double[] GlineCoordsR, 
             ref double[] Fline_TDLCrds, ref double[] Fline_TDRCrds,
@@ -555,7 +555,7 @@ namespace CS
                        GlineCoordsL, Fline_TDLCrdsLst.ToArray(),
                        CutSlopeLeft, FillSlopeLeft, 0, 0, 3,
                        out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                       out ToePointL, out SomePoint); 
+                       out ToePointL, out ScratchPoint); 
 
                     // With no toe the formation edge itself stands in, so the height difference is
                     // zero and no berm is added.
@@ -604,7 +604,7 @@ namespace CS
                                  Fline_TDLCrdsLst.ToArray(),
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                                 out ToePointL, out SomePoint);
+                                 out ToePointL, out ScratchPoint);
                             ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
                             // Finished once the berm meets the ground. Otherwise the loop runs
                             // again from the berm end, which can add another berm.
@@ -641,7 +641,7 @@ namespace CS
                                  Fline_TDLCrdsLst.ToArray(),
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                                 out ToePointL, out SomePoint);
+                                 out ToePointL, out ScratchPoint);
                             ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
                             break;
                         }
@@ -672,7 +672,7 @@ namespace CS
                             GlineCoordsR, Fline_TDRCrdsLst.ToArray(),
                             0, 0, CutSlopeRight, FillSlopeRight, 3,
                             out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                            out SomePoint, out ToePointR);
+                            out ScratchPoint, out ToePointR);
                     // With no toe the last formation point stands in, so no berm is added.
                     if (ToePointR.Length == 0)
                     {
@@ -711,7 +711,7 @@ namespace CS
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                              out SomePoint, out ToePointR);
+                              out ScratchPoint, out ToePointR);
                             ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
                             break;
                         }
@@ -746,7 +746,7 @@ namespace CS
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                              out SomePoint, out ToePointR);
+                              out ScratchPoint, out ToePointR);
                             ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
                             break;
                         }
