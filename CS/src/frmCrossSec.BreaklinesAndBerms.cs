@@ -540,8 +540,8 @@ namespace CS
             System.Collections.Generic.List<double> Fline_TDRCrdsLst = new System.Collections.Generic.List<double>();
             Fline_TDLCrdsLst.AddRange(Fline_TDLCrds);
             Fline_TDRCrdsLst.AddRange(Fline_TDRCrds);
-            object[] IntersectionCoordinatesCutL = null;
-            object[] IntersectionCoordinatesCutR = null;
+            object[] IntersectionCoordinatesL = null;
+            object[] IntersectionCoordinatesR = null;
             double[] TempDouble;
             bool RepeatCalc = false;
             try
@@ -586,15 +586,15 @@ namespace CS
 
                         // Only the new outermost segment, from the berm end to the slope point, is
                         // tested against the ground.
-                        IntersectionCoordinatesCutL = IntersectionofTwoPolylines(GlineCoordsL,
+                        IntersectionCoordinatesL = IntersectionofTwoPolylines(GlineCoordsL,
                                                         new double[] { Fline_TDLCrdsLst[0], 
                                                             Fline_TDLCrdsLst[1], 
                                                             Fline_TDLCrdsLst[2], 
                                                             Fline_TDLCrdsLst[3] });
-                        if (IntersectionCoordinatesCutL.Length > 0)
+                        if (IntersectionCoordinatesL.Length > 0)
                         {
                             // On the left the last reported crossing replaces the berm end.
-                            TempDouble = (double[])IntersectionCoordinatesCutL[IntersectionCoordinatesCutL.Length - 1];
+                            TempDouble = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
                             Fline_TDLCrdsLst[0] = TempDouble[0];
                             Fline_TDLCrdsLst[1] = TempDouble[1];
                             // Slopes of zero with mode 4 recompute the areas on the extended
@@ -626,14 +626,14 @@ namespace CS
                         Fline_TDLCrdsLst.Insert(0, TempPnt[0]);
                         Fline_TDLCrdsLst.Insert(1, TempPnt[1]);
                         
-                        IntersectionCoordinatesCutL = IntersectionofTwoPolylines(GlineCoordsL,
+                        IntersectionCoordinatesL = IntersectionofTwoPolylines(GlineCoordsL,
                                                         new double[] { Fline_TDLCrdsLst[0], 
                                                             Fline_TDLCrdsLst[1], 
                                                             Fline_TDLCrdsLst[2], 
                                                             Fline_TDLCrdsLst[3] });
-                        if (IntersectionCoordinatesCutL.Length > 0)
+                        if (IntersectionCoordinatesL.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesCutL[IntersectionCoordinatesCutL.Length - 1];
+                            TempDouble = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
                             Fline_TDLCrdsLst[0] = TempDouble[0];
                             Fline_TDLCrdsLst[1] = TempDouble[1];
                             RegionsArrayListL = MathFunctions.CrossSectionsOfTwoLines_Mod(
@@ -692,18 +692,18 @@ namespace CS
                         Fline_TDRCrdsLst.Add(TempPnt[0]);
                         Fline_TDRCrdsLst.Add(TempPnt[1]);
                        
-                        IntersectionCoordinatesCutR = IntersectionofTwoPolylines(GlineCoordsR,
+                        IntersectionCoordinatesR = IntersectionofTwoPolylines(GlineCoordsR,
                                                         new double[] {  Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 4],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 3],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1]});
                         
                        
-                        if (IntersectionCoordinatesCutR.Length > 0)
+                        if (IntersectionCoordinatesR.Length > 0)
                         {
                             // On the right the first reported crossing replaces the berm end,
                             // where the left side uses the last one.
-                            TempDouble = (double[])IntersectionCoordinatesCutR[0];
+                            TempDouble = (double[])IntersectionCoordinatesR[0];
                             Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
                             Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
@@ -730,15 +730,15 @@ namespace CS
                         Fline_TDRCrdsLst.Add(TempPnt[0]);
                         Fline_TDRCrdsLst.Add(TempPnt[1]);
                        
-                        IntersectionCoordinatesCutR = IntersectionofTwoPolylines(GlineCoordsR,
+                        IntersectionCoordinatesR = IntersectionofTwoPolylines(GlineCoordsR,
                                                        new double[] {Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 4],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 3],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1]});
                        
-                        if (IntersectionCoordinatesCutR.Length > 0)
+                        if (IntersectionCoordinatesR.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesCutR[0];
+                            TempDouble = (double[])IntersectionCoordinatesR[0];
                             Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
                             Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
