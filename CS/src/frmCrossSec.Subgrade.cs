@@ -45,7 +45,7 @@ namespace CS
             double[] intersectpoint = null;
             double[] _prevpoint1 = new double[3], _prevpoint2 = new double[3];
             double[] _point1 = new double[3], _point2 = new double[3];
-            int firstindex = 0, secondindex = -1, thirdindex = -1;
+            int firstindex = 0, endindex = -1, startindex = -1;
             // All vertex and crossing matching uses 6 decimals, the same precision hard-coded in
             // PointsArrayContainsPoint. Changing one alone makes inserted crossings stop matching.
             int dec = 6;
@@ -151,33 +151,33 @@ namespace CS
                     if (Math.Round(_PolylineCoords2DList[i][0], dec) == Math.Round(_IntersectPoints[j][0], dec) &&
                         Math.Round(_PolylineCoords2DList[i][1], dec) == Math.Round(_IntersectPoints[j][1], dec))
                     {
-                        // thirdindex != -1 means a piece is open. The next crossing closes it, and
+                        // startindex != -1 means a piece is open. The next crossing closes it, and
                         // points in between are collected at the bottom of the loop.
-                        if (thirdindex != -1)
+                        if (startindex != -1)
                         {
-                            secondindex = j;
+                            endindex = j;
                             _RegionPoints.Add(_PolylineCoords2DList[i][0]);
                             _RegionPoints.Add(_PolylineCoords2DList[i][1]);
                             _EmbPolyCoordsList.Add(_RegionPoints.ToArray());
                             _RegionPoints.Clear();
-                            thirdindex = -1;
-                            secondindex = -1;
+                            startindex = -1;
+                            endindex = -1;
                             // Stepping back makes the closing crossing also open the next piece,
                             // so consecutive pieces share their end points. Line points before the
                             // first crossing and after the last one belong to no piece.
                             i--;
                             break;
                         }
-                        thirdindex = j;
+                        startindex = j;
                     }
                 }
-                if (thirdindex != -1)
+                if (startindex != -1)
                 {
                     _RegionPoints.Add(_PolylineCoords2DList[i][0]);
                     _RegionPoints.Add(_PolylineCoords2DList[i][1]);
                 }
             }
-            _RegionPoints.Clear(); thirdindex = -1; secondindex = -1;
+            _RegionPoints.Clear(); startindex = -1; endindex = -1;
 
             // Find the location to start
             for (int i = 0; i < _ActualRegionArray2DList.Count; i++)
@@ -207,22 +207,22 @@ namespace CS
                     if (Math.Round(_ActualRegionArray2DList[i][0], dec) == Math.Round(_IntersectPoints[j][0], dec) &&
                         Math.Round(_ActualRegionArray2DList[i][1], dec) == Math.Round(_IntersectPoints[j][1], dec))
                     {
-                        if (thirdindex != -1)
+                        if (startindex != -1)
                         {
-                            secondindex = j;
+                            endindex = j;
                             _RegionPoints.Add(_ActualRegionArray2DList[i][0]);
                             _RegionPoints.Add(_ActualRegionArray2DList[i][1]);
                             _SgPolyCoordsList.Add(_RegionPoints.ToArray());
                             _RegionPoints.Clear();
-                            thirdindex = -1;
-                            secondindex = -1;
+                            startindex = -1;
+                            endindex = -1;
                             i--;
                             break;
                         }
-                        thirdindex = j;
+                        startindex = j;
                     }
                 }
-                if (thirdindex != -1)
+                if (startindex != -1)
                 {
                     _RegionPoints.Add(_ActualRegionArray2DList[i][0]);
                     _RegionPoints.Add(_ActualRegionArray2DList[i][1]);
