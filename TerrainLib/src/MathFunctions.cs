@@ -201,59 +201,59 @@ namespace TerrainLib
         /// <returns></returns>
         public static double GetSlopeOfLine2D(double[] p1, double[] p2)
         {
-            double AngleinRadian = 0;
+            double Angle = 0;
             // Differences under 0.00005 after rounding count as zero, so nearly vertical or
             // horizontal lines fall through to the exact axis cases below.
             if (Math.Round((p1[0] - p2[0]), 4) != 0 && Math.Round((p1[1] - p2[1]), 4) != 0)
             {
                 if ((p2[0] - p1[0]) > 0 && (p2[1] - p1[1]) > 0)//Angle between 0 to 90
                 {
-                    AngleinRadian = Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0]));
-                    AngleinRadian = AngleinRadian * 180 / Math.PI;
+                    Angle = Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0]));
+                    Angle = Angle * 180 / Math.PI;
                 }
                 if ((p2[0] - p1[0]) < 0 && (p2[1] - p1[1]) > 0)//Angle between 90 to180
                 {
-                    AngleinRadian = Math.PI + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
-                    AngleinRadian = AngleinRadian * 180 / Math.PI;
+                    Angle = Math.PI + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
+                    Angle = Angle * 180 / Math.PI;
                 }
                 if ((p2[0] - p1[0]) < 0 && (p2[1] - p1[1]) < 0)//Angle between 180 o 270
                 {
-                    AngleinRadian = Math.PI + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
-                    AngleinRadian = AngleinRadian * 180 / Math.PI;
+                    Angle = Math.PI + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
+                    Angle = Angle * 180 / Math.PI;
                 }
                 if ((p2[0] - p1[0]) > 0 && (p2[1] - p1[1]) < 0)//Angle between 270 to 360
                 {
                     // Adding two pi lifts the negative Atan result of the fourth quadrant into the
                     // 270 to 360 range.
-                    AngleinRadian = (Math.PI * 2) + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
-                    AngleinRadian = AngleinRadian * 180 / Math.PI;
+                    Angle = (Math.PI * 2) + (Math.Atan((p2[1] - p1[1]) / (p2[0] - p1[0])));
+                    Angle = Angle * 180 / Math.PI;
                 }
             }
             else if ((Math.Round(p1[1] - p2[1], 4)) < 0)
             {
-                AngleinRadian = Math.PI / 2; //this will be 90 degree
-                AngleinRadian = AngleinRadian * 180 / Math.PI;
+                Angle = Math.PI / 2; //this will be 90 degree
+                Angle = Angle * 180 / Math.PI;
             }
             else if (Math.Round(p1[1] - p2[1], 4) > 0)
             {
-                AngleinRadian = 1.5 * Math.PI; // this will be 270 degree
-                AngleinRadian = AngleinRadian * 180 / Math.PI;
+                Angle = 1.5 * Math.PI; // this will be 270 degree
+                Angle = Angle * 180 / Math.PI;
             }
             else if (Math.Round(p1[1] - p2[1], 4) == 0 && Math.Round(p1[0] - p2[0], 4) > 0)
             {
-                AngleinRadian = Math.PI; // This is 180 degree
-                AngleinRadian = 180;
+                Angle = Math.PI; // This is 180 degree
+                Angle = 180;
             }
             else if (Math.Round(p1[1] - p2[1], 4) == 0 && Math.Round(p1[0] - p2[0], 4) < 0)
             {
-                AngleinRadian = 0; // This is 0 degree
-                AngleinRadian = 0;
+                Angle = 0; // This is 0 degree
+                Angle = 0;
             }
 
 
             // When the two points coincide to four decimal places, no branch matches and 0 is
             // returned.
-            return AngleinRadian;
+            return Angle;
         }
 
         /// <summary>
