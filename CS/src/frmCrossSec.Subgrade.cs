@@ -375,15 +375,15 @@ namespace CS
             double[] objPoint = null;
             // Stride of the flat array. Trailing values that do not fill a whole point are
             // ignored.
-            int j = Is3D ? 3 : 2;
+            int stride = Is3D ? 3 : 2;
             try
             {
-                for (int i = 0; i < PointsArray.Length / j; i++)
+                for (int i = 0; i < PointsArray.Length / stride; i++)
                 {
                     // 2D points get Z = 0 so the three-coordinate comparison can be used. The
                     // first occurrence is kept and the order is preserved. Each check scans all
                     // kept points, so the cost grows with the square of the point count.
-                    objPoint = new double[3] { PointsArray[j * i], PointsArray[(j * i) + 1], (Is3D) ? PointsArray[(j * i) + 2] : 0 };
+                    objPoint = new double[3] { PointsArray[stride * i], PointsArray[(stride * i) + 1], (Is3D) ? PointsArray[(stride * i) + 2] : 0 };
                     if (!PointsArrayContainsPoint(_tempPointsArray, objPoint))
                     {
                         _tempPointsArray.Add(objPoint);
