@@ -542,7 +542,7 @@ namespace CS
             Fline_TDRCrdsLst.AddRange(Fline_TDRCrds);
             object[] IntersectionCoordinatesL = null;
             object[] IntersectionCoordinatesR = null;
-            double[] TempDouble;
+            double[] GroundCrossing;
             bool RepeatCalc = false;
             try
             {
@@ -594,9 +594,9 @@ namespace CS
                         if (IntersectionCoordinatesL.Length > 0)
                         {
                             // On the left the last reported crossing replaces the berm end.
-                            TempDouble = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
-                            Fline_TDLCrdsLst[0] = TempDouble[0];
-                            Fline_TDLCrdsLst[1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
+                            Fline_TDLCrdsLst[0] = GroundCrossing[0];
+                            Fline_TDLCrdsLst[1] = GroundCrossing[1];
                             // Slopes of zero with mode 4 recompute the areas on the extended
                             // formation line without adding slopes again.
                             RegionsArrayListL = MathFunctions.CrossSectionsOfTwoLines_Mod(
@@ -605,7 +605,7 @@ namespace CS
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
                                  out ToePointL, out ScratchPoint);
-                            ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
+                            ToePointL = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             // Finished once the berm meets the ground. Otherwise the loop runs
                             // again from the berm end, which can add another berm.
                             break;
@@ -633,16 +633,16 @@ namespace CS
                                                             Fline_TDLCrdsLst[3] });
                         if (IntersectionCoordinatesL.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
-                            Fline_TDLCrdsLst[0] = TempDouble[0];
-                            Fline_TDLCrdsLst[1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
+                            Fline_TDLCrdsLst[0] = GroundCrossing[0];
+                            Fline_TDLCrdsLst[1] = GroundCrossing[1];
                             RegionsArrayListL = MathFunctions.CrossSectionsOfTwoLines_Mod(
                                  GlineCoordsL,
                                  Fline_TDLCrdsLst.ToArray(),
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
                                  out ToePointL, out ScratchPoint);
-                            ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
+                            ToePointL = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
@@ -703,16 +703,16 @@ namespace CS
                         {
                             // On the right the first reported crossing replaces the berm end,
                             // where the left side uses the last one.
-                            TempDouble = (double[])IntersectionCoordinatesR[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesR[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = GroundCrossing[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = GroundCrossing[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
                               GlineCoordsR,
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
                               out ScratchPoint, out ToePointR);
-                            ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
+                            ToePointR = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
@@ -738,16 +738,16 @@ namespace CS
                        
                         if (IntersectionCoordinatesR.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesR[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesR[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = GroundCrossing[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = GroundCrossing[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
                               GlineCoordsR,
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
                               out ScratchPoint, out ToePointR);
-                            ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
+                            ToePointR = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
