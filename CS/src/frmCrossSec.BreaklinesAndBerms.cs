@@ -81,11 +81,10 @@ namespace CS
                     // below and above the last ground y. For example, a last point of (50, 100)
                     // with offset 5 gives a line from (45, -9900) to (45, 10100). The reach must
                     // exceed any region height or a crossing can be missed.
-                    double[] BrklineCoordsL = { -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
+                    double[] BreaklineCoordsL = { -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
                                                    -10000 + GlineCoordsL[GlineCoordsL.Length-1] , 
                                                    -drProj.LeftBreaklineOffset + GlineCoordsL[GlineCoordsL.Length-2], 
                                                    10000 + GlineCoordsL[GlineCoordsL.Length-1] };
-                    double[] BreaklineCoordsL = BrklineCoordsL;
                     double[] PointOfIntersection;
                     double[] BreaklineSplittedRegionL;
                     double[] BreaklineSplittedRegionR;
@@ -214,11 +213,10 @@ namespace CS
                 {
                     // Vertical line at the first right ground x plus the offset, reaching 10000
                     // below and above the ground.
-                    double[] BrklineCoordsR = { drProj.RightBreakineOffset + GlineCoordsR[0] , 
+                    double[] BreaklineCoordsR = { drProj.RightBreakineOffset + GlineCoordsR[0] , 
                                                -10000 + GlineCoordsR[1],
                                                drProj.RightBreakineOffset + GlineCoordsR[0] , 
                                                10000 + GlineCoordsR[1]};
-                    double[] BreaklineCoordsR = BrklineCoordsR;
                     double[] PointOfIntersection;
                     double[] BreaklineSplittedRegionL;
                     double[] BreaklineSplittedRegionR;
@@ -483,9 +481,9 @@ namespace CS
             // crossings. When it matches the line bearing to 3 decimals of a radian, the pieces
             // are swapped. This keeps the Left and Right outputs tied to the sides of the line
             // whatever vertex the walk started from.
-            double LeftRegionBrg = MathFunctions.GetAngleinRadiansOfLine2D(new double[] { RegionRightToAddX[0], RegionRightToAddX[1], 0 }, 
+            double RightRegionBrg = MathFunctions.GetAngleinRadiansOfLine2D(new double[] { RegionRightToAddX[0], RegionRightToAddX[1], 0 }, 
                                                                             new double[] { RegionRightToAddX[RegionRightToAddX.Count - 2], RegionRightToAddX[RegionRightToAddX.Count - 1], 0 });
-            if (Math.Round(SeperationLineBrg, 3) == Math.Round(LeftRegionBrg, 3))
+            if (Math.Round(SeperationLineBrg, 3) == Math.Round(RightRegionBrg, 3))
             {
                 RegionRight = RegionLeftToAddX.ToArray();
                 RegionLeft = RegionRightToAddX.ToArray();
@@ -530,7 +528,7 @@ namespace CS
         /// </summary>
         private void CrossSectionWithBermsAndToePoints(ref System.Collections.ArrayList RegionsArrayListL, 
             ref System.Collections.ArrayList RegionsArrayListR, 
-            ref double[] ToePointL, ref double[] ToePointR, ref double[] SomePoint, 
+            ref double[] ToePointL, ref double[] ToePointR, ref double[] ScratchPoint, 
             double CutSlopeLeft, double FillSlopeLeft, double CutSlopeRight, double FillSlopeRight, 
             double[] GlineCoordsL, double[] GlineCoordsR, 
             ref double[] Fline_TDLCrds, ref double[] Fline_TDRCrds,
@@ -542,9 +540,9 @@ namespace CS
             System.Collections.Generic.List<double> Fline_TDRCrdsLst = new System.Collections.Generic.List<double>();
             Fline_TDLCrdsLst.AddRange(Fline_TDLCrds);
             Fline_TDRCrdsLst.AddRange(Fline_TDRCrds);
-            object[] IntersectionCoordinatesCutL = null;
-            object[] IntersectionCoordinatesCutR = null;
-            double[] TempDouble;
+            object[] IntersectionCoordinatesL = null;
+            object[] IntersectionCoordinatesR = null;
+            double[] GroundCrossing;
             bool RepeatCalc = false;
             try
             {
@@ -557,7 +555,7 @@ namespace CS
                        GlineCoordsL, Fline_TDLCrdsLst.ToArray(),
                        CutSlopeLeft, FillSlopeLeft, 0, 0, 3,
                        out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                       out ToePointL, out SomePoint); 
+                       out ToePointL, out ScratchPoint); 
 
                     // With no toe the formation edge itself stands in, so the height difference is
                     // zero and no berm is added.
@@ -588,17 +586,17 @@ namespace CS
 
                         // Only the new outermost segment, from the berm end to the slope point, is
                         // tested against the ground.
-                        IntersectionCoordinatesCutL = IntersectionofTwoPolylines(GlineCoordsL,
+                        IntersectionCoordinatesL = IntersectionofTwoPolylines(GlineCoordsL,
                                                         new double[] { Fline_TDLCrdsLst[0], 
                                                             Fline_TDLCrdsLst[1], 
                                                             Fline_TDLCrdsLst[2], 
                                                             Fline_TDLCrdsLst[3] });
-                        if (IntersectionCoordinatesCutL.Length > 0)
+                        if (IntersectionCoordinatesL.Length > 0)
                         {
                             // On the left the last reported crossing replaces the berm end.
-                            TempDouble = (double[])IntersectionCoordinatesCutL[IntersectionCoordinatesCutL.Length - 1];
-                            Fline_TDLCrdsLst[0] = TempDouble[0];
-                            Fline_TDLCrdsLst[1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
+                            Fline_TDLCrdsLst[0] = GroundCrossing[0];
+                            Fline_TDLCrdsLst[1] = GroundCrossing[1];
                             // Slopes of zero with mode 4 recompute the areas on the extended
                             // formation line without adding slopes again.
                             RegionsArrayListL = MathFunctions.CrossSectionsOfTwoLines_Mod(
@@ -606,8 +604,8 @@ namespace CS
                                  Fline_TDLCrdsLst.ToArray(),
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                                 out ToePointL, out SomePoint);
-                            ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
+                                 out ToePointL, out ScratchPoint);
+                            ToePointL = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             // Finished once the berm meets the ground. Otherwise the loop runs
                             // again from the berm end, which can add another berm.
                             break;
@@ -628,23 +626,23 @@ namespace CS
                         Fline_TDLCrdsLst.Insert(0, TempPnt[0]);
                         Fline_TDLCrdsLst.Insert(1, TempPnt[1]);
                         
-                        IntersectionCoordinatesCutL = IntersectionofTwoPolylines(GlineCoordsL,
+                        IntersectionCoordinatesL = IntersectionofTwoPolylines(GlineCoordsL,
                                                         new double[] { Fline_TDLCrdsLst[0], 
                                                             Fline_TDLCrdsLst[1], 
                                                             Fline_TDLCrdsLst[2], 
                                                             Fline_TDLCrdsLst[3] });
-                        if (IntersectionCoordinatesCutL.Length > 0)
+                        if (IntersectionCoordinatesL.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesCutL[IntersectionCoordinatesCutL.Length - 1];
-                            Fline_TDLCrdsLst[0] = TempDouble[0];
-                            Fline_TDLCrdsLst[1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesL[IntersectionCoordinatesL.Length - 1];
+                            Fline_TDLCrdsLst[0] = GroundCrossing[0];
+                            Fline_TDLCrdsLst[1] = GroundCrossing[1];
                             RegionsArrayListL = MathFunctions.CrossSectionsOfTwoLines_Mod(
                                  GlineCoordsL,
                                  Fline_TDLCrdsLst.ToArray(),
                                  0, 0, 0, 0, 4, // Basically same calculation without  berms
                                  out CutAreaL, out FillAreaL, MathFunctions.CutandFillSlopes.Sloped,
-                                 out ToePointL, out SomePoint);
-                            ToePointL = new double[] { TempDouble[0], TempDouble[1], 0 };
+                                 out ToePointL, out ScratchPoint);
+                            ToePointL = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
@@ -674,7 +672,7 @@ namespace CS
                             GlineCoordsR, Fline_TDRCrdsLst.ToArray(),
                             0, 0, CutSlopeRight, FillSlopeRight, 3,
                             out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                            out SomePoint, out ToePointR);
+                            out ScratchPoint, out ToePointR);
                     // With no toe the last formation point stands in, so no berm is added.
                     if (ToePointR.Length == 0)
                     {
@@ -694,27 +692,27 @@ namespace CS
                         Fline_TDRCrdsLst.Add(TempPnt[0]);
                         Fline_TDRCrdsLst.Add(TempPnt[1]);
                        
-                        IntersectionCoordinatesCutR = IntersectionofTwoPolylines(GlineCoordsR,
+                        IntersectionCoordinatesR = IntersectionofTwoPolylines(GlineCoordsR,
                                                         new double[] {  Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 4],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 3],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1]});
                         
                        
-                        if (IntersectionCoordinatesCutR.Length > 0)
+                        if (IntersectionCoordinatesR.Length > 0)
                         {
                             // On the right the first reported crossing replaces the berm end,
                             // where the left side uses the last one.
-                            TempDouble = (double[])IntersectionCoordinatesCutR[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesR[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = GroundCrossing[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = GroundCrossing[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
                               GlineCoordsR,
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                              out SomePoint, out ToePointR);
-                            ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
+                              out ScratchPoint, out ToePointR);
+                            ToePointR = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
@@ -732,24 +730,24 @@ namespace CS
                         Fline_TDRCrdsLst.Add(TempPnt[0]);
                         Fline_TDRCrdsLst.Add(TempPnt[1]);
                        
-                        IntersectionCoordinatesCutR = IntersectionofTwoPolylines(GlineCoordsR,
+                        IntersectionCoordinatesR = IntersectionofTwoPolylines(GlineCoordsR,
                                                        new double[] {Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 4],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 3],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2],
                                                        Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1]});
                        
-                        if (IntersectionCoordinatesCutR.Length > 0)
+                        if (IntersectionCoordinatesR.Length > 0)
                         {
-                            TempDouble = (double[])IntersectionCoordinatesCutR[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = TempDouble[0];
-                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = TempDouble[1];
+                            GroundCrossing = (double[])IntersectionCoordinatesR[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 2] = GroundCrossing[0];
+                            Fline_TDRCrdsLst[Fline_TDRCrdsLst.Count - 1] = GroundCrossing[1];
                             RegionsArrayListR = MathFunctions.CrossSectionsOfTwoLines_Mod(
                               GlineCoordsR,
                               Fline_TDRCrdsLst.ToArray(),
                               0, 0, 0, 0, 4, // Basically same calculation without  berms
                               out CutAreaR, out FillAreaR, MathFunctions.CutandFillSlopes.Sloped,
-                              out SomePoint, out ToePointR);
-                            ToePointR = new double[] { TempDouble[0], TempDouble[1], 0 };
+                              out ScratchPoint, out ToePointR);
+                            ToePointR = new double[] { GroundCrossing[0], GroundCrossing[1], 0 };
                             break;
                         }
                     }
