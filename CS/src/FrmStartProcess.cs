@@ -137,14 +137,14 @@ namespace CS
 				{
 					// Only types above 2 are offered as progress levels; type 1 is taken as ground
 					// and type 2 as formation, which the other two options supply themselves.
-					if (Convert.ToInt16(r.Type) > 2)
+					if (r.Type > 2)
 					{
-						tmpDS1.CoordsGroup.AddCoordsGroupRow(Convert.ToString(r.GroupName),
-                            Convert.ToInt16(r.Type));
-						tmpDS2.CoordsGroup.AddCoordsGroupRow(Convert.ToString(r.GroupName),
-                            Convert.ToInt16(r.Type));
-						tmpDS3.CoordsGroup.AddCoordsGroupRow(Convert.ToString(r.GroupName),
-                            Convert.ToInt16(r.Type));
+						tmpDS1.CoordsGroup.AddCoordsGroupRow(r.GroupName,
+                            r.Type);
+						tmpDS2.CoordsGroup.AddCoordsGroupRow(r.GroupName,
+                            r.Type);
+						tmpDS3.CoordsGroup.AddCoordsGroupRow(r.GroupName,
+                            r.Type);
 					}
 				}
 				cBoxProgressLevel.DataSource = tmpDS1.CoordsGroup;
