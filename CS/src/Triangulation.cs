@@ -123,7 +123,7 @@ namespace CS
             {
                 // The bound works out to j - 1, so each pair (j, k) with k < j is compared once
                 // and an edge is never compared with itself.
-                for (int k = (edgeBuffer.Count - (int)(edgeBuffer.Count - j) - 1); k >= 0; k--)
+                for (int k = (edgeBuffer.Count - (edgeBuffer.Count - j) - 1); k >= 0; k--)
                 {
                     if (edgeBuffer[j].Equals(edgeBuffer[k]))
                     {
@@ -207,10 +207,10 @@ namespace CS
             float x, y, r;
             // Example: a(0,0), b(2,0), c(0,2) give Dxy = 4, Dx = -8, Dy = -8, so the centre is
             // (1,1) and r = sqrt(2).
-            x = -(float)(Dx / (2 * Dxy));
-            y = -(float)(Dy / (2 * Dxy));
+            x = -(Dx / (2 * Dxy));
+            y = -(Dy / (2 * Dxy));
 
-            r = (float)Line.GetDistance(new PointF(x, y), new PointF(t.a.X, t.a.Y));
+            r = Line.GetDistance(new PointF(x, y), new PointF(t.a.X, t.a.Y));
 
             if (Line.GetDistance(new PointF(x, y), p) <= r)
                 return true;
@@ -260,10 +260,10 @@ namespace CS
             #endregion
 
             float x, y, r;
-            x = -(float)(Dx / (2 * Dxy));
-            y = -(float)(Dy / (2 * Dxy));
+            x = -(Dx / (2 * Dxy));
+            y = -(Dy / (2 * Dxy));
 
-            r = (float)Line.GetDistance(new PointF(x, y), new PointF(t.a.X, t.a.Y));
+            r = Line.GetDistance(new PointF(x, y), new PointF(t.a.X, t.a.Y));
 
             circles.Add(new CircumCircle(x, y, r));
         }
@@ -293,7 +293,7 @@ namespace CS
         private float Det(float a11, float a12, float a21, float a22)
         {
             // Example: a11=3, a12=1, a21=2, a22=4 gives 3*4 - 1*2 = 10.
-            return (float)((a11) * (a22) - (a12) * (a21));
+            return (a11) * (a22) - (a12) * (a21);
         }
 
         /// <summary>
