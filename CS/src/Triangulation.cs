@@ -50,8 +50,7 @@ namespace CS
 
             foreach (System.Drawing.PointF item in displayOriginalPoint)
             {
-                PointF p = item;
-                vertices.Add(p);
+                vertices.Add(item);
             }
             //Create a super triangle that contains all of our points.
             superVertices = new List<PointF>();
