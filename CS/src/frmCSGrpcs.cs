@@ -206,7 +206,7 @@ namespace CS
 					double tempLeftMax = 0;
 					foreach (System.Data.DataRow drLeft in Leftrows)
 					{
-						CSData.TDLRow RowLeftcount = (CSData.TDLRow)(((System.Data.DataRow)drLeft));
+						CSData.TDLRow RowLeftcount = (CSData.TDLRow)drLeft;
 
 						if (tempLeftMax < RowLeftcount.Length)
 							tempLeftMax = RowLeftcount.Length;
@@ -217,7 +217,7 @@ namespace CS
 					double tempRightMax = 0;
 					foreach (System.Data.DataRow drRight in Rigtrows)
 					{
-						CSData.TDRRow RowRightcount = (CSData.TDRRow)(((System.Data.DataRow)drRight));
+						CSData.TDRRow RowRightcount = (CSData.TDRRow)drRight;
 
 						if (tempRightMax < RowRightcount.Length)
 							tempRightMax = RowRightcount.Length;
@@ -229,11 +229,11 @@ namespace CS
 					// 36.5 px per unit.
 					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
-					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(2 * Math.Max(Convert.ToDouble(txt1), Convert.ToDouble(txt2)));
+					X = X + System.Convert.ToSingle(2 * Math.Max(txt1, txt2));
 
 					// If there are no rows and no median, X is 0 and Scale becomes infinite; the
 					// drawing calls that follow may then throw into the empty catch.
-					Scale = System.Convert.ToDouble(pnlVal.Width / X);
+					Scale = pnlVal.Width / X;
 
 					dvLeft = frmCrossSec.dsCSData.TDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.TDR.DefaultView;
@@ -263,7 +263,7 @@ namespace CS
 					float length = 0;
 
 					if (flgChk == true) {
-						length = System.Convert.ToSingle(Convert.ToDouble(txt1));
+						length = System.Convert.ToSingle(txt1);
 						// Slope is still 0 here, so the median is drawn level.
 						gr.DrawLine(penM, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
 						gr.DrawString("Median", stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - 15f);
@@ -319,10 +319,10 @@ namespace CS
 					Slope = 0;
 
 					if (flgChk == true) {
-						length = System.Convert.ToSingle(Convert.ToDouble(txt2));
+						length = System.Convert.ToSingle(txt2);
 						gr.DrawLine(penM, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						Y = Y - Slope;
-						CLength += System.Convert.ToSingle(length);
+						CLength += length;
 
 						strText = CLength.ToString("0.00");
 						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
@@ -444,7 +444,7 @@ namespace CS
 					double tempLeftMax = 0;
 					foreach (System.Data.DataRow drLeft in Leftrows)
 					{
-						CSData.DDLRow RowLeftcount = (CSData.DDLRow)(((System.Data.DataRow)drLeft));
+						CSData.DDLRow RowLeftcount = (CSData.DDLRow)drLeft;
 
 						if (tempLeftMax < RowLeftcount.Length)
 							tempLeftMax = RowLeftcount.Length;
@@ -455,7 +455,7 @@ namespace CS
 					double tempRightMax = 0;
 					foreach (System.Data.DataRow drRight in Rigtrows)
 					{
-						CSData.DDRRow RowRightcount = (CSData.DDRRow)(((System.Data.DataRow)drRight));
+						CSData.DDRRow RowRightcount = (CSData.DDRRow)drRight;
 
 						if (tempRightMax < RowRightcount.Length)
 							tempRightMax = RowRightcount.Length;
@@ -465,7 +465,7 @@ namespace CS
 
 					// Unlike TOP, no median widths are added here, and with no rows Scale becomes
 					// infinite.
-					Scale = Convert.ToDouble(pnlVal.Width / X);
+					Scale = pnlVal.Width / X;
 
 					dvLeft = frmCrossSec.dsCSData.DDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.DDR.DefaultView;
@@ -492,7 +492,7 @@ namespace CS
 					
 					foreach (System.Data.DataRowView drl in dvLeft)
 					{
-						CSData.DDLRow RowLeft = (CSData.DDLRow)(((System.Data.DataRowView)drl).Row);
+						CSData.DDLRow RowLeft = (CSData.DDLRow)(drl.Row);
 
 						// Same formula as TOP, but divided by 20, so drain steps rise one tenth as
 						// much.
@@ -521,7 +521,7 @@ namespace CS
 					CLength = 0;
 					foreach (System.Data.DataRowView drr in dvRight)
 					{
-						CSData.DDRRow RowRight = (CSData.DDRRow)(((System.Data.DataRowView)drr).Row);
+						CSData.DDRRow RowRight = (CSData.DDRRow)(drr.Row);
 
 						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", ""))) / 100 / 20;
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
