@@ -142,7 +142,7 @@ namespace CS
 				// drawn is lost on the next repaint and has to be drawn again.
 				gr = pnlVal.CreateGraphics();
 				gr.Clear(Color.Black);
-				gr.DrawLine(OtherPen, Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(pnlVal.Height * 2 / 3), Convert.ToInt32(pnlVal.Width / 2), 0);
+				gr.DrawLine(OtherPen, pnlVal.Width / 2, pnlVal.Height * 2 / 3, pnlVal.Width / 2, 0);
 
 				string strText = "";
 				int cntr = 0;
@@ -180,8 +180,8 @@ namespace CS
 				}
 
 				penlines.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-				gr.DrawLine(penlines, Convert.ToInt32(pnlVal.Width / 100), Convert.ToInt32(Y1), Convert.ToInt32(pnlVal.Width), Convert.ToInt32(Y1));
-				gr.DrawLine(penl, Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(Y1), Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(pnlVal.Height));
+				gr.DrawLine(penlines, pnlVal.Width / 100, Convert.ToInt32(Y1), pnlVal.Width, Convert.ToInt32(Y1));
+				gr.DrawLine(penl, pnlVal.Width / 2, Convert.ToInt32(Y1), pnlVal.Width / 2, pnlVal.Height);
 
 
 				Pen penY = new Pen(Color.Yellow);
@@ -250,8 +250,8 @@ namespace CS
 
 					// The left and right sides start 2 px either side of the centre line so the
 					// two sides do not overlap.
-					int X1 = Convert.ToInt32(pnlVal.Width / 2) - 2;
-					int X2 = Convert.ToInt32(pnlVal.Width / 2) + 2;
+					int X1 = pnlVal.Width / 2 - 2;
+					int X2 = pnlVal.Width / 2 + 2;
 					int X3 = pnlVal.Width;
 
 					float Y = Y1;
@@ -272,11 +272,11 @@ namespace CS
 
 						strText = CLength.ToString("0.00");
 
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						// Each dimension line is raised 25 px per segment (C1) so that stacked
 						// labels do not collide. The gap between the two dashes leaves room for
 						// the text.
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
@@ -302,8 +302,8 @@ namespace CS
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
@@ -325,8 +325,8 @@ namespace CS
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC - 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC - 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 10, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -345,15 +345,15 @@ namespace CS
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						// Right-side slope labels are placed at the segment's start, while
 						// left-side labels go at its far end.
-						gr.DrawString(RowRight.Slope, stringFont, Other, Convert.ToInt32(X2), Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
 
 						strText = CLength.ToString("0.00");
 
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -362,14 +362,14 @@ namespace CS
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Y1 + 25);
-					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Y1 + 25);
+					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, Y1 + 25);
+					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, Y1 + 25);
 				}
 				else if (TextVal.ToString() == "SLOPE")
 				{
 					// Each slope arm is one fifth of the panel width. A slope value of 36 means
 					// 36% of that arm, drawn upward for "Cut" and downward for "Fill".
-					Scale = Convert.ToInt32(pnlVal.Width / 5);
+					Scale = pnlVal.Width / 5;
 
 					dvLeft = frmCrossSec.dsCSData.SDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.SDR.DefaultView;
@@ -388,8 +388,8 @@ namespace CS
 						System.Single length = 0;
 
 						System.Single dsSlope = 0;
-						System.Single X1 = Convert.ToInt32(pnlVal.Width / 2);
-						System.Single YCenter = Convert.ToInt32(pnlVal.Height / 2);
+						System.Single X1 = pnlVal.Width / 2;
+						System.Single YCenter = pnlVal.Height / 2;
 
 						foreach (System.Data.DataRowView ddl in dvLeft)
 						{
@@ -433,8 +433,8 @@ namespace CS
 							gr.DrawLine(penY, Convert.ToInt32(X1 + 0), Convert.ToInt32(YCenter), Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
 							gr.DrawString(SlpRowRight.SlopeType + " >> " + SlpRowRight.Slope.ToString(), stringFontTemp, Other, Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
 						}
-						gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 30));
-						gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 30));
+						gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 30);
+						gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 30);
 					}
 				}
 				else if (TextVal.ToString() == "DRAIN")
@@ -478,8 +478,8 @@ namespace CS
 						dvRight.RowFilter = "DID='" + IDVal + "'";
 					}
 
-					int X1 = Convert.ToInt32(pnlVal.Width / 2) - 2;
-					int X2 = Convert.ToInt32(pnlVal.Width / 2) + 2;
+					int X1 = pnlVal.Width / 2 - 2;
+					int X2 = pnlVal.Width / 2 + 2;
 					int X3 = pnlVal.Width;
 
 					float Y = Y1;
@@ -505,9 +505,9 @@ namespace CS
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 22, Convert.ToInt32(Y - 25 * C1));
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 22, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
 						gr.DrawLine(penDash, X1, Convert.ToInt32(Y - 25 * C1), X1, Y);
@@ -527,13 +527,13 @@ namespace CS
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
-						gr.DrawString(RowRight.Slope, stringFont, Other, Convert.ToInt32(X2), Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -542,8 +542,8 @@ namespace CS
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
-					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
+					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 20);
+					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 20);
 				}
 				penY.Dispose();
 				penDash.Dispose();
