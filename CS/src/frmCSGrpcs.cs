@@ -16,9 +16,9 @@ namespace CS
 		private System.Windows.Forms.Button btnClose;
 		public string TextValfrm;
 		public int IDValfrm;
-		public bool flgChkfrm;
-		public double txt1frm;
-		public double txt2frm;
+		public bool drawMedianfrm;
+		public double leftMedianWidthfrm;
+		public double rightMedianWidthfrm;
 		
 		private System.ComponentModel.IContainer components = null;
 		private SolidBrush Other = new SolidBrush(Color.White);
@@ -39,17 +39,17 @@ namespace CS
 
 
 		/// <summary>
-		/// TextValSend picks the profile kind, IDValSend filters the rows, flgChkSend turns on the
-		/// median, and txt1Send/txt2Send are the left and right median widths.
+		/// TextValSend picks the profile kind, IDValSend filters the rows, drawMedianSend turns on the
+		/// median, and leftMedianWidthSend/rightMedianWidthSend are its left and right widths.
 		/// </summary>
-		public frmCSGrpcs(string TextValSend, int IDValSend, bool flgChkSend, double txt1Send, double txt2Send)
+		public frmCSGrpcs(string TextValSend, int IDValSend, bool drawMedianSend, double leftMedianWidthSend, double rightMedianWidthSend)
 		{
 			InitializeComponent();
 			TextValfrm = TextValSend;
 			IDValfrm = IDValSend;
-			flgChkfrm = flgChkSend;
-			txt1frm = txt1Send;
-			txt2frm = txt2Send;
+			drawMedianfrm = drawMedianSend;
+			leftMedianWidthfrm = leftMedianWidthSend;
+			rightMedianWidthfrm = rightMedianWidthSend;
 		}
 		//Form overrides dispose to clean up the component list.
 		protected override void Dispose(bool disposing)
@@ -115,11 +115,11 @@ namespace CS
 		{
 			this.WindowState = FormWindowState.Maximized;
 			// Draws once on load; pnlGrp_Paint redraws later with the same stored values.
-			Graph(this.pnlGrp, TextValfrm, IDValfrm, flgChkfrm, txt1frm, txt2frm);
+			Graph(this.pnlGrp, TextValfrm, IDValfrm, drawMedianfrm, leftMedianWidthfrm, rightMedianWidthfrm);
 		}
 		
 		// function to draw a graph
-		private void Graph(System.Windows.Forms.Panel pnlVal, string TextVal, int IDVal, bool flgChk, double txt1, double txt2)
+		private void Graph(System.Windows.Forms.Panel pnlVal, string TextVal, int IDVal, bool drawMedian, double leftMedianWidth, double rightMedianWidth)
 		{
 			try
 			{
@@ -229,7 +229,7 @@ namespace CS
 					// 36.5 px per unit.
 					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
-					X = X + System.Convert.ToSingle(2 * Math.Max(txt1, txt2));
+					X = X + System.Convert.ToSingle(2 * Math.Max(leftMedianWidth, rightMedianWidth));
 
 					// If there are no rows and no median, X is 0 and Scale becomes infinite; the
 					// drawing calls that follow may then throw into the empty catch.
@@ -262,8 +262,8 @@ namespace CS
 					int tempC = 0;
 					float length = 0;
 
-					if (flgChk == true) {
-						length = System.Convert.ToSingle(txt1);
+					if (drawMedian == true) {
+						length = System.Convert.ToSingle(leftMedianWidth);
 						// Slope is still 0 here, so the median is drawn level.
 						gr.DrawLine(penM, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
 						gr.DrawString("Median", stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - 15f);
@@ -318,8 +318,8 @@ namespace CS
 
 					Slope = 0;
 
-					if (flgChk == true) {
-						length = System.Convert.ToSingle(txt2);
+					if (drawMedian == true) {
+						length = System.Convert.ToSingle(rightMedianWidth);
 						gr.DrawLine(penM, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
@@ -561,7 +561,7 @@ namespace CS
 		
 		private void pnlGrp_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Graph(pnlGrp, TextValfrm, IDValfrm, flgChkfrm, txt1frm, txt2frm);
+			Graph(pnlGrp, TextValfrm, IDValfrm, drawMedianfrm, leftMedianWidthfrm, rightMedianWidthfrm);
 		}
 	}
 }
