@@ -36,41 +36,41 @@ namespace CS
             float minX, maxX, minY, maxY;
             Triangulation tr = new Triangulation();
 
-            DataView bindingDavDummyPoints = ds.ROW.DefaultView;
+            DataView dvGroundPoints = ds.ROW.DefaultView;
             // Sorting the view by each column in turn gives the minimum and maximum of that column
             // from its first and last rows, so a file with no points is reported and left.
-            if (bindingDavDummyPoints.Count == 0)
+            if (dvGroundPoints.Count == 0)
             {
                 MessageBox.Show("The ground data file holds no points.");
                 return;
             }
-            bindingDavDummyPoints.Sort = "EASTING Asc";
+            dvGroundPoints.Sort = "EASTING Asc";
 
-            maxX = (float)Convert.ToDouble(bindingDavDummyPoints[bindingDavDummyPoints.Count - 1]["EASTING"]);
-            minX = (float)Convert.ToDouble(bindingDavDummyPoints[0]["EASTING"]);
+            maxX = (float)Convert.ToDouble(dvGroundPoints[dvGroundPoints.Count - 1]["EASTING"]);
+            minX = (float)Convert.ToDouble(dvGroundPoints[0]["EASTING"]);
 
-            bindingDavDummyPoints.Sort = "NORTHING Asc";
+            dvGroundPoints.Sort = "NORTHING Asc";
 
-            maxY = (float)Convert.ToDouble(bindingDavDummyPoints[bindingDavDummyPoints.Count - 1]["NORTHING"]);
-            minY = (float)Convert.ToDouble(bindingDavDummyPoints[0]["NORTHING"]);
+            maxY = (float)Convert.ToDouble(dvGroundPoints[dvGroundPoints.Count - 1]["NORTHING"]);
+            minY = (float)Convert.ToDouble(dvGroundPoints[0]["NORTHING"]);
 
-            DataTable dtableOriginalDummyPoints = new DataTable("Points");
+            DataTable dtableOriginalPoints = new DataTable("Points");
 
-            dtableOriginalDummyPoints.Columns.Add(new DataColumn("Point", System.Type.GetType("System.Double")));
-            dtableOriginalDummyPoints.Columns.Add(new DataColumn("X", System.Type.GetType("System.Double")));
-            dtableOriginalDummyPoints.Columns.Add(new DataColumn("Y", System.Type.GetType("System.Double")));
+            dtableOriginalPoints.Columns.Add(new DataColumn("Point", System.Type.GetType("System.Double")));
+            dtableOriginalPoints.Columns.Add(new DataColumn("X", System.Type.GetType("System.Double")));
+            dtableOriginalPoints.Columns.Add(new DataColumn("Y", System.Type.GetType("System.Double")));
 
-            DataRow drowOriginalDummyPoints = null;
+            DataRow drowOriginalPoints = null;
             foreach (CS.Ground.ROWRow r in ds.ROW.Rows)
             {
                 try
                 {
-                    drowOriginalDummyPoints = dtableOriginalDummyPoints.NewRow();
+                    drowOriginalPoints = dtableOriginalPoints.NewRow();
                     // The Point column holds the sum of easting and northing, not a point number.
-                    drowOriginalDummyPoints["Point"] = r.EASTING + r.NORTHING;
-                    drowOriginalDummyPoints["X"] = r.EASTING;
-                    drowOriginalDummyPoints["Y"] = r.NORTHING;
-                    dtableOriginalDummyPoints.Rows.Add(drowOriginalDummyPoints);
+                    drowOriginalPoints["Point"] = r.EASTING + r.NORTHING;
+                    drowOriginalPoints["X"] = r.EASTING;
+                    drowOriginalPoints["Y"] = r.NORTHING;
+                    dtableOriginalPoints.Rows.Add(drowOriginalPoints);
                 }
                 catch
                 {
@@ -78,7 +78,7 @@ namespace CS
                 }
             }
 
-            DataView ddvOriginalDummyPoints = dtableOriginalDummyPoints.DefaultView;
+            DataView ddvOriginalPoints = dtableOriginalPoints.DefaultView;
 
             // The step equals the extent, so each loop runs once when the extent is positive.
             float Xdiff = maxX - minX;
@@ -88,8 +88,8 @@ namespace CS
                 for (float y = minY; y < maxY; y += Ydiff)
                 {
                     displayOriginalPoint = new List<PointF>();
-                    foreach (DataRowView ddrOriginalDummyPoints in ddvOriginalDummyPoints)
-                        displayOriginalPoint.Add(new PointF((float)Convert.ToDouble(ddrOriginalDummyPoints["X"]), (float)Convert.ToDouble(ddrOriginalDummyPoints["Y"])));
+                    foreach (DataRowView ddrOriginalPoints in ddvOriginalPoints)
+                        displayOriginalPoint.Add(new PointF((float)Convert.ToDouble(ddrOriginalPoints["X"]), (float)Convert.ToDouble(ddrOriginalPoints["Y"])));
                     // The three corners (x-2dx, y-dy), (x+3dx, y-dy) and (x+dx/2, y+3dy) form a
                     // triangle enclosing the whole bounding box of the points.
                     triangleList = tr.GeneratePolygons(x - ((maxX - minX) * 2), y - (maxY - minY), x + ((maxX - minX) * 3), y - (maxY - minY), x + ((maxX - minX) / 2), y + ((maxY - minY) * 3), displayOriginalPoint);
