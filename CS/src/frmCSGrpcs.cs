@@ -16,9 +16,9 @@ namespace CS
 		private System.Windows.Forms.Button btnClose;
 		public string TextValfrm;
 		public int IDValfrm;
-		public bool flgChkfrm;
-		public double txt1frm;
-		public double txt2frm;
+		public bool drawMedianfrm;
+		public double leftMedianWidthfrm;
+		public double rightMedianWidthfrm;
 		
 		private System.ComponentModel.IContainer components = null;
 		private SolidBrush Other = new SolidBrush(Color.White);
@@ -39,17 +39,17 @@ namespace CS
 
 
 		/// <summary>
-		/// TextValSend picks the profile kind, IDValSend filters the rows, flgChkSend turns on the
-		/// median, and txt1Send/txt2Send are the left and right median widths.
+		/// TextValSend picks the profile kind, IDValSend filters the rows, drawMedianSend turns on the
+		/// median, and leftMedianWidthSend/rightMedianWidthSend are its left and right widths.
 		/// </summary>
-		public frmCSGrpcs(string TextValSend, int IDValSend, bool flgChkSend, double txt1Send, double txt2Send)
+		public frmCSGrpcs(string TextValSend, int IDValSend, bool drawMedianSend, double leftMedianWidthSend, double rightMedianWidthSend)
 		{
 			InitializeComponent();
 			TextValfrm = TextValSend;
 			IDValfrm = IDValSend;
-			flgChkfrm = flgChkSend;
-			txt1frm = txt1Send;
-			txt2frm = txt2Send;
+			drawMedianfrm = drawMedianSend;
+			leftMedianWidthfrm = leftMedianWidthSend;
+			rightMedianWidthfrm = rightMedianWidthSend;
 		}
 		//Form overrides dispose to clean up the component list.
 		protected override void Dispose(bool disposing)
@@ -115,11 +115,11 @@ namespace CS
 		{
 			this.WindowState = FormWindowState.Maximized;
 			// Draws once on load; pnlGrp_Paint redraws later with the same stored values.
-			Graph(this.pnlGrp, TextValfrm, IDValfrm, flgChkfrm, txt1frm, txt2frm);
+			Graph(this.pnlGrp, TextValfrm, IDValfrm, drawMedianfrm, leftMedianWidthfrm, rightMedianWidthfrm);
 		}
 		
 		// function to draw a graph
-		private void Graph(System.Windows.Forms.Panel pnlVal, string TextVal, int IDVal, bool flgChk, double txt1, double txt2)
+		private void Graph(System.Windows.Forms.Panel pnlVal, string TextVal, int IDVal, bool drawMedian, double leftMedianWidth, double rightMedianWidth)
 		{
 			try
 			{
@@ -142,7 +142,7 @@ namespace CS
 				// drawn is lost on the next repaint and has to be drawn again.
 				gr = pnlVal.CreateGraphics();
 				gr.Clear(Color.Black);
-				gr.DrawLine(OtherPen, Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(pnlVal.Height * 2 / 3), Convert.ToInt32(pnlVal.Width / 2), 0);
+				gr.DrawLine(OtherPen, pnlVal.Width / 2, pnlVal.Height * 2 / 3, pnlVal.Width / 2, 0);
 
 				string strText = "";
 				int cntr = 0;
@@ -180,8 +180,8 @@ namespace CS
 				}
 
 				penlines.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-				gr.DrawLine(penlines, Convert.ToInt32(pnlVal.Width / 100), Convert.ToInt32(Y1), Convert.ToInt32(pnlVal.Width), Convert.ToInt32(Y1));
-				gr.DrawLine(penl, Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(Y1), Convert.ToInt32(pnlVal.Width / 2), Convert.ToInt32(pnlVal.Height));
+				gr.DrawLine(penlines, pnlVal.Width / 100, Convert.ToInt32(Y1), pnlVal.Width, Convert.ToInt32(Y1));
+				gr.DrawLine(penl, pnlVal.Width / 2, Convert.ToInt32(Y1), pnlVal.Width / 2, pnlVal.Height);
 
 
 				Pen penY = new Pen(Color.Yellow);
@@ -206,7 +206,7 @@ namespace CS
 					double tempLeftMax = 0;
 					foreach (System.Data.DataRow drLeft in Leftrows)
 					{
-						CSData.TDLRow RowLeftcount = (CSData.TDLRow)(((System.Data.DataRow)drLeft));
+						CSData.TDLRow RowLeftcount = (CSData.TDLRow)drLeft;
 
 						if (tempLeftMax < RowLeftcount.Length)
 							tempLeftMax = RowLeftcount.Length;
@@ -217,7 +217,7 @@ namespace CS
 					double tempRightMax = 0;
 					foreach (System.Data.DataRow drRight in Rigtrows)
 					{
-						CSData.TDRRow RowRightcount = (CSData.TDRRow)(((System.Data.DataRow)drRight));
+						CSData.TDRRow RowRightcount = (CSData.TDRRow)drRight;
 
 						if (tempRightMax < RowRightcount.Length)
 							tempRightMax = RowRightcount.Length;
@@ -229,11 +229,11 @@ namespace CS
 					// 36.5 px per unit.
 					System.Single X = System.Convert.ToSingle(2 * Math.Max(tempLeftMax, tempRightMax) * 110 / 100);
 
-					X = System.Convert.ToSingle(X) + System.Convert.ToSingle(2 * Math.Max(Convert.ToDouble(txt1), Convert.ToDouble(txt2)));
+					X = X + System.Convert.ToSingle(2 * Math.Max(leftMedianWidth, rightMedianWidth));
 
 					// If there are no rows and no median, X is 0 and Scale becomes infinite; the
 					// drawing calls that follow may then throw into the empty catch.
-					Scale = System.Convert.ToDouble(pnlVal.Width / X);
+					Scale = pnlVal.Width / X;
 
 					dvLeft = frmCrossSec.dsCSData.TDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.TDR.DefaultView;
@@ -250,8 +250,8 @@ namespace CS
 
 					// The left and right sides start 2 px either side of the centre line so the
 					// two sides do not overlap.
-					int X1 = Convert.ToInt32(pnlVal.Width / 2) - 2;
-					int X2 = Convert.ToInt32(pnlVal.Width / 2) + 2;
+					int X1 = pnlVal.Width / 2 - 2;
+					int X2 = pnlVal.Width / 2 + 2;
 					int X3 = pnlVal.Width;
 
 					float Y = Y1;
@@ -262,8 +262,8 @@ namespace CS
 					int tempC = 0;
 					float length = 0;
 
-					if (flgChk == true) {
-						length = System.Convert.ToSingle(Convert.ToDouble(txt1));
+					if (drawMedian == true) {
+						length = System.Convert.ToSingle(leftMedianWidth);
 						// Slope is still 0 here, so the median is drawn level.
 						gr.DrawLine(penM, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
 						gr.DrawString("Median", stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - 15f);
@@ -272,11 +272,11 @@ namespace CS
 
 						strText = CLength.ToString("0.00");
 
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						// Each dimension line is raised 25 px per segment (C1) so that stacked
 						// labels do not collide. The gap between the two dashes leaves room for
 						// the text.
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
@@ -302,8 +302,8 @@ namespace CS
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
@@ -318,15 +318,15 @@ namespace CS
 
 					Slope = 0;
 
-					if (flgChk == true) {
-						length = System.Convert.ToSingle(Convert.ToDouble(txt2));
+					if (drawMedian == true) {
+						length = System.Convert.ToSingle(rightMedianWidth);
 						gr.DrawLine(penM, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						Y = Y - Slope;
-						CLength += System.Convert.ToSingle(length);
+						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC - 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC - 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 10, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -345,15 +345,15 @@ namespace CS
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						// Right-side slope labels are placed at the segment's start, while
 						// left-side labels go at its far end.
-						gr.DrawString(RowRight.Slope, stringFont, Other, Convert.ToInt32(X2), Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
 
 						strText = CLength.ToString("0.00");
 
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -362,14 +362,14 @@ namespace CS
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Y1 + 25);
-					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Y1 + 25);
+					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, Y1 + 25);
+					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, Y1 + 25);
 				}
 				else if (TextVal.ToString() == "SLOPE")
 				{
 					// Each slope arm is one fifth of the panel width. A slope value of 36 means
 					// 36% of that arm, drawn upward for "Cut" and downward for "Fill".
-					Scale = Convert.ToInt32(pnlVal.Width / 5);
+					Scale = pnlVal.Width / 5;
 
 					dvLeft = frmCrossSec.dsCSData.SDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.SDR.DefaultView;
@@ -388,8 +388,8 @@ namespace CS
 						System.Single length = 0;
 
 						System.Single dsSlope = 0;
-						System.Single X1 = Convert.ToInt32(pnlVal.Width / 2);
-						System.Single YCenter = Convert.ToInt32(pnlVal.Height / 2);
+						System.Single X1 = pnlVal.Width / 2;
+						System.Single YCenter = pnlVal.Height / 2;
 
 						foreach (System.Data.DataRowView ddl in dvLeft)
 						{
@@ -433,8 +433,8 @@ namespace CS
 							gr.DrawLine(penY, Convert.ToInt32(X1 + 0), Convert.ToInt32(YCenter), Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
 							gr.DrawString(SlpRowRight.SlopeType + " >> " + SlpRowRight.Slope.ToString(), stringFontTemp, Other, Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
 						}
-						gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 30));
-						gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 30));
+						gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 30);
+						gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 30);
 					}
 				}
 				else if (TextVal.ToString() == "DRAIN")
@@ -444,7 +444,7 @@ namespace CS
 					double tempLeftMax = 0;
 					foreach (System.Data.DataRow drLeft in Leftrows)
 					{
-						CSData.DDLRow RowLeftcount = (CSData.DDLRow)(((System.Data.DataRow)drLeft));
+						CSData.DDLRow RowLeftcount = (CSData.DDLRow)drLeft;
 
 						if (tempLeftMax < RowLeftcount.Length)
 							tempLeftMax = RowLeftcount.Length;
@@ -455,7 +455,7 @@ namespace CS
 					double tempRightMax = 0;
 					foreach (System.Data.DataRow drRight in Rigtrows)
 					{
-						CSData.DDRRow RowRightcount = (CSData.DDRRow)(((System.Data.DataRow)drRight));
+						CSData.DDRRow RowRightcount = (CSData.DDRRow)drRight;
 
 						if (tempRightMax < RowRightcount.Length)
 							tempRightMax = RowRightcount.Length;
@@ -465,7 +465,7 @@ namespace CS
 
 					// Unlike TOP, no median widths are added here, and with no rows Scale becomes
 					// infinite.
-					Scale = Convert.ToDouble(pnlVal.Width / X);
+					Scale = pnlVal.Width / X;
 
 					dvLeft = frmCrossSec.dsCSData.DDL.DefaultView;
 					dvRight = frmCrossSec.dsCSData.DDR.DefaultView;
@@ -478,8 +478,8 @@ namespace CS
 						dvRight.RowFilter = "DID='" + IDVal + "'";
 					}
 
-					int X1 = Convert.ToInt32(pnlVal.Width / 2) - 2;
-					int X2 = Convert.ToInt32(pnlVal.Width / 2) + 2;
+					int X1 = pnlVal.Width / 2 - 2;
+					int X2 = pnlVal.Width / 2 + 2;
 					int X3 = pnlVal.Width;
 
 					float Y = Y1;
@@ -492,7 +492,7 @@ namespace CS
 					
 					foreach (System.Data.DataRowView drl in dvLeft)
 					{
-						CSData.DDLRow RowLeft = (CSData.DDLRow)(((System.Data.DataRowView)drl).Row);
+						CSData.DDLRow RowLeft = (CSData.DDLRow)(drl.Row);
 
 						// Same formula as TOP, but divided by 20, so drain steps rise one tenth as
 						// much.
@@ -505,9 +505,9 @@ namespace CS
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2);
+						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) - 5, Convert.ToInt32(Y - 25 * C1), tempC + 22, Convert.ToInt32(Y - 25 * C1));
+						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 22, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
 						gr.DrawLine(penDash, X1, Convert.ToInt32(Y - 25 * C1), X1, Y);
@@ -521,19 +521,19 @@ namespace CS
 					CLength = 0;
 					foreach (System.Data.DataRowView drr in dvRight)
 					{
-						CSData.DDRRow RowRight = (CSData.DDRRow)(((System.Data.DataRowView)drr).Row);
+						CSData.DDRRow RowRight = (CSData.DDRRow)(drr.Row);
 
 						Slope = Y * System.Convert.ToSingle(System.Convert.ToDecimal(RowRight.Slope.Replace("%", ""))) / 100 / 20;
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
-						gr.DrawString(RowRight.Slope, stringFont, Other, Convert.ToInt32(X2), Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
 						strText = CLength.ToString("0.00");
-						tempC = Convert.ToInt32((Convert.ToInt32(pnlVal.Width / 2) + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2);
-						gr.DrawLine(penDash, Convert.ToInt32(pnlVal.Width / 2) + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
+						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
+						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
@@ -542,8 +542,8 @@ namespace CS
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
-					gr.DrawString("Right", stringFontTemp, Other, Convert.ToInt32(pnlVal.Width * 3 / 4 - 5), Convert.ToInt32(pnlVal.Height - 20));
+					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 20);
+					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 20);
 				}
 				penY.Dispose();
 				penDash.Dispose();
@@ -561,7 +561,7 @@ namespace CS
 		
 		private void pnlGrp_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			Graph(pnlGrp, TextValfrm, IDValfrm, flgChkfrm, txt1frm, txt2frm);
+			Graph(pnlGrp, TextValfrm, IDValfrm, drawMedianfrm, leftMedianWidthfrm, rightMedianWidthfrm);
 		}
 	}
 }
