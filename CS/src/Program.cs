@@ -7,7 +7,7 @@ namespace CS
     {
         /// <summary>
         /// The program's start: runs the main window. A .pcs path on the command line is read by
-        /// Form1_Load itself.
+        /// frmCrossSec_Load itself.
         /// </summary>
         [STAThread]
         static void Main()

@@ -316,7 +316,7 @@ namespace CS
             }
         }
 
-        private void bermSlopeFillTextBox_Leave(object sender, EventArgs e)
+        private void bermSlopeTextBox_Leave(object sender, EventArgs e)
         {
             try
             {
@@ -472,7 +472,7 @@ namespace CS
         {
         }
 
-        private void dgvDefinitionsTemplate_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        private void dgvTemplate_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             DataGridViewCell dc = ((DataGridView)sender)[e.ColumnIndex, e.RowIndex];
             double dTemp=-0.02;
@@ -559,7 +559,7 @@ namespace CS
             }
         }
 
-        private void formationLevelsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void fLToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ClearData(2);
             if (dsCSData.CoordsGroup.Rows.Count > 1)

@@ -684,7 +684,7 @@ namespace CS
         {
         }
 
-        private void dgvRight_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        private void dgvTemplate_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             DataGridView dataGridView = sender as DataGridView;
 
@@ -724,7 +724,7 @@ namespace CS
 
         }
 
-        private void camberTDTextBox_Leave(object sender, EventArgs e)
+        private void realNumberTextBox_Leave(object sender, EventArgs e)
         {
             TextBox txttoexamine = sender as TextBox;
             Double dblTextBoxValue = 0.0;

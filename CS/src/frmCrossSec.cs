@@ -307,7 +307,7 @@ namespace CS
 
             private System.Windows.Forms.ToolStripMenuItem gLToolStripMenuItem;
 
-            private System.Windows.Forms.ToolStripMenuItem formationLevelsToolStripMenuItem;
+            private System.Windows.Forms.ToolStripMenuItem fLToolStripMenuItem;
 
             private System.Windows.Forms.ToolStripMenuItem progressLevelsToolStripMenuItem1;
 
@@ -355,11 +355,11 @@ namespace CS
         
             private System.Windows.Forms.DataGridViewTextBoxColumn chainageDataGridViewTextBoxColumn;
 
-            private System.Windows.Forms.DataGridViewComboBoxColumn tIDDataGridViewTextBoxColumn;
+            private System.Windows.Forms.DataGridViewComboBoxColumn tIDDataGridViewComboBoxColumn;
 
-            private System.Windows.Forms.DataGridViewComboBoxColumn sIDDataGridViewTextBoxColumn;
+            private System.Windows.Forms.DataGridViewComboBoxColumn sIDDataGridViewComboBoxColumn;
 
-            private System.Windows.Forms.DataGridViewComboBoxColumn dIDDataGridViewTextBoxColumn;
+            private System.Windows.Forms.DataGridViewComboBoxColumn dIDDataGridViewComboBoxColumn;
 
             private System.Windows.Forms.DataGridViewTextBoxColumn Cut;
 
@@ -382,7 +382,7 @@ namespace CS
             private System.Windows.Forms.LinkLabel lnkView;
         #endregion
         
-        #region [Form1 - Constructor & Events]
+        #region [frmCrossSec - Constructor & Events]
             /// <summary>
             /// Builds the main form. The splash screen runs on its own thread so its modal loop
             /// does not hold up construction. The form then waits about 3 seconds in all (2000 ms,
@@ -487,7 +487,7 @@ namespace CS
                     ME.FormControlsSettings();
 
                     // The project's own ACI colours replace the defaults read from Prj1.xml in
-                    // Form1_Load.
+                    // frmCrossSec_Load.
                     GLACIColor = drProj.GLACI;
                     FLACIColor = drProj.FLACI;
                     PLACIColor = drProj.PLACI;
@@ -524,7 +524,7 @@ namespace CS
             /// <param name="e"></param>
             /// <remarks></remarks>
 
-            private void Form1_Load(Object sender, System.EventArgs e)
+            private void frmCrossSec_Load(Object sender, System.EventArgs e)
             {
                 // Startup order: set the library app name, load the default settings, show the
                 // form, then open a project. The form is shown first so the start page has a

@@ -195,7 +195,7 @@ namespace CutFill.Tests
                 Assert.Equal(new[] { 0.0, 10.0 }, frmCrossSec.dsCSData.Chinage.Select(c => c.Chainage));
                 Assert.False(((ToolStripMenuItem)ProgramFixture.Field(program.Form, "runToolStripMenuItem")).Enabled);
 
-                ProgramFixture.Call(program.Form, "formationLevelsToolStripMenuItem_Click", null, EventArgs.Empty);
+                ProgramFixture.Call(program.Form, "fLToolStripMenuItem_Click", null, EventArgs.Empty);
                 Assert.Equal(0, frmCrossSec.dsCSData.CoordsGroup.Count + frmCrossSec.dsCSData.Coords.Count + frmCrossSec.dsCSData.Chinage.Count);
             });
         }

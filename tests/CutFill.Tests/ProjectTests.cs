@@ -33,7 +33,7 @@ namespace CutFill.Tests
         }
     
 
-        // Started as the README starts it, with a .pcs on the command line: Form1_Load reads
+        // Started as the README starts it, with a .pcs on the command line: frmCrossSec_Load reads
         // Prj1.xml beside the exe, opens the project instead of the start page and shows its name.
         [Fact]
         public void Start_WithAProjectOnTheCommandLine_OpensItInTheTitle()

@@ -109,8 +109,8 @@ namespace CutFill.Tests
                 TemplateTests.AddTemplate(program.Form, "DRAIN", "Ditch");
                 TemplateTests.AddTemplate(program.Form, "TOP", "Wide");
                 DataGridView grid = TemplateTests.Grid(program.Form, "chinageDataGridView");
-                int tid = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "tIDDataGridViewTextBoxColumn")).Index;
-                int did = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "dIDDataGridViewTextBoxColumn")).Index;
+                int tid = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "tIDDataGridViewComboBoxColumn")).Index;
+                int did = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "dIDDataGridViewComboBoxColumn")).Index;
                 int ld = ((DataGridViewColumn)ProgramFixture.Field(program.Form, "Column1")).Index;
                 Pick(grid, tid, 0, "Wide");
                 Pick(grid, did, 0, "Ditch");

@@ -160,7 +160,7 @@ namespace CutFill.Tests
                 // Its splash, shown modally on a thread that is aborted, leaves disabled the windows
                 // open before it, which only a test has.
                 program.Form.Enabled = true;
-                form.Load -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, "Form1_Load");
+                form.Load -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, "frmCrossSec_Load");
                 form.Show();
             });
             try
