@@ -918,10 +918,10 @@ namespace CS
               // the point (110, 52) becomes (100 + 10 * 2, 50 + 2 * 10) = (120, 70).
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             rightCutArea = 0.0;
             foreach (double[] region in (IEnumerable) rightCutSectionRegions)
@@ -929,10 +929,10 @@ namespace CS
               rightCutArea += MathFunctions.GetAreaOfPolygon2D(region);
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = CutAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             leftFillArea = 0.0;
             foreach (double[] region in (IEnumerable) leftFillSectionRegions)
@@ -940,10 +940,10 @@ namespace CS
               leftFillArea += MathFunctions.GetAreaOfPolygon2D(region);
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             rightFillArea = 0.0;
             foreach (double[] region in (IEnumerable) rightFillSectionRegions)
@@ -951,10 +951,10 @@ namespace CS
               rightFillArea += MathFunctions.GetAreaOfPolygon2D(region);
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = FillAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             // Below-subgrade areas are summed but not drawn. They are only used to size the area
             // table when area values are shown.
@@ -970,10 +970,10 @@ namespace CS
               leftSubgradeArea += MathFunctions.GetAreaOfPolygon2D(region);
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             rightSubgradeArea = 0.0;
             foreach (double[] region in (IEnumerable) rightSubgradeRegions)
@@ -981,10 +981,10 @@ namespace CS
               rightSubgradeArea += MathFunctions.GetAreaOfPolygon2D(region);
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             // Breakline regions are drawn in the breakline colour, and breakline subgrade regions
             // in the subgrade colour. Their areas come from the breakline routine, not from these
@@ -993,55 +993,55 @@ namespace CS
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             foreach (double[] region in (IEnumerable) medFillRightRegions)
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             foreach (double[] region in (IEnumerable) medCutLeftRegions)
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
               polyline.ACIColorIndex = BKAreaACIColor;
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             foreach (double[] region in (IEnumerable) medFillLeftRegions)
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = BKAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             foreach (double[] region in (IEnumerable) medSgRegionsB)
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             foreach (double[] region in (IEnumerable) medSgRightRegions)
             {
               double[] scaled = MathFunctions.ScalingPoints(region, origin, xScale, xScale * yxRatio, 1.0, false);
               polyline = new DXFLibrary.DXF2dPolylineClass(scaled);
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
+              polyline.LayerName = layerName;
               polyline.ACIColorIndex = SGAreaACIColor;
               polyline.IsClosed = true;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              dxf.AddEntity(polyline);
             }
             // The values follow the header's column order and flags. Areas use three decimals, and
             // the chainage uses its default ToString form.
@@ -1128,24 +1128,24 @@ namespace CS
             // The axis runs from the datum up to a whole number of vertical units above it, plus
             // one more unit, so it reaches past the highest point.
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, labelBase[1], labelBase[0] + 0.5 * xScale, labelBase[1] + (double) (int) ((maxY - labelBase[1]) / (yxRatio * xScale)) * yxRatio * xScale + yxRatio * xScale });
-            ((DXFLibrary.Entity) polyline).LayerName = layerName;
+            polyline.LayerName = layerName;
             polyline.ACIColorIndex = BorderACIColor;
-            dxf.AddEntity((DXFLibrary.Entity) polyline);
+            dxf.AddEntity(polyline);
             // One tick and label for each whole level from the datum up to one above the highest
             // level. Only the lowest label is prefixed "Datum".
             for (double gridLevel = datumLevel; gridLevel <= (double) ((int) (origin[1] + (maxY - origin[1]) / (yxRatio * xScale)) + 1); ++gridLevel)
             {
               double[] position = new double[3]{ labelBase[0] + 0.4 * xScale, origin[1] + (gridLevel - origin[1]) * yxRatio * xScale, 0.0 };
               text = new DXFLibrary.DXFTextClass(position, (gridLevel == datumLevel ? "Datum" : "") + gridLevel.ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = position;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ labelBase[0] + 0.5 * xScale, position[1], labelBase[0] + 0.4 * xScale, position[1] });
               polyline.ACIColorIndex = BorderACIColor;
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
             }
             // With a text height of 0.2, each table row is 2.0 high and the header cell is 2.0
             // wide.
@@ -1164,25 +1164,25 @@ namespace CS
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] + tableWidth, bottom, labelBase[0] + tableWidth, top });
               polyline.IsClosed = true;
               polyline.ACIColorIndex = BorderACIColor;
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[8]{ labelBase[0], top, labelBase[0], bottom, labelBase[0] - headerWidth, bottom, labelBase[0] - headerWidth, top });
               polyline.IsClosed = true;
               polyline.ACIColorIndex = BorderACIColor;
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 }, rowTitles[row], textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 1.5 * textHeight, 0.0 };
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 }, rowUnits[row], textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomRight;
               text.AlignmentPoint = new double[3]{ labelBase[0] - 0.5 * textHeight, top - 3.0 * textHeight, 0.0 };
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
             }
             lastLabelX = 0.0;
             for (int k = 0; k < leftGround.Length / 2; ++k)
@@ -1194,24 +1194,24 @@ namespace CS
                 continue;
               lastLabelX = leftGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, leftGround[2 * k + 1].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, leftGround[2 * k].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               // A leader runs from each labelled point straight down to the top of the table.
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ leftGroundScaled[2 * k], leftGroundScaled[2 * k + 1], leftGroundScaled[2 * k], labelBase[1] });
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(leftGroundScaled);
-            ((DXFLibrary.Entity) polyline).LayerName = layerName;
+            polyline.LayerName = layerName;
             polyline.ACIColorIndex = GLACIColor;
-            dxf.AddEntity((DXFLibrary.Entity) polyline);
+            dxf.AddEntity(polyline);
             lastLabelX = 0.0;
             for (int k = 0; k < rightGround.Length / 2; ++k)
             {
@@ -1219,23 +1219,23 @@ namespace CS
                 continue;
               lastLabelX = rightGroundScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 3.0 * rowHeight, 0.0 }, rightGround[2 * k + 1].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightGroundScaled[2 * k], labelBase[1] - 4.0 * rowHeight, 0.0 }, rightGround[2 * k].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightGroundScaled[2 * k], rightGroundScaled[2 * k + 1], rightGroundScaled[2 * k], labelBase[1] });
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
             }
             polyline = new DXFLibrary.DXF2dPolylineClass(rightGroundScaled);
             polyline.ACIColorIndex = GLACIColor;
-            ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            dxf.AddEntity((DXFLibrary.Entity) polyline);
+            polyline.LayerName = layerName;
+            dxf.AddEntity(polyline);
             double[] leftFormationScaled = MathFunctions.ScalingPoints(leftFormation, origin, xScale, xScale * yxRatio, 1.0, false);
             lastLabelX = 0.0;
             for (int k = 0; k < leftFormation.Length / 2; ++k)
@@ -1244,18 +1244,18 @@ namespace CS
                 continue;
               lastLabelX = leftFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, leftFormation[2 * k + 1].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ leftFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, leftFormation[2 * k].ToString("#0.000"), textHeight);
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.ACIColorIndex = TxLabelsACIColor;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ leftFormationScaled[2 * k], leftFormationScaled[2 * k + 1], leftFormationScaled[2 * k], labelBase[1] });
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
             }
             double[] rightFormationScaled = MathFunctions.ScalingPoints(rightFormation, origin, xScale, xScale * yxRatio, 1.0, false);
             lastLabelX = 0.0;
@@ -1266,17 +1266,17 @@ namespace CS
               lastLabelX = rightFormationScaled[2 * k];
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - rowHeight, 0.0 }, rightFormation[2 * k + 1].ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ rightFormationScaled[2 * k], labelBase[1] - 2.0 * rowHeight, 0.0 }, rightFormation[2 * k].ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.Rotation = 90.0;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
               polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightFormationScaled[2 * k], rightFormationScaled[2 * k + 1], rightFormationScaled[2 * k], labelBase[1] });
-              ((DXFLibrary.Entity) polyline).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) polyline);
+              polyline.LayerName = layerName;
+              dxf.AddEntity(polyline);
             }
             // The toe is scaled by hand with the same origin and factors as ScalingPoints. Its
             // level and offset are written in the formation rows, even when a nearby label was
@@ -1284,31 +1284,31 @@ namespace CS
             double leftToeX = origin[0] + (leftToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, leftToe[1].ToString("#0.000"), textHeight);
             text.ACIColorIndex = TxLabelsACIColor;
-            ((DXFLibrary.Entity) text).LayerName = layerName;
+            text.LayerName = layerName;
             text.Rotation = 90.0;
-            dxf.AddEntity((DXFLibrary.Entity) text);
+            dxf.AddEntity(text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ leftToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, leftToe[0].ToString("#0.000"), textHeight);
             text.ACIColorIndex = TxLabelsACIColor;
-            ((DXFLibrary.Entity) text).LayerName = layerName;
+            text.LayerName = layerName;
             text.Rotation = 90.0;
-            dxf.AddEntity((DXFLibrary.Entity) text);
+            dxf.AddEntity(text);
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ leftToeX, origin[1] + (leftToe[1] - origin[1]) * yxRatio * xScale, leftToeX, labelBase[1] });
-            ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            dxf.AddEntity((DXFLibrary.Entity) polyline);
+            polyline.LayerName = layerName;
+            dxf.AddEntity(polyline);
             double rightToeX = origin[0] + (rightToe[0] - origin[0]) * xScale;
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 1.0 * rowHeight, 0.0 }, rightToe[1].ToString("#0.000"), textHeight);
             text.ACIColorIndex = TxLabelsACIColor;
-            ((DXFLibrary.Entity) text).LayerName = layerName;
+            text.LayerName = layerName;
             text.Rotation = 90.0;
-            dxf.AddEntity((DXFLibrary.Entity) text);
+            dxf.AddEntity(text);
             text = new DXFLibrary.DXFTextClass(new double[3]{ rightToeX, labelBase[1] - 2.0 * rowHeight, 0.0 }, rightToe[0].ToString("#0.000"), textHeight);
             text.ACIColorIndex = TxLabelsACIColor;
-            ((DXFLibrary.Entity) text).LayerName = layerName;
+            text.LayerName = layerName;
             text.Rotation = 90.0;
-            dxf.AddEntity((DXFLibrary.Entity) text);
+            dxf.AddEntity(text);
             polyline = new DXFLibrary.DXF2dPolylineClass(new double[4]{ rightToeX, origin[1] + (rightToe[1] - origin[1]) * yxRatio * xScale, rightToeX, labelBase[1] });
-            ((DXFLibrary.Entity) polyline).LayerName = layerName;
-            dxf.AddEntity((DXFLibrary.Entity) polyline);
+            polyline.LayerName = layerName;
+            dxf.AddEntity(polyline);
             if (ShowAreaValues)
             {
               // The area columns are spaced from the widest formatted area. 123.456 formats as
@@ -1326,81 +1326,81 @@ namespace CS
               double[] tableOrigin = new double[3]{ labelBase[0], labelBase[1] - 4.5 * rowHeight, 0.0 };
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, "LEFT", textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, "RIGHT", textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               rowOffset = 1.7 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "Cut:", textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftCutArea.ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightCutArea.ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               rowOffset += 1.4 * textHeight;
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "EMB:", textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftFillArea.ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightFillArea.ToString("#0.000"), textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              text.LayerName = layerName;
+              dxf.AddEntity(text);
               if (generateSubgrade)
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "SG:", textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, leftSubgradeArea.ToString("#0.000"), textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, rightSubgradeArea.ToString("#0.000"), textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
               }
               if (addBreakline)
               {
                 rowOffset += 1.4 * textHeight;
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0], tableOrigin[1] - rowOffset, 0.0 }, "BL:", textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
                 // Each breakline total adds the cut, fill and both subgrade breakline areas for
                 // its side. The right total uses the B output of the subgrade call.
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + leftColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutLeft + medSgAreaA + medFillLeft + medSgLeft).ToString("#0.000"), textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
                 text = new DXFLibrary.DXFTextClass(new double[3]{ tableOrigin[0] + rightColumn, tableOrigin[1] - rowOffset, 0.0 }, (medCutRight + medSgAreaB + medFillRight + medSgRight).ToString("#0.000"), textHeight);
                 text.ACIColorIndex = TxLabelsACIColor;
-                ((DXFLibrary.Entity) text).LayerName = layerName;
-                dxf.AddEntity((DXFLibrary.Entity) text);
+                text.LayerName = layerName;
+                dxf.AddEntity(text);
               }
               // x = origin + (0 - origin) * xScale, the drawn position of offset zero, so the
               // chainage title sits above the centreline. The title is drawn only when area values
               // are shown.
               text = new DXFLibrary.DXFTextClass(new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 }, "CH:-" + Convert.ToDouble(layerName).ToString("#0.0"), 2.0 * textHeight);
               text.ACIColorIndex = TxLabelsACIColor;
-              ((DXFLibrary.Entity) text).LayerName = layerName;
+              text.LayerName = layerName;
               text.TextAlignment = DXFLibrary.TextAlignmentOptions.BottomLeft;
               text.AlignmentPoint = new double[3]{ origin[0] + -origin[0] * xScale, maxY + yxRatio * xScale, 0.0 };
-              dxf.AddEntity((DXFLibrary.Entity) text);
+              dxf.AddEntity(text);
             }
           }
           catch
