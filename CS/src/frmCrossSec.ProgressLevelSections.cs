@@ -23,7 +23,7 @@ namespace CS
             double minX = Double.MaxValue;
             double maxX = double.MinValue;
             double maxY = double.MinValue;
-            string Line = "";
+            string layerName = "";
             string csvLine = "";
             const string FmtData = "#0.000";
             int cnt = 0, maxRows = 0;
@@ -43,9 +43,9 @@ namespace CS
             double minY = Double.MaxValue;
             double lastLabelX = 0.0;
 
-            // quater is the text height and the basic layout unit. Gaps, row heights and column
+            // textHeight is also the basic layout unit. Gaps, row heights and column
             // offsets are multiples of it.
-            double quater = 0.2;
+            double textHeight = 0.2;
             double drawZeroLevel;
 
             csvLine = "Chainage,Cut Area Left,Fill Area Left,Cut Area Right,Fill Area Right";
@@ -103,7 +103,7 @@ namespace CS
                 emb_areaR = 0.0;
                 areaL = 0.0;
                 areaR = 0.0;
-                    Line = chinageRow.Chainage.ToString();
+                    layerName = chinageRow.Chainage.ToString();
                     coordsView.Sort = "Offset desc";
                     // Left points have Offset <= 0 and are sorted from the centre outward. The
                     // reverse below makes them run from the far left toward the centre. Offset 0
@@ -120,7 +120,7 @@ namespace CS
                     {
                         continue;
                     }
-                    Line = chinageRow.Chainage.ToString();
+                    layerName = chinageRow.Chainage.ToString();
                     coordsView.Sort = "Offset desc";
                     coordsView.RowFilter = "Ch_ID='" + chinageRow.Chainage + "' and Offset<=0 and Type='" + Level2_Type + "' ";
                     extL2Ln = GetLines(coordsView,chinageRow.Chainage,'L');
@@ -176,7 +176,7 @@ namespace CS
                         pline = new DXF2dPolylineClass(ptDL);
                         // The layer name is the chainage text, which puts each section on its own
                         // layer in the one drawing.
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         pline.IsClosed = true;
                         DXFFile.AddEntity(pline);
                     }
@@ -187,7 +187,7 @@ namespace CS
                         lineEnd = (double[])areaDR[i];
                         double[] ptDR = MathFunctions.ScalingPoints(lineEnd, extPtL, XScale, XScale * yxRatio, 1, false);
                         pline = new DXF2dPolylineClass(ptDR);
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         pline.IsClosed = true;
                         DXFFile.AddEntity(pline);
                     }
@@ -278,7 +278,7 @@ namespace CS
                               };
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 // One tick and label for each whole level, from the datum to one level above the
                 // top of the data. i is a double but only ever holds whole values.
@@ -289,8 +289,8 @@ namespace CS
                     lineEndn[1] = extPtL[1] + (i - extPtL[1]) * yxRatio * XScale;
                     double[] position = lineEndn;
                     // Only the first tick gets the "Datum" prefix on its level.
-                    txEnt = new DXFTextClass(position, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), quater);
-                    txEnt.LayerName = Line;
+                    txEnt = new DXFTextClass(position, (i == drawZeroLevel ? "Datum" : "") + i.ToString(FmtData), textHeight);
+                    txEnt.LayerName = layerName;
                     txEnt.ACIColorIndex = TxLabelsACIColor;
                     txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
                     
@@ -303,16 +303,16 @@ namespace CS
                     lineEndn[3] = position[1];
                     pline = new DXF2dPolylineClass(lineEndn);
                     pline.ACIColorIndex = BorderACIColor;
-                    pline.LayerName = Line;
+                    pline.LayerName = layerName;
                     DXFFile.AddEntity(pline);
                 }
                 // Each table row is ratio = 2.0 units high. Four rows hang below the datum line,
                 // and each has a header cell wdtx wide to the left of the axis.
-                double ratio = 10 * quater;
+                double ratio = 10 * textHeight;
                 // The table width reaches 2 XScale past the rightmost drawn point, matching the 2
                 // XScale margin left of minX. wd is reused as the text rotation only after all
                 // four row boxes have been drawn.
-                double wd = (maxX + (2 * XScale) - lineEnd[0]), wdtx = 10 * quater;
+                double wd = (maxX + (2 * XScale) - lineEnd[0]), wdtx = 10 * textHeight;
                 lineEndn = new double[8];
                 lineEndn[0] = lineEnd[0];
                 lineEndn[1] = lineEnd[1];
@@ -325,7 +325,7 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //for border line on the left
                 lineEndn = new double[8];
@@ -340,26 +340,26 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //show heading text
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 1.5 * quater;
-                txEnt = new DXFTextClass(lineEndn, "LEVEL1", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 1.5 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "LEVEL1", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 1.5 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 1.5 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 3 * quater;
-                txEnt = new DXFTextClass(lineEndn, "RL", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 3 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "RL", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 3 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 3 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 lineEndn = new double[8];
                 lineEndn[0] = lineEnd[0];
@@ -373,7 +373,7 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //for border line on the left
                 lineEndn = new double[8];
@@ -388,26 +388,26 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //show heading text
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - ratio - 1.5 * quater;
-                txEnt = new DXFTextClass(lineEndn, "LEVEL1", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - ratio - 1.5 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "LEVEL1", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - ratio - 1.5 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - ratio - 1.5 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - ratio - 3 * quater;
-                txEnt = new DXFTextClass(lineEndn, "OFFSET", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - ratio - 3 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "OFFSET", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - ratio - 3 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - ratio - 3 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 //second horinzontal row
                 lineEndn = new double[8];
@@ -422,7 +422,7 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //for border line on the left
                 lineEndn = new double[8];
@@ -437,26 +437,26 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //show heading text
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 2 * ratio - 1.5 * quater;
-                txEnt = new DXFTextClass(lineEndn, "LEVEL2", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 2 * ratio - 1.5 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "LEVEL2", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 2 * ratio - 1.5 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 2 * ratio - 1.5 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 2 * ratio - 3 * quater;
-                txEnt = new DXFTextClass(lineEndn, "RL", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 2 * ratio - 3 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "RL", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 2 * ratio - 3 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 2 * ratio - 3 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 //third horinzontal row
                 lineEndn = new double[8];
@@ -471,7 +471,7 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //for border line on the left
                 lineEndn = new double[8];
@@ -486,33 +486,33 @@ namespace CS
                 pline = new DXF2dPolylineClass(lineEndn);
                 pline.IsClosed = true;
                 pline.ACIColorIndex = BorderACIColor;
-                pline.LayerName = Line;
+                pline.LayerName = layerName;
                 DXFFile.AddEntity(pline);
                 //show heading text
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 3 * ratio - 1.5 * quater;
-                txEnt = new DXFTextClass(lineEndn, "LEVEL2", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 3 * ratio - 1.5 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "LEVEL2", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 3 * ratio - 1.5 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 3 * ratio - 1.5 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 lineEndn = new double[3];
-                lineEndn[0] = lineEnd[0] - 0.5 * quater;
-                lineEndn[1] = lineEnd[1] - 3 * ratio - 3 * quater;
-                txEnt = new DXFTextClass(lineEndn, "OFFSET", quater);
-                txEnt.LayerName = Line;
+                lineEndn[0] = lineEnd[0] - 0.5 * textHeight;
+                lineEndn[1] = lineEnd[1] - 3 * ratio - 3 * textHeight;
+                txEnt = new DXFTextClass(lineEndn, "OFFSET", textHeight);
+                txEnt.LayerName = layerName;
                 txEnt.ACIColorIndex = TxLabelsACIColor;
                 txEnt.TextAlignment = TextAlignmentOptions.TextMiddleRight;
-                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * quater, lineEnd[1] - 3 * ratio - 3 * quater, 0.0 };
+                txEnt.AlignmentPoint = new double[] { lineEnd[0] - 0.5 * textHeight, lineEnd[1] - 3 * ratio - 3 * textHeight, 0.0 };
                 DXFFile.AddEntity(txEnt);
                 try
                 {
                     double[] extLine = new double[3];
 
                     lastLabelX = 0.0;
-                    // A point is labelled only if its drawn x is at least quater away from the
+                    // A point is labelled only if its drawn x is at least textHeight away from the
                     // last labelled one, so the rotated labels do not overlap. The first point is
                     // always labelled. Skipped points lose their drop line as well, but the
                     // profile polyline after the loop still uses every point.
@@ -520,7 +520,7 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1L[2 * i] - lastLabelX) < quater)
+                            if (System.Math.Abs(ptsL1L[2 * i] - lastLabelX) < textHeight)
                             {
                                 continue;
                             }
@@ -533,18 +533,18 @@ namespace CS
                         lineEndn[1] = lineEnd[1] - ratio;
                         // Label positions use the scaled x, but the text shows the surveyed
                         // values: y (level) from index 2i+1 and x (offset) from index 2i.
-                        txEnt = new DXFTextClass(lineEndn, extL1Ln[2 * i + 1].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL1Ln[2 * i + 1].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
                         DXFFile.AddEntity(txEnt);
 
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL1L[2 * i];
                         lineEndn[1] = lineEnd[1] - 2 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL1Ln[2 * i].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL1Ln[2 * i].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -555,12 +555,12 @@ namespace CS
                         lineEndn[2] = ptsL1L[2 * i];
                         lineEndn[3] = lineEnd[1];
                         pline = new DXF2dPolylineClass(lineEndn);
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         DXFFile.AddEntity(pline);
                     }
 
                     pline = new DXF2dPolylineClass(ptsL1L);
-                    pline.LayerName = Line;
+                    pline.LayerName = layerName;
                     // Only Level1 is drawn in the ground colour, and only when its type is 1.
                     // Level2 is always drawn in the progress colour.
                     if (Level1_Type == 1)
@@ -574,7 +574,7 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL1R[2 * i] - lastLabelX) < quater)
+                            if (System.Math.Abs(ptsL1R[2 * i] - lastLabelX) < textHeight)
                             {
                                 continue;
                             }
@@ -584,9 +584,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL1R[2 * i];
                         lineEndn[1] = lineEnd[1] - ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL1Rn[2 * i + 1].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL1Rn[2 * i + 1].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -594,9 +594,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL1R[2 * i];
                         lineEndn[1] = lineEnd[1] - 2 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL1Rn[2 * i].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL1Rn[2 * i].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -607,12 +607,12 @@ namespace CS
                         lineEndn[2] = ptsL1R[2 * i];
                         lineEndn[3] = lineEnd[1];
                         pline = new DXF2dPolylineClass(lineEndn);
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         DXFFile.AddEntity(pline);
                     }
 
                     pline = new DXF2dPolylineClass(ptsL1R);
-                    pline.LayerName = Line;
+                    pline.LayerName = layerName;
                     if (Level1_Type == 1)
                         pline.ACIColorIndex = GLACIColor;
                     else
@@ -624,7 +624,7 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2L[2 * i] - lastLabelX) < quater)
+                            if (System.Math.Abs(ptsL2L[2 * i] - lastLabelX) < textHeight)
                             {
                                 continue;
                             }
@@ -634,9 +634,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2L[2 * i];
                         lineEndn[1] = lineEnd[1] - 3 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL2Ln[2 * i + 1].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL2Ln[2 * i + 1].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -644,9 +644,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2L[2 * i];
                         lineEndn[1] = lineEnd[1] - 4 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL2Ln[2 * i].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL2Ln[2 * i].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -657,12 +657,12 @@ namespace CS
                         lineEndn[2] = ptsL2L[2 * i];
                         lineEndn[3] = lineEnd[1];
                         pline = new DXF2dPolylineClass(lineEndn);
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         DXFFile.AddEntity(pline);
                     }
 
                     pline = new DXF2dPolylineClass(ptsL2L);
-                    pline.LayerName = Line;
+                    pline.LayerName = layerName;
                     pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
@@ -671,7 +671,7 @@ namespace CS
                     {
                         if (i > 0)
                         {
-                            if (System.Math.Abs(ptsL2R[2 * i] - lastLabelX) < quater)
+                            if (System.Math.Abs(ptsL2R[2 * i] - lastLabelX) < textHeight)
                             {
                                 continue;
                             }
@@ -681,9 +681,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2R[2 * i];
                         lineEndn[1] = lineEnd[1] - 3 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL2Rn[2 * i + 1].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL2Rn[2 * i + 1].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -691,9 +691,9 @@ namespace CS
                         lineEndn = new double[3];
                         lineEndn[0] = ptsL2R[2 * i];
                         lineEndn[1] = lineEnd[1] - 4 * ratio;
-                        txEnt = new DXFTextClass(lineEndn, extL2Rn[2 * i].ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEndn, extL2Rn[2 * i].ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.Rotation = wd;
 
                         DXFFile.AddEntity(txEnt);
@@ -704,12 +704,12 @@ namespace CS
                         lineEndn[2] = ptsL2R[2 * i];
                         lineEndn[3] = lineEnd[1];
                         pline = new DXF2dPolylineClass(lineEndn);
-                        pline.LayerName = Line;
+                        pline.LayerName = layerName;
                         DXFFile.AddEntity(pline);
                     }
 
                     pline = new DXF2dPolylineClass(ptsL2R);
-                    pline.LayerName = Line;
+                    pline.LayerName = layerName;
                     pline.ACIColorIndex = PLACIColor;
                     DXFFile.AddEntity(pline);
 
@@ -733,8 +733,8 @@ namespace CS
                         Array.Reverse(copy);
                         double widestValue = copy[0].ToString("#00.000").Length;
                         double dy = 0.0;
-                        double leftColumn = 5 * quater;
-                        double rightColumn = widestValue * 2 * quater;
+                        double leftColumn = 5 * textHeight;
+                        double rightColumn = widestValue * 2 * textHeight;
                         lineEndn = new double[3];
                         lineEndn[0] = lineEnd[0];
                         // The area block starts half a row below the bottom of the four-row table,
@@ -746,73 +746,73 @@ namespace CS
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + leftColumn;
                         lineEnd[1] = tableOrigin[1] - dy;
-                        txEnt = new DXFTextClass(lineEnd, "LEFT", quater);
+                        txEnt = new DXFTextClass(lineEnd, "LEFT", textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + rightColumn;
                         lineEnd[1] = tableOrigin[1] - dy;
-                        txEnt = new DXFTextClass(lineEnd, "RIGHT", quater);
+                        txEnt = new DXFTextClass(lineEnd, "RIGHT", textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
-                        dy = 1.7 * quater;
+                        dy = 1.7 * textHeight;
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0];
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, "Cut:", quater);
+                        txEnt = new DXFTextClass(lineEnd, "Cut:", textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + leftColumn;
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, areaL.ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEnd, areaL.ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + rightColumn;
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, areaR.ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEnd, areaR.ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
-                        dy += 1.4 * quater;
+                        dy += 1.4 * textHeight;
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0];
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, "EMB:", quater);
+                        txEnt = new DXFTextClass(lineEnd, "EMB:", textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + leftColumn;
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, emb_areaL.ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEnd, emb_areaL.ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
                         lineEnd[0] = tableOrigin[0] + rightColumn;
                         lineEnd[1] = tableOrigin[1] - (dy);
-                        txEnt = new DXFTextClass(lineEnd, emb_areaR.ToString(FmtData), quater);
+                        txEnt = new DXFTextClass(lineEnd, emb_areaR.ToString(FmtData), textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         DXFFile.AddEntity(txEnt);
 
                         lineEnd = new double[3];
                         lineEnd[0] = extPtL[0] + (-extPtL[0]) * XScale;
                         lineEnd[1] = maxY + yxRatio * XScale;
-                        // Line holds the chainage text, so it must parse as a number under the
+                        // layerName holds the chainage text, so it must parse as a number under the
                         // current culture for this title.
-                        txEnt = new DXFTextClass(lineEnd, "CH:-" + Convert.ToDouble(Line).ToString("#0.0"), 2 * quater);
+                        txEnt = new DXFTextClass(lineEnd, "CH:-" + Convert.ToDouble(layerName).ToString("#0.0"), 2 * textHeight);
                         txEnt.ACIColorIndex = TxLabelsACIColor;
-                        txEnt.LayerName = Line;
+                        txEnt.LayerName = layerName;
                         txEnt.TextAlignment = TextAlignmentOptions.TextBottomLeft;
                         txEnt.AlignmentPoint = new double[] { extPtL[0] + (-extPtL[0]) * XScale, maxY + yxRatio * XScale, 0.0 };
                         DXFFile.AddEntity(txEnt);
