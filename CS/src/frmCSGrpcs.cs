@@ -21,7 +21,7 @@ namespace CS
 		public double rightMedianWidthfrm;
 		
 		private System.ComponentModel.IContainer components = null;
-		private SolidBrush Other = new SolidBrush(Color.White);
+		private SolidBrush textBrush = new SolidBrush(Color.White);
 		private System.Drawing.Font str = new System.Drawing.Font("Verdana", 7, FontStyle.Bold, GraphicsUnit.Point);
 		System.Drawing.Font stringFont = new System.Drawing.Font("Verdana", 7, FontStyle.Bold, GraphicsUnit.Point);
 		System.Drawing.Font headFont = new System.Drawing.Font("Verdana", 10, FontStyle.Bold, GraphicsUnit.Point);
@@ -266,7 +266,7 @@ namespace CS
 						length = System.Convert.ToSingle(leftMedianWidth);
 						// Slope is still 0 here, so the median is drawn level.
 						gr.DrawLine(penM, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
-						gr.DrawString("Median", stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - 15f);
+						gr.DrawString("Median", stringFont, textBrush, Convert.ToInt32(X1 - (length * Scale)), Y - 15f);
 						Y = Y - Slope;
 						CLength += length;
 
@@ -278,7 +278,7 @@ namespace CS
 						// the text.
 						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
 						gr.DrawLine(penDash, X1, Convert.ToInt32(Y - 25 * C1), X1, Y);
 						C1 += 1;
@@ -296,7 +296,7 @@ namespace CS
 						length = System.Convert.ToSingle(RowLeft.Length) - System.Convert.ToSingle(CLength);
 
 						gr.DrawLine(penY, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
-						gr.DrawString(RowLeft.Slope, stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
+						gr.DrawString(RowLeft.Slope, stringFont, textBrush, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
 
 						Y = Y - Slope;
 						CLength += length;
@@ -305,7 +305,7 @@ namespace CS
 						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 20, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
 						gr.DrawLine(penDash, X1, Convert.ToInt32(Y - 25 * C1), X1, Y);
 						C1 += 1;
@@ -328,7 +328,7 @@ namespace CS
 						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
 						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC - 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 10, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
 						gr.DrawLine(penDash, X2, Convert.ToInt32(Y - 25 * C1), X2, Y);
 						C1 += 1;
@@ -345,7 +345,7 @@ namespace CS
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
 						// Right-side slope labels are placed at the segment's start, while
 						// left-side labels go at its far end.
-						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, textBrush, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
@@ -355,15 +355,15 @@ namespace CS
 						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
 						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
 						gr.DrawLine(penDash, X2, Convert.ToInt32(Y - 25 * C1), X2, Y);
 						C1 += 1;
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, Y1 + 25);
-					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, Y1 + 25);
+					gr.DrawString("Left", stringFontTemp, textBrush, pnlVal.Width / 4 - 5, Y1 + 25);
+					gr.DrawString("Right", stringFontTemp, textBrush, pnlVal.Width * 3 / 4 - 5, Y1 + 25);
 				}
 				else if (TextVal.ToString() == "SLOPE")
 				{
@@ -410,7 +410,7 @@ namespace CS
 							// Every row starts at the centre point, so several slopes for one SID
 							// are drawn on top of each other as a fan.
 							gr.DrawLine(penY, Convert.ToInt32(X1 - 0), Convert.ToInt32(YCenter), Convert.ToInt32(X2 - 0), Convert.ToInt32(length));
-							gr.DrawString(SlpRowLeft.SlopeType + " >> " + SlpRowLeft.Slope.ToString(), stringFontTemp, Other, Convert.ToInt32(X2 - 0), Convert.ToInt32(length));
+							gr.DrawString(SlpRowLeft.SlopeType + " >> " + SlpRowLeft.Slope.ToString(), stringFontTemp, textBrush, Convert.ToInt32(X2 - 0), Convert.ToInt32(length));
 						}
 
 						dsSlope = 0;
@@ -431,10 +431,10 @@ namespace CS
 							}
 
 							gr.DrawLine(penY, Convert.ToInt32(X1 + 0), Convert.ToInt32(YCenter), Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
-							gr.DrawString(SlpRowRight.SlopeType + " >> " + SlpRowRight.Slope.ToString(), stringFontTemp, Other, Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
+							gr.DrawString(SlpRowRight.SlopeType + " >> " + SlpRowRight.Slope.ToString(), stringFontTemp, textBrush, Convert.ToInt32(X2 + 0), Convert.ToInt32(length));
 						}
-						gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 30);
-						gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 30);
+						gr.DrawString("Left", stringFontTemp, textBrush, pnlVal.Width / 4 - 5, pnlVal.Height - 30);
+						gr.DrawString("Right", stringFontTemp, textBrush, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 30);
 					}
 				}
 				else if (TextVal.ToString() == "DRAIN")
@@ -500,7 +500,7 @@ namespace CS
 						length = System.Convert.ToSingle(RowLeft.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X1, Y, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
-						gr.DrawString(RowLeft.Slope, stringFont, Other, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
+						gr.DrawString(RowLeft.Slope, stringFont, textBrush, Convert.ToInt32(X1 - (length * Scale)), Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
@@ -508,7 +508,7 @@ namespace CS
 						tempC = (pnlVal.Width / 2 - 5 + Convert.ToInt32(X1 - (length * Scale))) / 2;
 						gr.DrawLine(penDash, tempC - 5, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X1 - (length * Scale)), Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, pnlVal.Width / 2 - 5, Convert.ToInt32(Y - 25 * C1), tempC + 22, Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC - 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X1 = Convert.ToInt32(X1 - (length * Scale) - 2);
 						gr.DrawLine(penDash, X1, Convert.ToInt32(Y - 25 * C1), X1, Y);
 						C1 += 1;
@@ -527,7 +527,7 @@ namespace CS
 						length = System.Convert.ToSingle(RowRight.Length) - System.Convert.ToSingle(CLength);
 						
 						gr.DrawLine(penY, X2, Y, Convert.ToInt32(X2 + (length * Scale)), Y - Slope);
-						gr.DrawString(RowRight.Slope, stringFont, Other, X2, Y - Slope);
+						gr.DrawString(RowRight.Slope, stringFont, textBrush, X2, Y - Slope);
 						Y = Y - Slope;
 						CLength += length;
 
@@ -535,15 +535,15 @@ namespace CS
 						tempC = (pnlVal.Width / 2 + 5 + Convert.ToInt32(X2 + (length * Scale))) / 2;
 						gr.DrawLine(penDash, pnlVal.Width / 2 + 5, Convert.ToInt32(Y - 25 * C1), tempC + 5, Convert.ToInt32(Y - 25 * C1));
 						gr.DrawLine(penDash, tempC + 30, Convert.ToInt32(Y - 25 * C1), Convert.ToInt32(X2 + (length * Scale)), Convert.ToInt32(Y - 25 * C1));
-						gr.DrawString(strText, stringFont, Other, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
+						gr.DrawString(strText, stringFont, textBrush, tempC + 5, Convert.ToInt32(Y - 25 * C1) - 7);
 						X2 = Convert.ToInt32(X2 + (length * Scale) + 2);
 						gr.DrawLine(penDash, X2, Convert.ToInt32(Y - 25 * C1), X2, Y);
 						C1 += 1;
 					}
 
 					Font stringFontTemp = headFont;
-					gr.DrawString("Left", stringFontTemp, Other, pnlVal.Width / 4 - 5, pnlVal.Height - 20);
-					gr.DrawString("Right", stringFontTemp, Other, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 20);
+					gr.DrawString("Left", stringFontTemp, textBrush, pnlVal.Width / 4 - 5, pnlVal.Height - 20);
+					gr.DrawString("Right", stringFontTemp, textBrush, pnlVal.Width * 3 / 4 - 5, pnlVal.Height - 20);
 				}
 				penY.Dispose();
 				penDash.Dispose();

@@ -159,7 +159,7 @@ namespace CS
                     this.Chainage = 0;
                     float slopeRise = 0;
                     int offsetx = 0;
-                    float offsety = 0;
+                    float segmentWidth = 0;
 
                       // The left and right drawing starts sit 2 px on either side of the
                       // centreline, so the two sides don't overlap at the centre.
@@ -172,25 +172,25 @@ namespace CS
                         // segment dimensions up one row.
                         if (chkAddBreakline.Checked)
                         {
-                            offsety = (float)System.Convert.ToDouble(this.txtBLeftBreaklineOffset.Text);
-                            gr.DrawLine(drOverPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopeRise);
+                            segmentWidth = (float)System.Convert.ToDouble(this.txtBLeftBreaklineOffset.Text);
+                            gr.DrawLine(drOverPen, linex, ly, System.Convert.ToInt32(linex - (segmentWidth * Scale)), ly - slopeRise);
                            
-                            	    gr.DrawString("Median", stringFont, Other, System.Convert.ToInt32(linex - (offsety * Scale)), ly - 15);
+                            	    gr.DrawString("Median", stringFont, textBrush, System.Convert.ToInt32(linex - (segmentWidth * Scale)), ly - 15);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 -5 + System.Convert.ToInt32(linex - (offsety * Scale)))/2;
+                            offsetx = (pnlVal.Width / 2 -5 + System.Convert.ToInt32(linex - (segmentWidth * Scale)))/2;
                             // The dimension line is split in two around its midpoint offsetx,
                             // leaving a gap where the chainage text is drawn.
                             gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +20, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, offsetx-5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
+                            gr.DrawLine(dashPen, offsetx-5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (segmentWidth * Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
                             // Every segment start moves a further 2 px outward. On-screen
                             // positions therefore drift slightly from the true scale as the number
                             // of segments grows.
-                            linex = System.Convert.ToInt32((linex - (offsety * Scale)-2));
+                            linex = System.Convert.ToInt32((linex - (segmentWidth * Scale)-2));
                             gr.DrawLine(dashPen, linex, System.Convert.ToInt32(ly - 25 * k), linex, ly);
                             k++;
                         }
@@ -207,23 +207,23 @@ namespace CS
                             slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 2;
                             // Segment width is the cumulative Length minus the chainage reached so
                             // far. For lengths 3.5 then 7.5, the widths are 3.5 and 4.
-                            offsety = (float)rl.Length - (float)Chainage;
+                            segmentWidth = (float)rl.Length - (float)Chainage;
                             // A positive slope value raises the line on screen, because screen y
                             // grows downward and the rise is subtracted.
-                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
+                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (segmentWidth  * Scale)), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, textBrush, System.Convert.ToInt32(linex - (segmentWidth  * Scale)), ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                           
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (segmentWidth * Scale))) / 2;
                             // Each dimension row is drawn 25 px higher than the last, through 25 *
                             // k, so the chainage labels stack upward instead of overlapping.
                             gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 20, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
-                            linex = System.Convert.ToInt32((linex - (offsety * Scale)-2));
+                            gr.DrawLine(dashPen, offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (segmentWidth * Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
+                            linex = System.Convert.ToInt32((linex - (segmentWidth * Scale)-2));
                             gr.DrawLine(dashPen, linex, System.Convert.ToInt32(ly - 25 * k), linex, ly);
                             k++;
                         }
@@ -235,18 +235,18 @@ namespace CS
                         slopeRise = 0;
                         if (chkAddBreakline.Checked)
                         {
-                            offsety = (float)System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text);
-                            gr.DrawLine(drOverPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
+                            segmentWidth = (float)System.Convert.ToDouble(this.txtBRightBreaklineOffset.Text);
+                            gr.DrawLine(drOverPen, xlinex, ly, System.Convert.ToInt32(xlinex + (segmentWidth * Scale)), ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (segmentWidth * Scale))) / 2;
                             gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx - 5, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, offsetx + 10, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
-                            xlinex = System.Convert.ToInt32(xlinex + (offsety  * Scale + 2));
+                            gr.DrawLine(dashPen, offsetx + 10, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (segmentWidth * Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx - 5, System.Convert.ToInt32(ly - 25 * k) - 7);
+                            xlinex = System.Convert.ToInt32(xlinex + (segmentWidth  * Scale + 2));
                             gr.DrawLine(dashPen, xlinex, System.Convert.ToInt32(ly - 25 * k), xlinex, ly);
                             k++;
                         }
@@ -255,29 +255,29 @@ namespace CS
                         {
                             CSData.TDRRow rl = (CSData.TDRRow)r.Row;
                             slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 2;
-                            offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
+                            segmentWidth = (float)rl.Length - (float)Chainage;
+                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (segmentWidth * Scale)), ly - slopeRise);
                             // Right-side slope labels are drawn at the segment start, while
                             // left-side labels are drawn at the segment end.
-                            gr.DrawString(rl.Slope, stringFont, Other, xlinex, ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, textBrush, xlinex, ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                  
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (segmentWidth * Scale))) / 2;
                             gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety * Scale)), System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx + 5, System.Convert.ToInt32(ly - 25 * k) - 7);
-                            xlinex = System.Convert.ToInt32((xlinex + (offsety * Scale +2)));
+                            gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (segmentWidth * Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx + 5, System.Convert.ToInt32(ly - 25 * k) - 7);
+                            xlinex = System.Convert.ToInt32((xlinex + (segmentWidth * Scale +2)));
                             gr.DrawLine(dashPen, xlinex, System.Convert.ToInt32(ly - 25 * k), xlinex, ly);
                             k++;
                         }
 
                         System.Drawing.Font fontLabel = new System.Drawing.Font("Verdana", 10, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
 
-                        gr.DrawString("Left", fontLabel, Other, (pnlVal.Width/4)-5, TopLevel + 25);
-                        gr.DrawString("Right", fontLabel, Other, (pnlVal.Width*3/4)-5, TopLevel + 25);
+                        gr.DrawString("Left", fontLabel, textBrush, (pnlVal.Width/4)-5, TopLevel + 25);
+                        gr.DrawString("Right", fontLabel, textBrush, (pnlVal.Width*3/4)-5, TopLevel + 25);
                         fontLabel.Dispose();
 
                 }
@@ -323,7 +323,7 @@ namespace CS
                             if (rl.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
                             else if (rl.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
                             gr.DrawLine(yellowPen, Convert.ToInt32(CentreX), Convert.ToInt32(CentreY), NextX, Convert.ToInt32(EndY));
-                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, Other, NextX, Convert.ToInt32(EndY));
+                            gr.DrawString(rl.SlopeType + " >> " + rl.Slope.ToString(), labelsFont, textBrush, NextX, Convert.ToInt32(EndY));
                           
 
                         }
@@ -336,11 +336,11 @@ namespace CS
                             if (rr.SlopeType == "Cut") EndY = Convert.ToInt32(pnlVal.Height / 2 - Rise);
                             else if (rr.SlopeType == "Fill") EndY = Convert.ToInt32(pnlVal.Height / 2 + Rise);
                             gr.DrawLine(yellowPen, Convert.ToInt32(CentreX), Convert.ToInt32(CentreY), NextX, Convert.ToInt32(EndY));
-                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, Other, NextX, Convert.ToInt32(EndY));
+                            gr.DrawString(rr.SlopeType + " >> " + rr.Slope.ToString(), labelsFont, textBrush, NextX, Convert.ToInt32(EndY));
                        
                         }
-                        gr.DrawString("Left", labelsFont, Other, (pnlVal.Width/4)-5, pnlVal.Height-30);
-                        gr.DrawString("Right", labelsFont, Other, (pnlVal.Width*3/4)-5, pnlVal.Height-30);
+                        gr.DrawString("Left", labelsFont, textBrush, (pnlVal.Width/4)-5, pnlVal.Height-30);
+                        gr.DrawString("Right", labelsFont, textBrush, (pnlVal.Width*3/4)-5, pnlVal.Height-30);
                     }
                     labelsFont.Dispose();
                 }
@@ -391,7 +391,7 @@ namespace CS
                     this.Chainage = 0;
                     float slopeRise = 0;
                     int offsetx = 0;
-                    float offsety = 0;
+                    float segmentWidth = 0;
 
                         this.Chainage = 0;
                         foreach (DataRowView r in dvLeft)
@@ -400,21 +400,21 @@ namespace CS
                             // DRAIN rises are divided by 20 instead of 2, so drains look ten times
                             // flatter than a TOP template with the same slope text.
                             slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 20;
-                            offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (offsety * Scale)), ly - slopeRise);
+                            segmentWidth = (float)rl.Length - (float)Chainage;
+                            gr.DrawLine(yellowPen, linex, ly, System.Convert.ToInt32(linex - (segmentWidth * Scale)), ly - slopeRise);
 
-                            gr.DrawString(rl.Slope, stringFont, Other, System.Convert.ToInt32(linex - (offsety  * Scale)), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, textBrush, System.Convert.ToInt32(linex - (segmentWidth  * Scale)), ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                          
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (offsety * Scale))) / 2;
-                            gr.DrawLine(dashPen,  offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (offsety * Scale)) , System.Convert.ToInt32(ly - 25 * k));
+                            offsetx = (pnlVal.Width / 2 - 5 + System.Convert.ToInt32(linex - (segmentWidth * Scale))) / 2;
+                            gr.DrawLine(dashPen,  offsetx - 5, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(linex - (segmentWidth * Scale)) , System.Convert.ToInt32(ly - 25 * k));
 
                             gr.DrawLine(dashPen, pnlVal.Width / 2 - 5, System.Convert.ToInt32(ly - 25 * k), offsetx +22, System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx-5, System.Convert.ToInt32(ly - 25 * k)-7);
 
-                            linex = System.Convert.ToInt32((linex - (offsety * Scale)-2));                            
+                            linex = System.Convert.ToInt32((linex - (segmentWidth * Scale)-2));                            
                             gr.DrawLine(dashPen, linex, System.Convert.ToInt32(ly - 25 * k), linex, ly);
                             k++;
                         }
@@ -428,27 +428,27 @@ namespace CS
                         {
                             CSData.DDRRow rl = (CSData.DDRRow)r.Row;
                             slopeRise = ly * ((float)System.Convert.ToDecimal(rl.Slope.Replace("%", "")) / 100) / 20;
-                            offsety = (float)rl.Length - (float)Chainage;
-                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (offsety * Scale)), ly - slopeRise);
-                            gr.DrawString(rl.Slope, stringFont, Other, xlinex, ly - slopeRise);
+                            segmentWidth = (float)rl.Length - (float)Chainage;
+                            gr.DrawLine(yellowPen, xlinex, ly, System.Convert.ToInt32(xlinex + (segmentWidth * Scale)), ly - slopeRise);
+                            gr.DrawString(rl.Slope, stringFont, textBrush, xlinex, ly - slopeRise);
                             ly -= slopeRise;
-                            this.Chainage += offsety;
+                            this.Chainage += segmentWidth;
                           
                             strVal = Chainage.ToString("0.00");
-                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (offsety * Scale))) / 2;
+                            offsetx = (pnlVal.Width / 2 + 5 + System.Convert.ToInt32(xlinex + (segmentWidth * Scale))) / 2;
                             gr.DrawLine(dashPen, pnlVal.Width / 2 + 5, System.Convert.ToInt32(ly - 25 * k), offsetx + 5, System.Convert.ToInt32(ly - 25 * k));
 
-                            gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (offsety* Scale)), System.Convert.ToInt32(ly - 25 * k));
-                            gr.DrawString(strVal, stringFont, Other, offsetx + 5, System.Convert.ToInt32(ly - 25 * k)-7);                          
-                            xlinex = System.Convert.ToInt32(xlinex + (offsety * Scale +2));
+                            gr.DrawLine(dashPen, offsetx + 30, System.Convert.ToInt32(ly - 25 * k), System.Convert.ToInt32(xlinex + (segmentWidth* Scale)), System.Convert.ToInt32(ly - 25 * k));
+                            gr.DrawString(strVal, stringFont, textBrush, offsetx + 5, System.Convert.ToInt32(ly - 25 * k)-7);                          
+                            xlinex = System.Convert.ToInt32(xlinex + (segmentWidth * Scale +2));
                             gr.DrawLine(dashPen, xlinex, System.Convert.ToInt32(ly - 25 * k), xlinex, ly);
                             k++;
                         }
 
                         System.Drawing.Font fontLabel = new System.Drawing.Font("Verdana", 10, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
 
-                        gr.DrawString("Left", fontLabel, Other, (pnlVal.Width/4)-5, pnlVal.Height-20);
-                        gr.DrawString("Right", fontLabel, Other, (pnlVal.Width*3/4)-5, pnlVal.Height-20);
+                        gr.DrawString("Left", fontLabel, textBrush, (pnlVal.Width/4)-5, pnlVal.Height-20);
+                        gr.DrawString("Right", fontLabel, textBrush, (pnlVal.Width*3/4)-5, pnlVal.Height-20);
                         fontLabel.Dispose();
 
                 }

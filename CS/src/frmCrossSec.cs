@@ -130,7 +130,7 @@ namespace CS
             
             private System.Drawing.Graphics gr;
 
-            System.Drawing.SolidBrush Other = new System.Drawing.SolidBrush(System.Drawing.Color.White);
+            System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(System.Drawing.Color.White);
 
             System.Drawing.Font str = new System.Drawing.Font("Verdana", 7, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
 
